@@ -1,0 +1,13 @@
+public enum UploadStage
+{
+    Created,
+    Preparing,
+    Transferring,
+    Verifying,
+    Assembling,
+    Completed,
+    /// <summary>
+    /// Aborted is numbered after Completed, so sorting by value puts it last.
+    /// </summary>
+    Aborted
+}
