@@ -173,7 +173,7 @@ public class IamRoleAccount : GlacierAccount2
     {
         if (String.IsNullOrEmpty(_credentials))
         {
-            Logger.Instance.Error("IAM server not found");
+            Logger.Instance.Fatal("IAM server not found");
             return;
         }
         using (JsonTextReader reader = new JsonTextReader(new StringReader(_credentials)))
@@ -217,7 +217,7 @@ public class IamRoleAccount : GlacierAccount2
     {
         if (String.IsNullOrEmpty(role_name))
         {
-            Logger.Instance.Error("Cannot get role info");
+            Logger.Instance.Fatal("Cannot get role info");
             return null;
         }
 
@@ -242,7 +242,7 @@ public class IamRoleAccount : GlacierAccount2
         }
         catch (System.Exception ex)
         {
-            Logger.Instance.Error(String.Format("{0} problem obtaining IAM credentials {1}", UiText.ProductName, ex));
+            Logger.Instance.Fatal(String.Format("{0} problem obtaining IAM credentials {1}", UiText.ProductName, ex));
         }
         return null;
     }
@@ -279,7 +279,7 @@ public class IamRoleAccount : GlacierAccount2
                 }
                 catch (System.Exception ex)
                 {
-                    Logger.Instance.Error(String.Format("{0} problem obtaining IAM role name {1}", UiText.ProductName, ex));
+                    Logger.Instance.Fatal(String.Format("{0} problem obtaining IAM role name {1}", UiText.ProductName, ex));
                 }
             return m_role_name;
         }
@@ -355,9 +355,9 @@ public class EnvironmentVariablesAccount : GlacierAccount2
             m_secret_key = Environment.GetEnvironmentVariable("SECRETKEY");
             m_token = Environment.GetEnvironmentVariable("AWS_SECURITY_TOKEN");
             if (String.IsNullOrEmpty(m_access_key))
-                Logger.Instance.Warning("ACCESSKEY environment variable not set, operation will fail");
+                Logger.Instance.Error("ACCESSKEY environment variable not set, operation will fail");
             if (String.IsNullOrEmpty(m_secret_key))
-                Logger.Instance.Warning("SECRETKEY environment variable not set, operation will fail");
+                Logger.Instance.Error("SECRETKEY environment variable not set, operation will fail");
             m_time_of_last_look = DateTime.Now.AddSeconds(3);     // wait at least 3 seconds before trying this again
         }
     }
@@ -490,15 +490,15 @@ public class ConfigFileAccount : GlacierAccount2
                 user = ProfileName;
             if (!user_names.Contains(user))
             {
-                Logger.Instance.Warning(String.Format("User {0} not found in the configuration file {1}", ProfileName, FilePath));
+                Logger.Instance.Error(String.Format("User {0} not found in the configuration file {1}", ProfileName, FilePath));
                 return;
             }
             m_access_key = m_credentials.GetValue(user, "aws_access_key_id", null);
             if (m_access_key == null)
-                Logger.Instance.Warning("No access key found in Configuration file " + FilePath);
+                Logger.Instance.Error("No access key found in Configuration file " + FilePath);
             m_secret_key = m_credentials.GetValue(user, "aws_secret_access_key", null);
             if (m_secret_key == null)
-                Logger.Instance.Warning("No secret key found in Configuration file " + FilePath);
+                Logger.Instance.Error("No secret key found in Configuration file " + FilePath);
             // The session token key is preferred, with the older security token key as the
             // fallback.
             m_token = m_credentials.GetValue(user, "aws_session_token", null);

@@ -474,7 +474,7 @@ public class AccountSettingsForm : PersistentForm
     {
         get
         {
-            GlacierAccount kt = GlacierAccount.c(SelectedAccountType);
+            GlacierAccount kt = GlacierAccount.Create(SelectedAccountType);
 
             kt.AccessKey = awsSecretAccessKey.Text;
             kt.SecretKey = secretAccessKeyDisplay.Text;
@@ -493,7 +493,7 @@ public class AccountSettingsForm : PersistentForm
                 (kt as ConfigFileAccount).ProfileName = secretAccessKeyDisplay.Text;
             }
             kt.Entries = entries;
-            kt.j = regionNames;
+            kt.HiddenRegionCodes = regionNames;
             kt.comment = accountComment;
 
             kt.label = accountLabel;
@@ -523,7 +523,7 @@ public class AccountSettingsForm : PersistentForm
             // Passed through untouched so the getter returns the same entries. For a new account
             // this stays null.
             entries = value.Entries;
-            regionNames = value.j;
+            regionNames = value.HiddenRegionCodes;
             accountComment = value.comment;
 
         }
@@ -694,7 +694,7 @@ public class AccountSettingsForm : PersistentForm
 
             // An unknown name leaves the layout as it was but still refreshes Save.
             default:
-                Logger.Instance.Warning(StringTable.a(31040));
+                Logger.Instance.Error(StringTable.a(31040));
                 break;
         }
 

@@ -99,7 +99,7 @@ public static class AccountTypeNames
         }
 
         // Logged after the lock is released.
-        Logger.Instance.Warning("没有找到边定位编码:" + name);
+        Logger.Instance.Error("没有找到边定位编码:" + name);
         return glacier_ui.AccountType.Unknown;
     }
 }

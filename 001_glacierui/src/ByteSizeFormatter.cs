@@ -56,4 +56,7 @@ public static class ByteSizeFormatter
 
         return readable + (custom ? string.Format(" ({0:d})", size) : "");
     }
+
+    // The name another part calls it by.
+    public static string FormatSize(long size, bool custom) { return Format(size, custom); }
 }

@@ -104,7 +104,7 @@ public class Catalog
 							}
 							catch
 							{
-								Logger.Instance.Warning("Error parsing date value: " + reader.Value.ToString());
+								Logger.Instance.Error("Error parsing date value: " + reader.Value.ToString());
 							}
 							break;
 
@@ -123,7 +123,7 @@ public class Catalog
 		}
 		catch (Exception ex)
 		{
-			Logger.Instance.Warning("JSON reader read error: " + ex.ToString());
+			Logger.Instance.Error("JSON reader read error: " + ex.ToString());
 		}
 		finally
 		{
@@ -207,7 +207,7 @@ ServerTime.FormatUtcStamp(Created));
 			}
 			else
 			{
-				Logger.Instance.Warning("This object doesn't exist in the inventory");
+				Logger.Instance.Error("This object doesn't exist in the inventory");
 			}
 		}
 	}

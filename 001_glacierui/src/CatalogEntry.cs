@@ -110,7 +110,7 @@ public class CatalogEntry
 					}
 					catch (Exception ex)
 					{
-						Logger.Instance.Warning(string.Format("Error parsing date value: {0}: {1}", reader.Value, ex.ToString()));
+						Logger.Instance.Error(string.Format("Error parsing date value: {0}: {1}", reader.Value, ex.ToString()));
 					}
 					break;
 
@@ -147,7 +147,7 @@ public class CatalogEntry
 					}
 					catch (Exception ex)
 					{
-						Logger.Instance.Warning(string.Format("Error parsing type value: {0}:{1}", typeText, ex.ToString()));
+						Logger.Instance.Error(string.Format("Error parsing type value: {0}:{1}", typeText, ex.ToString()));
 					}
 					break;
 			}

@@ -2,6 +2,9 @@ using System.Windows.Forms;
 
 public static class ClipboardHelper
 {
+    // The name another part calls it by.
+    public static void CopyText(string text) { CopyToClipboard(text); }
+
     public static void CopyToClipboard(string text)
     {
         try

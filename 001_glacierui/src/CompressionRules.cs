@@ -85,7 +85,7 @@ public static class CompressionRules
 			if (store && skip)
 				break;
 
-			if (!String.IsNullOrEmpty(p.FullPath) && file.FirstValue != p.FullPath)
+			if (!String.IsNullOrEmpty(p.Host) && file.FirstValue != p.Host)
 				continue;
 
 			// Both sides are lowered, so the wildcard match ignores case; an empty pattern matches

@@ -34,7 +34,7 @@ public static class FileSystemHelper {
             if (separatorIndex > 0) {
                 return normalized.Substring(0, separatorIndex);
             } else {
-                Logger.Instance.Error(StringTable.a(57199));
+                Logger.Instance.Fatal(StringTable.a(57199));
                 return null;
             }
         } else {
@@ -62,7 +62,7 @@ public static class FileSystemHelper {
         } catch (IOException ex) {
             // Only IOException is caught. Other exceptions, such as UnauthorizedAccessException,
             // reach the caller.
-            Logger.Instance.Error(StringTable.a(56996) + ex.ToString());
+            Logger.Instance.Fatal(StringTable.a(56996) + ex.ToString());
             return false;
         }
 
@@ -137,7 +137,7 @@ public static class FileSystemHelper {
         } catch (ArgumentException) {
             return false;
         } catch (Exception ex) {
-            Logger.Instance.Warning(StringTable.a(56971) + ex);
+            Logger.Instance.Error(StringTable.a(56971) + ex);
             return false;
         }
     }
@@ -225,7 +225,7 @@ public static class FileSystemHelper {
             return normalized.Substring(separatorIndex + 1, normalized.Length - separatorIndex - 1);
         }
 
-        Logger.Instance.Warning(StringTable.a(57056));
+        Logger.Instance.Error(StringTable.a(57056));
         return null;
     }
 
@@ -500,6 +500,21 @@ public static class FileSystemHelper {
 
         return StringTable.a(56924) + path.TrimStart(StringTable.a(22294)[0]);
     }
+
+    #region Names the other parts call these by
+    public static Boolean IsValidDirectoryPath(string path) { return CreateDirectoryTree(path); }
+    public static Boolean CreateDirectory(string path) { return EnsureDirectory(path); }
+    public static Boolean IsDirectoryPath(string path) { return IsDirectory(path); }
+    public static Boolean HasExtendedPrefix(string path) { return IsLongPath(path); }
+    public static string[] GetChildPaths(string path) { return ListEntries(path); }
+    public static string[] GetEntries(string path) { return ListEntries(path); }
+    public static string[] GetEntriesMatching(string path, string pattern) { return ListEntriesMatching(path, pattern); }
+    public static string GetFileExtension(string path) { return GetExtension(path); }
+    public static FileAttributes GetAttributes(string path) { return GetFileAttributes(path); }
+    public static FileStream OpenForWrite(string path) { return OpenWrite(path); }
+    public static FileStream OpenForRead(string path) { return OpenRead(path); }
+    public static FileStream OpenFileStream(string path, FileMode mode, FileAccess access, FileShare share) { return OpenFile(path, mode, access, share); }
+    #endregion
 
     static string ReplaceAlternateSeparators(string path) {
         if (path.IndexOf(StringTable.a(22296)) >= 0) {

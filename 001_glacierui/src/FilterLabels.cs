@@ -25,7 +25,7 @@ public static class FilterLabels
             case LogLevel.Critical:
                 return StringTable.Get(26952);
         }
-        Logger.Instance.Warning(StringTable.Get(10544) + ((int)level).ToString());
+        Logger.Instance.Error(StringTable.Get(10544) + ((int)level).ToString());
         return StringTable.Get(22425);
     }
 }

@@ -25,7 +25,7 @@ public abstract class GlacierAccount
 			case AccountType.GlacierViaEnvironmentVariables:return new EnvironmentVariablesAccount();
 			case AccountType.GlacierViaConfigFile:          return new ConfigFileAccount();
 		}
-		Logger.Instance.Warning("Unknown account type: " + type.ToString());
+		Logger.Instance.Error("Unknown account type: " + type.ToString());
 		return new GlacierAccount2(); 
 	}
 
@@ -309,6 +309,12 @@ public abstract class GlacierAccount
 
 	// encryption
 	private static readonly string kDefaultPassword = @"glacier";
+	#region Names the other parts call these by
+	public bool NeedsCredentials { get { return HasMissingCredentials; } }
+	public string Label { get { return label; } set { label = value; } }
+	public string GetRegionEndpoint(string region_code) { return GetApiEndpoint(region_code); }
+	#endregion
+
 	private string _Password = kDefaultPassword;
 	private int encryption_scheme = 3;
 	private string access_key;

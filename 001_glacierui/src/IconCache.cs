@@ -55,7 +55,7 @@ public static class IconCache
             }
             catch (Exception e)
             {
-                Logger.Instance.Error("Problem finding icon: " + e.ToString());
+                Logger.Instance.Fatal("Problem finding icon: " + e.ToString());
                 return defaultIndex;
             }
             // With no extension there is nothing to look up an associated icon for.
@@ -83,7 +83,7 @@ public static class IconCache
             }
             catch (InvalidOperationException f)
             {
-                Logger.Instance.Warning(f.ToString());
+                Logger.Instance.Error(f.ToString());
                 return defaultIndex;
             }
 

@@ -97,7 +97,7 @@ public class ItemDetailsPage : TabPage
 		bool nothingSelected = this.listView.SelectedItems == null || this.listView.SelectedItems.Count == 0;
 		if (nothingSelected)
 		{
-			Logger.Instance.Warning(StringTable.Get(11336));
+			Logger.Instance.Error(StringTable.Get(11336));
 		}
 		else
 		{
@@ -107,7 +107,7 @@ public class ItemDetailsPage : TabPage
 				bool incomplete = listViewItem.SubItems.Count < 2;
 				if (incomplete)
 				{
-					Logger.Instance.Warning(StringTable.Get(11154));
+					Logger.Instance.Error(StringTable.Get(11154));
 				}
 				stringBuilder.AppendFormat(StringTable.Get(20169), listViewItem.SubItems[0].Text, listViewItem.SubItems[1].Text);
 			}

@@ -50,7 +50,7 @@ public class LookupCache
         }
         catch (Exception e)
         {
-            Logger.Instance.Error("Encountered an exception obtaining icon for " + e.ToString());
+            Logger.Instance.Fatal("Encountered an exception obtaining icon for " + e.ToString());
             return string.Empty;
         }
     }
@@ -63,7 +63,7 @@ public class LookupCache
         }
         catch (Exception e)
         {
-            Logger.Instance.Error("Encountered an exception obtaining icon for " + e.ToString());
+            Logger.Instance.Fatal("Encountered an exception obtaining icon for " + e.ToString());
             return string.Empty;
         }
     }

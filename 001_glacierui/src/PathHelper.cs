@@ -80,7 +80,7 @@ public static class PathHelper  {
     // previous one.
     selectedEntries.Clear() ;
     if(null == listView.SelectedItems) {
-      Logger.Instance.Warning(StringTable.a(57125)) ;
+      Logger.Instance.Error(StringTable.a(57125)) ;
       return ;
     }
     foreach(ListViewItem item in listView.SelectedItems) {

@@ -22,6 +22,11 @@ public abstract class PersistentSettings
         }
     }
 
+    // The names the other parts call the folder by.
+    public static string StorageFolder { get { return SettingsFolder; } }
+    public static string fx_ { get { return SettingsFolder; } }
+    public static string AppDataFolder { get { return SettingsFolder; } }
+
     private string BackupFilePath
     {
         get

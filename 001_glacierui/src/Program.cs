@@ -56,7 +56,7 @@ internal sealed class Program
         Logger.Instance.EntriesFlushed += entries => {
             foreach (Logger.LogEntry entry in entries) {
                 M.WaitOne ();
-                Logger.LogLevel level = entry.Level;
+                Logger.LogLevel level = (Logger.LogLevel)entry.Level;
                 if (level == Logger.LogLevel.Error)
                     Console.ForegroundColor = ConsoleColor.Red;
                 else if (level == Logger.LogLevel.Warning)
@@ -100,7 +100,7 @@ internal sealed class Program
         }
 
         if (!ProxyStore.IsSelectedUsable ()) {
-            Logger.Instance.Error (StringTable.Get (22484));
+            Logger.Instance.Fatal (StringTable.Get (22484));
             Logger.Instance.Flush ();
             Console.ForegroundColor = defcolor;
             return 31;
@@ -184,7 +184,7 @@ internal sealed class Program
 
             if (!EnsureVault (selvault))
             {
-                Logger.Instance.Error (StringTable.Get (22302));
+                Logger.Instance.Fatal (StringTable.Get (22302));
                 Logger.Instance.Flush ();
                 Console.ForegroundColor = defcolor;
                 return 31;

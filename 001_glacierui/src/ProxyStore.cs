@@ -134,9 +134,9 @@ public static class ProxyStore {
       if (document.DocumentElement == null || !document.DocumentElement.HasChildNodes) return accounts.ToArray();
       if (document.DocumentElement.Attributes[StringTable.a(22596)] != null)
         selectedLabel = document.DocumentElement.Attributes[StringTable.a(22596)].InnerText;
-      foreach (XmlNode node in document.DocumentElement) accounts.Add(GlacierAccount.h(node));
+      foreach (XmlNode node in document.DocumentElement) accounts.Add(GlacierAccount.Load(node));
     } catch (Exception ex) {
-      Logger.Instance.Warning(StringTable.a(22604) + ex.ToString());
+      Logger.Instance.Error(StringTable.a(22604) + ex.ToString());
       ShowLoadError();
     }
     return accounts.ToArray();
@@ -147,7 +147,7 @@ public static class ProxyStore {
     try {
       document.Load(ProfilesPath);
     } catch (XmlException) {
-      Logger.Instance.Warning(string.Format(StringTable.a(18343), StringTable.a(22646)));
+      Logger.Instance.Error(string.Format(StringTable.a(18343), StringTable.a(22646)));
       
       if (FileSystemHelper.FileExists(BackupPath))
         Logger.Instance.Info(string.Format(StringTable.a(18400), StringTable.a(22646)));
@@ -159,7 +159,7 @@ public static class ProxyStore {
       try {
         document.Load(BackupPath);
       } catch {
-        Logger.Instance.Error(StringTable.a(18393));
+        Logger.Instance.Fatal(StringTable.a(18393));
         ShowLoadError();
         return null;
       }
@@ -180,7 +180,7 @@ public static class ProxyStore {
     lock (profilesLock) {
       profiles = new List<GlacierAccount>(accounts);
       foreach (GlacierAccount account in profiles) {
-        content.Append(account.cmq());
+        content.Append(account.Save());
         if (Selected.label == account.label) {
           found = true;
           Selected = account;
@@ -225,4 +225,7 @@ public static class ProxyStore {
   public static void SaveProfiles() {
     ReplaceProfiles(Profiles);
   }
+
+  // The name the other parts call the selected account by.
+  public static GlacierAccount SelectedAccount { get { return Selected; } }
 }

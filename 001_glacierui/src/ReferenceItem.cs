@@ -36,7 +36,7 @@ public class ReferenceItem : DownloadJobBase {
       try {
          FileSystemHelper.SetLastWriteTime(fr_, this.State.Payload.cq_);
       } catch (ArgumentOutOfRangeException e) {
-         Logger.Instance.Warning(StringTable.a(51984) + this.State.Payload.cq_ + StringTable.a(22486) + e.Message);
+         Logger.Instance.Error(StringTable.a(51984) + this.State.Payload.cq_ + StringTable.a(22486) + e.Message);
       }
 
       return true;

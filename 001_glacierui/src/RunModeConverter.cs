@@ -17,7 +17,7 @@ public static class RunModeConverter
             case ChunkState.Unknown:
                 return StringTable.a(22425);
             default:
-                Logger.Instance.Warning(StringTable.a(55881));
+                Logger.Instance.Error(StringTable.a(55881));
                 break;
         }
         // Enum values outside the four named states, such as cast integers, are logged and then
@@ -45,7 +45,7 @@ public static class RunModeConverter
         }
         // The == comparisons are ordinal and case-sensitive. Null or any unmatched label is logged
         // and mapped to Unknown instead of throwing.
-        Logger.Instance.Warning(StringTable.a(55687) + text);
+        Logger.Instance.Error(StringTable.a(55687) + text);
         return ChunkState.Unknown;
     }
 }

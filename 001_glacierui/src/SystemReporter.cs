@@ -12,9 +12,9 @@ public static class SystemReporter
     {
         get
         {
-            // Logger.EntriesFlushed is used as a directory path here. Every read of this property
+            // Logger.LogDirectory is used as a directory path here. Every read of this property
             // creates the folder if it is missing.
-            var cdf = Logger.EntriesFlushed + Path.DirectorySeparatorChar + "crash-dumps";
+            var cdf = Logger.LogDirectory + Path.DirectorySeparatorChar + "crash-dumps";
             if (!FileSystemHelper.DirectoryExists(cdf))
                 FileSystemHelper.CreateDirectoryTree(cdf);
 
@@ -272,7 +272,7 @@ public static class SystemReporter
 
         // This lists only the top-level files, as full paths. It throws if the directory does not
         // exist.
-        var fiOutput = Directory.GetFiles(Logger.EntriesFlushed);
+        var fiOutput = Directory.GetFiles(Logger.LogDirectory);
         foreach (var fi in fiOutput)
             sb.AppendFormat("{0}\r\n", fi);
 

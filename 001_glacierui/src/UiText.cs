@@ -155,6 +155,27 @@ public class UiText {
     get { return 2017; }
   }
 
+  #region Names the callers use for the links
+  public static string f { get { return Link02; } }
+  public static string h { get { return Link04; } }
+  public static string i { get { return Link05; } }
+  public static string q { get { return Link13; } }
+  public static string r { get { return Link14; } }
+  public static string av { get { return Link32; } }
+  public static string bb { get { return Link35; } }
+  #endregion
+
+  #region Names the other parts call these texts by
+  public static string ProductVersion { get { return Publisher; } }
+  public static string UserName { get { return Version; } set { Version = value; } }
+  public static string BuildMode { get { return Edition; } }
+  public static string Platform { get { return Channel; } }
+  public static string DebugInfo { get { return Title; } }
+  public static string ShortInfo { get { return Caption; } }
+  public static string ChannelSuffix { get { return Title; } }
+  public static string Compose(string topic, string extra) { return BuildMessage(topic, extra); }
+  #endregion
+
   public static DateTime ReleaseDate {
     // The day is fixed at 28. Only the month and year come from the properties above.
     get { return new DateTime(ReleaseYear, ReleaseMonth, 28); }

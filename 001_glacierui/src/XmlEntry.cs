@@ -6,6 +6,10 @@ public class XmlEntry : EntryRecord
 {
     public string Details;
 
+    // The names the other parts call the details by.
+    public string Identifier { get { return Details; } set { Details = value; } }
+    public string e { get { return Details; } }
+
     // ********************************************************
     public XmlEntry(string first, string second, string details) : base(first)
     {

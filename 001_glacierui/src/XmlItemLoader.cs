@@ -224,7 +224,7 @@ internal sealed class XmlItemLoader : MarkupBase {
                   continue;
                 }
               } catch (System.Exception ex) {
-                Logger.Instance.Warning(System.String.Format(StringTable.a(54053), localPath, ex.Message));
+                Logger.Instance.Error(System.String.Format(StringTable.a(54053), localPath, ex.Message));
                 // A failure in one upload is logged and skips only that job.
                 continue;
               }
@@ -262,14 +262,14 @@ internal sealed class XmlItemLoader : MarkupBase {
               }
             } else {
               // Unknown job types are logged and skipped.
-              Logger.Instance.Warning(StringTable.a(54040) + jobType);
+              Logger.Instance.Error(StringTable.a(54040) + jobType);
               continue;
             }
             // A job whose account was not found is still passed on, without an account.
             if (account != null) {
               job.fw_ = account;
             } else {
-              Logger.Instance.Warning(StringTable.a(54086));
+              Logger.Instance.Error(StringTable.a(54086));
             }
             job.a = UploadStage.Verifying;
             // Copying the delegate first keeps a concurrent unsubscribe from nulling it between

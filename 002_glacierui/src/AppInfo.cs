@@ -158,6 +158,14 @@ public abstract class AppInfo
 
     public virtual bool Execute()
     {
+        return this.Do();
+    }
+
+    /// <summary>
+    /// The base step of every job: the jobs of one part override Execute, those of another part Do.
+    /// </summary>
+    public virtual bool Do()
+    {
         // Polls once a second while paused, holding state 3. State 2 is set only after Resume
         // clears suspended.
         while (suspended)
@@ -432,6 +440,11 @@ public abstract class AppInfo
         set { this.offset = value; }
     }
 
+    #region Names the other parts call these by
+    public bool cv { get { return this.isCancelRequested; } set { this.isCancelRequested = value; } }
+    protected bool cw { get { return this.checkAccessKeys; } set { this.checkAccessKeys = value; } }
+    #endregion
+
     public virtual string Status
     {
         get { return this.status; }
@@ -575,7 +588,7 @@ public abstract class AppInfo
         if (!string.IsNullOrEmpty(path))
             stringBuilder.AppendFormat(StringTable2.a(31449), path);
 
-        return FileWriter.EncodeUrlPath(stringBuilder.ToString());
+        return FileWriter.EscapeUrlPath(stringBuilder.ToString());
     }
 
     private string BuildQueryString()

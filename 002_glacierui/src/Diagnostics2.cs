@@ -345,7 +345,7 @@ public sealed class Diagnostics2
 		// When not running interactively, the message also goes to the event log.
 		if (!Environment.UserInteractive)
 		{
-			EventLogWriter.WriteErrorLog(message);
+			EventLogWriter.WriteEvent(message);
 		}
 		List<Diagnostics2.LogEntry> list;
 		Monitor.Enter(list = this.entries);
@@ -382,6 +382,44 @@ public sealed class Diagnostics2
 	public void ErrorReporter(string message)
 	{
 	}
+
+	#region Names the other parts call the logger by
+	public static Diagnostics2 ErrorLogger { get { return Diagnostics2.Instance; } }
+	public static Diagnostics2 ErrorLog { get { return Diagnostics2.Instance; } }
+	public static Diagnostics2 Logger { get { return Diagnostics2.Instance; } }
+	public static string a { get { return Diagnostics2.LogDirectory; } }
+	public static string f(Diagnostics2.LogEntry entry) { return Diagnostics2.FormatEntry(entry); }
+	public static void g() { Diagnostics2.OpenLogFile(); }
+
+	public event Diagnostics2.ConsoleLine EntriesFlushed
+	{
+		add { this.LogEntriesAdded += value; }
+		remove { this.LogEntriesAdded -= value; }
+	}
+
+	public string h() { return this.ReadLog(); }
+	public string ReadTail() { return this.ReadLog(); }
+	public void i(string message) { this.Info(message); }
+	public void j(string message) { this.Error(message); }
+	public void k(string message) { this.Fatal(message); }
+	public void m(string format, string arg) { this.InfoWithArg(format, arg); }
+	public void p(string message) { this.ErrorReporter(message); }
+	public void Ignore(string message) { this.ErrorReporter(message); }
+	public void DebugLog(string message) { this.Error(message); }
+	public void InfoWithInt(string format, int number) { this.InfoWithNumber(format, number); }
+	public void InfoWithTwoArgs(string format, string arg1, string arg2) { this.InfoWithArgs(format, arg1, arg2); }
+
+	/// <summary>
+	/// The levels of LogEntry.Level: 0 information, 1 debug, 2 warning (Error), 3 error (Fatal).
+	/// </summary>
+	public enum LogLevel
+	{
+		Info = 0,
+		Debug = 1,
+		Warning = 2,
+		Error = 3
+	}
+	#endregion
 
 	public class LogEntry
 	{

@@ -305,6 +305,13 @@ public partial class Display {
 	}
 
 	/// <summary>
+	/// The short name the parts call ExecuteTask by.
+	/// </summary>
+	public static bool d(AppInfo task) {
+		return Display.ExecuteTask(task);
+	}
+
+	/// <summary>
 	/// 遇到指定状态时停止重试
 	/// </summary>
 	private static void StopRetryOnFatal(AppInfo task) {

@@ -60,6 +60,10 @@ public class EventHub
         }
     }
 
+    // The names the other parts call the hub and its queues by.
+    public static EventHub a { get { return Instance; } }
+    public static EventHub Current { get { return Instance; } }
+
     public Display Default
     {
         get

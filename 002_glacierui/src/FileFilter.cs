@@ -105,6 +105,12 @@ public abstract class FileFilter
 
   protected FileFilterComparisonType comparisonType = FileFilterComparisonType.Equals;
 
+  // The names the other parts call these by.
+  protected FileFilterComparisonType Comparison { get { return comparisonType; } }
+  public bool Enabled { get { return isInverted; } }
+  public string UseSecurity { get { return TypeName; } }
+  public string Name { get { return ComparisonName; } }
+
   private static int nextId;
   private int id;
   protected FileFilterType filterType;

@@ -27,4 +27,7 @@ public class HashHelper
 	/// Checks only the length of 32, not that the characters are hex digits.
 	/// </summary>
 	public static bool IsValidMd5Hex(string str){return !string.IsNullOrEmpty(str) && 32==str.Length;}
+
+	// The name another part calls it by.
+	public static string ComputeHexHash(string a_data){return ComputeMd5Hex(a_data);}
 }

@@ -20,6 +20,10 @@ public abstract class PhoneNumberFormats
     /// <summary>
     /// Returns a copy, so callers can enumerate it while another thread replaces the list.
     /// </summary>
+    // The names another part calls the two lists by.
+    public FileFilter[] Selections { get { return PrimaryEntries; } }
+    public FileFilter[] TemporarySelections { get { return SecondaryEntries; } }
+
     public FileFilter[] PrimaryEntries
     {
         get
@@ -159,7 +163,7 @@ public abstract class PhoneNumberFormats
         sb.AppendFormat(StringTable2.a(20269), secondaryElement);
         sb.AppendFormat(StringTable2.a(20269), rootElement);
         // Writes through a second path built from filePath before the target file.
-        FileWriter.WriteFileWithAttributes(filePath + StringTable2.a(21789), filePath, sb.ToString());
+        FileWriter.SaveTextFile(filePath + StringTable2.a(21789), filePath, sb.ToString());
     }
 
     /// <summary>

@@ -125,8 +125,9 @@ public class SettingNode {
     public string ToXmlString() {
         // Text takes precedence, so a node with both text and children writes only its text.
         if (!string.IsNullOrEmpty(Text)) {
-            // Key is written unescaped and must be a valid element name.
-            return string.Format("<{0}>{1}</{0}>", Key, SecurityElement.Escape(Text));
+            // Key is written unescaped and must be a valid element name. The value goes in an
+            // attribute, where LoadXml reads it back.
+            return string.Format("<{0} value=\"{1}\" />", Key, SecurityElement.Escape(Text));
         }
 
         if (children.Count > 0) {
@@ -144,6 +145,27 @@ public class SettingNode {
         // from the output.
         return null;
     }
+    #region Names the other parts call a setting by
+    public string djh { get { return Key; } }
+    public string a { get { return Value; } set { Value = value; } }
+    public string StringValue { get { return Value; } set { Value = value; } }
+    public int fj_ { get { return IntValue; } set { IntValue = value; } }
+    public int ga_ { get { return IntValue; } set { IntValue = value; } }
+    public int int_Value { get { return IntValue; } set { IntValue = value; } }
+    public long fk_ { get { return LongValue; } set { LongValue = value; } }
+    public long gb_ { get { return LongValue; } set { LongValue = value; } }
+    public bool fl_ { get { return BoolValue; } set { BoolValue = value; } }
+    public bool gc_ { get { return BoolValue; } set { BoolValue = value; } }
+    public bool bool_Value { get { return BoolValue; } set { BoolValue = value; } }
+    public string d() { return ToXmlString(); }
+    public void e(XmlNode xml) { LoadXml(xml); }
+    public void b(SettingNode node) { AddChild(node); }
+    public void Add(SettingNode node) { AddChild(node); }
+    public void Save(SettingNode node) { AddChild(node); }
+    public SettingNode c(string name) { return FindChild(name); }
+    public SettingNode Get(string name) { return FindChild(name); }
+    #endregion
+
     public void LoadXml(XmlNode xml) {
         if (xml == null) {
             return;

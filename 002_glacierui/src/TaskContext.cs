@@ -36,7 +36,7 @@ public class TaskContext
             // therefore treats an unset key as that name.
             if (this.keyBytes == null || this.keyBytes.Length == 0)
             {
-                return NameFormatter.SelectedAccount.DefaultRegionName;
+                return NameFormatter.SelectedAccount.DefaultRegionCode;
             }
             return TaskContext.encoding.GetString(this.keyBytes);
         }
@@ -107,6 +107,16 @@ public class TaskContext
     {
         return string.Format(StringTable2.a(9307), this.Value, this.Key);
     }
+
+    // The names the other parts call the pair by: 001 (TextPair) FirstValue/SecondValue, 003 Primary/Secondary,
+    // and the short names a (the region) and b (the vault).
+    public string FirstValue { get { return this.Key; } set { this.Key = value; } }
+
+    public string SecondValue { get { return this.Value; } set { this.Value = value; } }
+
+    public string a { get { return this.Key; } set { this.Key = value; } }
+
+    public string b { get { return this.Value; } set { this.Value = value; } }
 
     private byte[] keyBytes;
 

@@ -74,4 +74,9 @@ public static class TimeConverter
   {
     return time.ToUniversalTime().ToString(StringTable2.a(24462), System.Globalization.CultureInfo.InvariantCulture);
   }
+
+  // The names another part calls these by.
+  public static void SyncServerTime(string value) { ParseBaseTime(value); }
+  public static DateTime ApplyServerOffset(DateTime time) { return ApplyOffset(time); }
+  public static DateTime ParseUtcCompact(string value) { return ParseCompactStamp(value); }
 }

@@ -86,7 +86,7 @@ public class CrashReporter
         }
         catch (Exception cEx)
         {
-            q.a(cEx.ToString());
+            EventLogWriter.WriteEvent(cEx.ToString());
         }
 
         // The diagnostic report is added only after the logger call, so only the file and the
@@ -100,7 +100,7 @@ public class CrashReporter
         }
         catch (Exception exs)
         {
-            q.a(exs.ToString());
+            EventLogWriter.WriteEvent(exs.ToString());
         }
 
         // Windows are shown only in an interactive session, so a service or a session without a

@@ -301,7 +301,7 @@ public class PersistentForm : Form
 					}
 					catch (InvalidOperationException ex)
 					{
-						Log.ErrorLog.WriteWarning(ex.ToString());
+						Log.ErrorLog.Error(ex.ToString());
 					}
 				}
             }
@@ -338,7 +338,7 @@ public class PersistentForm : Form
 		}
 		catch (Exception e)
 		{
-			Log.ErrorLog.WriteException(e.ToString());
+			Log.ErrorLog.Fatal(e.ToString());
 		}
 
 		AppSettings2.AppContext.SettingsStore.Save(element);

@@ -16,7 +16,7 @@ internal static class Program
     {
         try
         {
-            Diagnostics2.a();
+            CrashReporter.RegisterHandlers();
             // True means a command ran, so the main window is never shown.
             bool RunArgument = ProcessCommands(args);
             if (RunArgument)
@@ -39,7 +39,7 @@ internal static class Program
         }
         catch (Exception ex)
         {
-            Diagnostics2.d(ex);
+            CrashReporter.LogException(ex);
         }
 
     }
@@ -63,7 +63,7 @@ internal static class Program
         }
         if (StringTable.a(18939) == a[0])
         {
-            ActivationResponse.a();
+            ActivationResponse.ResetSecrets();
             return true;
         }
 
@@ -71,10 +71,10 @@ internal static class Program
     }
     private static void LogoutFromCommandLine()
     {
-        ActivationClient.d(new ActivationResponse(2, null));
+        ActivationClient.d(new ActivationResponse(ActivationResponse.ActivationMode.Ping, null));
     }
     private static void _Writer(string a)
     {
-        File.WriteAllText(a, ActivationResponse.gd_);
+        File.WriteAllText(a, ActivationResponse.InstallId);
     }
 }

@@ -4,22 +4,17 @@ namespace glacier_ui.Properties {
     using System.Drawing;
     using System.Globalization;
 
-    [GeneratedCode("System.Resources.Tools.StronglyTypedResourceBuilder", "2.0.0.0")]
-    internal sealed class Resources {
-        private static System.Resources.ResourceManager resourceMan;
-        private static CultureInfo resourceCulture;
-
-        internal Resources() {
-        }
+    internal sealed partial class Resources {
+        private static System.Resources.ResourceManager resourceMan2;
 
         [EditorBrowsable(EditorBrowsableState.Advanced)]
         internal static System.Resources.ResourceManager ResourceManager {
             get {
-                if (object.ReferenceEquals(resourceMan, null)) {
+                if (object.ReferenceEquals(resourceMan2, null)) {
                     System.Resources.ResourceManager temp = new System.Resources.ResourceManager(global::StringTable2.a(60250), typeof(Resources).Assembly);
-                    resourceMan = temp;
+                    resourceMan2 = temp;
                 }
-                return resourceMan;
+                return resourceMan2;
             }
         }
 

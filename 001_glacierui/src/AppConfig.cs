@@ -1,0 +1,96 @@
+using System;
+
+/// <summary>
+/// The program's settings, kept in one encrypted file in the settings folder. Each stored value is
+/// a SavedSetting field, which PersistentSettings writes and reads by reflection; the typed
+/// properties read those fields. The other parts reach the same values through AppSettings,
+/// AppSettings2 and AppContext3.
+/// </summary>
+public class AppConfig : PersistentSettings
+{
+    private static readonly object instanceLock = new object();
+
+    private static volatile AppConfig defaultEntry;
+
+    public static AppConfig DefaultEntry
+    {
+        get
+        {
+            if (defaultEntry == null)
+            {
+                lock (instanceLock)
+                {
+                    if (defaultEntry == null)
+                    {
+                        defaultEntry = new AppConfig();
+                    }
+                }
+            }
+            return defaultEntry;
+        }
+    }
+
+    // Licence: the stored key and answer, the install id, and the network cards it was bound to.
+    public SavedSetting s = new SavedSetting("Licence", "");
+    public SavedSetting t = new SavedSetting("InstallId", "");
+    public SavedSetting macs = new SavedSetting("MacAddresses", "");
+
+    // Proxy: mode (0 none, 1 system, 2 manual), host, port, whether credentials are sent, user,
+    // password, domain.
+    public SavedSetting proxyMode = new SavedSetting("ProxyMode", 0);
+    public SavedSetting m = new SavedSetting("ProxyHost", "");
+    public SavedSetting n = new SavedSetting("ProxyPort", 8080);
+    public SavedSetting o = new SavedSetting("ProxyAuthentication", false);
+    public SavedSetting p = new SavedSetting("ProxyUser", "");
+    public SavedSetting q = new SavedSetting("Password", "");
+    public SavedSetting r = new SavedSetting("ProxyDomain", "");
+
+    // Requests: retries per request, seconds between retries, plain http instead of https.
+    public SavedSetting retryCount = new SavedSetting("RetryCount", 3);
+    public SavedSetting retryDelay = new SavedSetting("RetryDelay", 5);
+    public SavedSetting plainHttp = new SavedSetting("PlainHttp", false);
+
+    // Log: written to the daily file; level filter (0 all, 1 no warnings, 2 errors only).
+    public SavedSetting logToFile = new SavedSetting("LogToFile", true);
+    public SavedSetting logLevel = new SavedSetting("LogLevel", 0);
+
+    // Workers of the job queues: uploads; archive jobs; inventory and downloads.
+    public SavedSetting ac = new SavedSetting("UploadWorkers", 2);
+    public SavedSetting ad = new SavedSetting("JobWorkers", 2);
+    public SavedSetting ae = new SavedSetting("DownloadWorkers", 2);
+
+    // Window sizes, positions, column widths and splitters, one child per window.
+    public SavedSetting aa = new SavedSetting("Layout", (string)null);
+
+    private AppConfig() : base("settings")
+    {
+    }
+
+    public ChunkState b
+    {
+        get { return (ChunkState)this.proxyMode.IntValue; }
+    }
+
+    public int d { get { return this.ac.IntValue; } }
+
+    public int e { get { return this.ad.IntValue; } }
+
+    public int f { get { return this.ae.IntValue; } }
+
+    public string[] MacAddresses
+    {
+        get
+        {
+            return string.IsNullOrEmpty(this.macs.Value) ? null : this.macs.Value.Split(';');
+        }
+        set
+        {
+            this.macs.Value = value == null ? "" : string.Join(";", value);
+        }
+    }
+
+    public string ReadSettings()
+    {
+        return this.SerializeToString();
+    }
+}

@@ -1,0 +1,31 @@
+// One thing under several names: the three parts call the same classes by different names.
+// Each line points one name at the class that is built.
+global using DownloadJob = AppInfo;
+global using StorageProvider = GlacierAccount;
+global using TextPair = TaskContext;
+global using ActivationResponse = ActivationCheck;
+global using ActivationClient = Display;
+global using WorkerPool = Display;
+global using Logger = Diagnostics2;
+global using Log = Diagnostics2;
+global using MessageTexts = UiText;
+global using SavedSetting = SettingNode;
+global using ReportStrings = UiText;
+global using BugReportForm = BytePayloadPost;
+global using DiagnosticReport = SystemReporter;
+global using FileHelper = FileSystemHelper;
+global using AppPaths = PersistentSettings;
+global using ChannelEvents = SettingNode;
+global using NameFormatter = ProxyStore;
+global using Entry = XmlEntry;
+global using Result = EntryRecord;
+global using StateHub = EventHub;
+global using FolderInfo = Catalog;
+global using FileEntry = CatalogEntry;
+global using FileWriter = PathHelper;
+global using StoredValue = FileRecord;
+global using ServerTime = TimeConverter;
+global using PatternHost = PhoneNumberFormats;
+global using LocalStore = PhoneNumberData;
+global using FormWatcher = ShortcutRegistry;
+global using LayoutController = ShortcutRegistry;
