@@ -43,3 +43,19 @@ public static class HiddenStrings
 {
     public static string Placeholder(int id) { return "s" + id; }
 }
+
+/// <summary>
+/// The hidden texts that one part reads by name; each gives its own name.
+/// </summary>
+public static class Locale
+{
+    public static string CommonProgress_0C { get { return nameof(CommonProgress_0C); } }
+    public static string Common_Progress_0 { get { return nameof(Common_Progress_0); } }
+    public static string Glacier_VaultList_0C { get { return nameof(Glacier_VaultList_0C); } }
+    public static string VaultContentsDownloader_FSAA3_0C { get { return nameof(VaultContentsDownloader_FSAA3_0C); } }
+    public static string VaultDownloader_CDF3_0 { get { return nameof(VaultDownloader_CDF3_0); } }
+    public static string VaultDownloader_RVC3_0C { get { return nameof(VaultDownloader_RVC3_0C); } }
+    public static string VaultDownloader_RVC3_1C { get { return nameof(VaultDownloader_RVC3_1C); } }
+    public static string VaultsDownloaded_0 { get { return nameof(VaultsDownloaded_0); } }
+    public static string Vaults_0 { get { return nameof(Vaults_0); } }
+}

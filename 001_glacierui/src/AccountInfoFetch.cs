@@ -16,6 +16,10 @@ public class AccountInfoFetch : DownloadJob
         }
     }
 
+    // The names another part calls the archive's name by.
+    public string ArchiveId { get { return this.name; } }
+    public string a { get { return this.name; } }
+
     protected override void AssignStatus()
     {
         Status = string.Format(StringTable.a(61737), this.cj.b, this.ck.Text, this.name);

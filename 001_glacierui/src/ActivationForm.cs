@@ -23,8 +23,8 @@ public partial class ActivationForm : PersistentForm
             {
                 workers = new WorkerPool(1);
                 FormClosing += Stop_workers_on_closing;
-                workers.JobCompleted += new WorkerPool.JobCallback(On_job_completed);
-                workers.Idle += new WorkerPool.IdleCallback(On_workers_idle);
+                workers.JobCompleted += new WorkerPool.TaskHandler(On_job_completed);
+                workers.Idle += new WorkerPool.IdleHandler(On_workers_idle);
             }
             return workers;
         }
@@ -46,7 +46,7 @@ public partial class ActivationForm : PersistentForm
         // thread and returns at once.
         if (InvokeRequired)
         {
-            BeginInvoke(new WorkerPool.JobCallback(On_job_completed), job);
+            BeginInvoke(new WorkerPool.TaskHandler(On_job_completed), job);
             return;
         }
         Mutex_busy_buttons(true);
@@ -56,7 +56,7 @@ public partial class ActivationForm : PersistentForm
     {
         if (InvokeRequired)
         {
-            BeginInvoke(new WorkerPool.IdleCallback(On_workers_idle));
+            BeginInvoke(new WorkerPool.IdleHandler(On_workers_idle));
             return;
         }
         // Controls are enabled again only when the pool reports Idle.
@@ -66,7 +66,7 @@ public partial class ActivationForm : PersistentForm
     private void Start_activation(string key)
     {
         var check = new ActivationCheck(ActivationCheck.ActivationMode.Remote, key);
-        ((DownloadJob)check).a += new DownloadJob.CompletionCallback(On_activation_finished);
+        ((DownloadJob)check).a += new DownloadJob.ItemEventHandler(On_activation_finished);
         Workers.g(check);
         Print_status(BusyText);
     }
@@ -75,7 +75,7 @@ public partial class ActivationForm : PersistentForm
     {
         if (InvokeRequired)
         {
-            BeginInvoke(new DownloadJob.CompletionCallback(On_activation_finished), job);
+            BeginInvoke(new DownloadJob.ItemEventHandler(On_activation_finished), job);
             return;
         }
         // Only a job that ends in the Aborted stage goes on to read the server's answer; any other
@@ -121,7 +121,7 @@ public partial class ActivationForm : PersistentForm
     private void Start_ping()
     {
         var check = new ActivationCheck(ActivationCheck.ActivationMode.Ping, null);
-        ((DownloadJob)check).a += new DownloadJob.CompletionCallback(On_ping_finished);
+        ((DownloadJob)check).a += new DownloadJob.ItemEventHandler(On_ping_finished);
         Workers.g(check);
         Print_status(BusyText);
     }
@@ -130,7 +130,7 @@ public partial class ActivationForm : PersistentForm
     {
         if (InvokeRequired)
         {
-            BeginInvoke(new DownloadJob.CompletionCallback(On_ping_finished), job);
+            BeginInvoke(new DownloadJob.ItemEventHandler(On_ping_finished), job);
             return;
         }
         if (job.a != UploadStage.Aborted)

@@ -59,6 +59,40 @@ public class AppConfig : PersistentSettings
     public SavedSetting ad = new SavedSetting("JobWorkers", 2);
     public SavedSetting ae = new SavedSetting("DownloadWorkers", 2);
 
+    // Uploads: size of one part of a multipart upload; files above a size limit can be left to
+    // the parts instead of a single request.
+    public SavedSetting chunkSize = new SavedSetting("ChunkSize", "1048576");
+    public SavedSetting djo = new SavedSetting("LimitSingleUploads", false);
+    public SavedSetting djp = new SavedSetting("SingleUploadLimit", "104857600");
+
+    // Retrievals: split big archives into parts of this size; minutes between job-status checks;
+    // minutes between checks of a retrieval that waits for its time.
+    public SavedSetting splitRetrievals = new SavedSetting("SplitRetrievals", false);
+    public SavedSetting partSize = new SavedSetting("PartSize", "1073741824");
+    public SavedSetting af = new SavedSetting("PollMinutes", 15);
+    public SavedSetting recheckMinutes = new SavedSetting("RecheckMinutes", 15);
+
+    // Bandwidth limit: on or off, and kilobytes per second.
+    public SavedSetting djm = new SavedSetting("LimitBandwidth", false);
+    public SavedSetting djn = new SavedSetting("BandwidthLimit", 16);
+
+    // The region shown by default; the last folders files were picked from and saved to.
+    public SavedSetting aj = new SavedSetting("Region", "");
+    public SavedSetting uploadFolder = new SavedSetting("UploadFolder", "");
+    public SavedSetting downloadFolder = new SavedSetting("DownloadFolder", "");
+
+    // A limit on retrievals: on (1) or off (0), and the megabytes allowed.
+    public SavedSetting retrievalLimit = new SavedSetting("LimitRetrievals", 0);
+    public SavedSetting retrievalLimitSize = new SavedSetting("RetrievalLimit", 100);
+
+    // Daily check for a newer version, and the day of the month it last ran.
+    public SavedSetting checkForUpdates = new SavedSetting("CheckForUpdates", true);
+    public SavedSetting lastCheckDay = new SavedSetting("LastCheckDay", 0);
+
+    // Seconds between refreshes of the transfer list; whether the path bar shows a text box.
+    public SavedSetting refreshInterval = new SavedSetting("RefreshInterval", 2);
+    public SavedSetting pathAsText = new SavedSetting("PathAsText", false);
+
     // Window sizes, positions, column widths and splitters, one child per window.
     public SavedSetting aa = new SavedSetting("Layout", (string)null);
 
@@ -69,6 +103,19 @@ public class AppConfig : PersistentSettings
     public ChunkState b
     {
         get { return (ChunkState)this.proxyMode.IntValue; }
+    }
+
+    /// <summary>
+    /// The folder where files are zipped before they are sent; made when it is missing.
+    /// </summary>
+    public string i
+    {
+        get
+        {
+            string folder = System.IO.Path.Combine(SettingsFolder, "cache");
+            FileSystemHelper.EnsureDirectory(folder);
+            return folder;
+        }
     }
 
     public int d { get { return this.ac.IntValue; } }

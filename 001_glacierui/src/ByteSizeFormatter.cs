@@ -59,4 +59,5 @@ public static class ByteSizeFormatter
 
     // The name another part calls it by.
     public static string FormatSize(long size, bool custom) { return Format(size, custom); }
+    public static string e(long size, bool custom) { return Format(size, custom); }
 }

@@ -13,6 +13,11 @@ public class Catalog
 	ASCIIEncoding encoding = new ASCIIEncoding();
 	public string Label;
 	public DateTime Created = DateTime.MinValue;
+
+	// The names another part calls these by.
+	public DateTime LastModified { get { return Created; } set { Created = value; } }
+	public long TotalLength { get { return TotalSize; } }
+	public CatalogEntry[] Items { get { return Snapshot; } }
 	List<CatalogEntry> entries = new List<CatalogEntry>();
 
 	/// <summary>
@@ -147,12 +152,9 @@ public class Catalog
 		Stream stream = File.Open(tempPath, FileMode.Create, FileAccess.Write, FileShare.Read);
 		try
 		{
-			string header = string.Format(@"
-""{0}"":""{1}"",
-""{0}"":""{2}"",
-""{0}"":{{",
-@"
-",
+			// The keys are the ones Load looks for: the description, the date, then the entries.
+			string header = string.Format("{{{0}\"__description__\":\"{1}\",{0}\"__date__\":\"{2}\",{0}\"__inventory__\":{{",
+"\r\n",
 Label,
 ServerTime.FormatUtcStamp(Created));
 			stream.Write(encoding.GetBytes(header), 0, encoding.GetByteCount(header));
@@ -161,16 +163,15 @@ ServerTime.FormatUtcStamp(Created));
 				for (int i = 0; i < entries.Count; i++)
 				{
 					CatalogEntry entry = entries[i];
-					string line = string.Format("{0}\"{1}\":{2}{3}",
+					string line = string.Format("{0}\"{1}\":{{\"N\":\"{1}\",\"T\":\"{2}\",\"D\":\"{3:o}\",\"S\":{4},\"H\":\"{5}\"}}{6}",
 						@"
 ",
 											entry.Name, entry.Info.Serialize(), entry.Modified, entry.Size, entry.Tag,
-											(i + 1 < entries.Count) ? "," : @"
-}");
+											(i + 1 < entries.Count) ? "," : "");
 					stream.Write(encoding.GetBytes(line), 0, encoding.GetByteCount(line));
 				}
 			}
-			string footer = "{0}";
+			string footer = "\r\n}}";
 			stream.Write(encoding.GetBytes(footer), 0, encoding.GetByteCount(footer));
 			stream.Close();
 		}
@@ -187,6 +188,12 @@ ServerTime.FormatUtcStamp(Created));
 	/// <summary>
 	/// Removes only the first entry with a matching name. An unknown name is only logged.
 	/// </summary>
+	// The name another part calls Remove by.
+	public void RemoveItem(string name)
+	{
+		Remove(name);
+	}
+
 	public void Remove(string name)
 	{
 		lock (entries)

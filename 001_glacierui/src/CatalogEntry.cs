@@ -8,6 +8,15 @@ public class CatalogEntry
 	public StoredValue Info = new StoredValue(null);
 	byte[] nameBytes;
 	public long Size;
+
+	// The names another part calls these by.
+	public StoredValue amu { get { return this.Info; } set { this.Info = value; } }
+	public StoredValue Record { get { return this.Info; } set { this.Info = value; } }
+	public StoredValue Metadata { get { return this.Info; } set { this.Info = value; } }
+	public bool HasRelatedExtension { get { return this.IsTemporary; } }
+	public long e { get { return this.Size; } set { this.Size = value; } }
+	public string dg_ { get { return this.Name; } set { this.Name = value; } }
+	public string b { get { return this.Tag; } set { this.Tag = value; } }
 	byte[] tagBytes;
 
 	/// <summary>

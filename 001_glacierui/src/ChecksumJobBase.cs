@@ -15,6 +15,19 @@ abstract public class ChecksumJobBase : DownloadJob
     protected CatalogEntry CurrentEntry = new CatalogEntry((string)null, new StoredValue((string)null));
     protected long UpdateCount = 1;
 
+    #region Names the other parts call these by
+    protected CatalogEntry UploadMetadata { get { return this.CurrentEntry; } }
+    protected System.Timers.Timer Ticker { get { return this.ProgressTimer; } }
+    protected void ResetProgress() { this.ResetState(); }
+    public CatalogEntry CurrentState { get { return this.EntryRecord; } }
+    protected byte[] ComputeMd5(FileStream stream, long length) { return this.ComputeFileHash(stream, length); }
+    protected byte[] ComputeTreeHash(FileStream stream, long length) { return this.ComputeChunkedHash(stream, length); }
+    public int bm_ { get { return this.BufferSize; } }
+    protected void c(Stream source, Stream destination, bool resetProgress) { this.CopyStream(source, destination, resetProgress); }
+    protected byte[] e(FileStream stream, long length) { return this.ComputeSha256(stream, length); }
+    public byte[] f(FileStream stream, long length) { return this.ComputeChunkedHash(stream, length); }
+    #endregion
+
     protected int BufferSize
     {
         get
@@ -268,7 +281,7 @@ abstract public class ChecksumJobBase : DownloadJob
     /// <summary>
     /// compute tree
     /// </summary>
-    private byte[] ComputeTreeHash(byte[][] level)
+    protected byte[] ComputeTreeHash(byte[][] level)
     {
         while (level.GetLength(0) > 1)
         {

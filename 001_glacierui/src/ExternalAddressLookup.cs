@@ -9,6 +9,9 @@ public class ExternalAddressLookup : NullTargetOperation
 {
     private string address = string.Empty;
 
+    // The name another part calls the answer by.
+    public string Result { get { return this.Address; } }
+
     public string Address
     {
         get

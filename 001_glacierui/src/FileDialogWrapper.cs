@@ -31,6 +31,11 @@ public class FileDialogWrapper
         dialog.CheckFileExists = false;
     }
 
+    // The names another part calls these by.
+    public string[] SelectedPaths { get { return FileNames; } }
+
+    public bool Show(IntPtr owner) { return ShowPicker(owner); }
+
     public bool ShowPicker(IntPtr owner)
     {
         bool result = false;

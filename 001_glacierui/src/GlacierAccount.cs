@@ -313,6 +313,12 @@ public abstract class GlacierAccount
 	public bool NeedsCredentials { get { return HasMissingCredentials; } }
 	public string Label { get { return label; } set { label = value; } }
 	public string GetRegionEndpoint(string region_code) { return GetApiEndpoint(region_code); }
+	public string e(string region_code) { return GetRegionName(region_code); }
+	public string ResolveRegion(string region_code) { return GetRegionName(region_code); }
+	public string FormatKey(string region_code) { return GetRegionName(region_code); }
+	public string lg { get { return label; } }
+	public float g(string region_code) { return GetCostOfDownload(ResultCode.Warning, region_code) / 1073741824f; }
+	public long l { get { return BytesUploadedInLifetime; } }
 	#endregion
 
 	private string _Password = kDefaultPassword;

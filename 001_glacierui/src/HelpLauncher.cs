@@ -2,6 +2,9 @@ using System.Windows.Forms;
 
 public class HelpLauncher
 {
+    // The name another part calls ShowHelpTopic by.
+    public static void ShowHelpFile(string fileName) { ShowHelpTopic(fileName); }
+
     public static void ShowHelpTopic(string fileName)
     {
         Help.ShowHelp(null, fileName);

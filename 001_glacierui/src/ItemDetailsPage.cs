@@ -368,7 +368,7 @@ public class ItemDetailsPage : TabPage
 		dictionary.Add(StringTable.Get(10763), StringTable.Get(10778));
 		this.UpdateRows(dictionary);
 		EntryFetcher fetcher = new EntryFetcher(record);
-		fetcher.Finished += new DownloadJob.CompletionCallback(this.OnJobFinished);
+		fetcher.Finished += new DownloadJob.ItemEventHandler(this.OnJobFinished);
 		this.Workers.Enqueue(fetcher);
 	}
 
@@ -382,7 +382,7 @@ public class ItemDetailsPage : TabPage
 		bool invokeRequired = this.listView.InvokeRequired;
 		if (invokeRequired)
 		{
-			this.listView.BeginInvoke(new DownloadJob.CompletionCallback(this.OnJobFinished), new object[]
+			this.listView.BeginInvoke(new DownloadJob.ItemEventHandler(this.OnJobFinished), new object[]
 			{
 				job
 			});

@@ -3,7 +3,7 @@ using System;
   public abstract class JobBase : ChecksumJobBase
   {
     public ErrorCallback OnError;
-    public DownloadJob.CompletionCallback ProgressChanged;
+    public DownloadJob.ItemEventHandler ProgressChanged;
 
     protected long LastReportTick;
 

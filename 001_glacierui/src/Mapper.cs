@@ -19,13 +19,19 @@ public static class Mapper {
         timer.Tick += (sender, args) => UpdateProgress();
         timer.Enabled = true;
     }
+    // The names another part calls these by: a job added, its bytes sent, the job done, all cleared.
+    public static void Add(DownloadJob job) { RegisterSession(job); }
+    public static void Refresh(DownloadJob job) { UpdateSentBytes(job); }
+    public static void Remove(DownloadJob job) { UpdateTotalBytes(job); }
+    public static void Reset() { ResetCache(); }
+
     public static void RegisterSession(DownloadJob job) {
         lock (progress) {
             // A job that is already registered keeps its counts, so registering it again does not
             // reset them.
             if (progress.ContainsKey(job.Id))
                 return;
-            progress.Add(job.Id, new long[2] { 0, job.TotalBytes });
+            progress.Add(job.Id, new long[2] { 0, job.Offset });
         }
     }
     public static void UpdateSentBytes(DownloadJob job) {
@@ -37,7 +43,7 @@ public static class Mapper {
     public static void UpdateTotalBytes(DownloadJob job) {
         lock (progress) {
             if (progress.ContainsKey(job.Id))
-                progress[job.Id][0] = job.TotalBytes;
+                progress[job.Id][0] = job.Offset;
         }
     }
     public static void ResetCache() {

@@ -182,6 +182,21 @@ public static class PathHelper  {
     return System.Uri.EscapeUriString(path).Replace(StringTable.a(22462), StringTable.a(57119)).Replace(StringTable.a(57187), StringTable.a(57185)).Replace(StringTable.a(57189), StringTable.a(57195));
   }
 
+  #region Names the other parts call the selection by
+  public static EntryRecord Context { get { return Root; } set { Root = value; } }
+  public static EntryRecord SelectedPage { get { return Root; } }
+  public static EntryRecord CurrentFolder { get { return Root; } set { Root = value; } }
+  public static string CurrentPath { get { return BasePath; } set { BasePath = value; } }
+  public static string aup { get { return BasePath; } }
+  public static Catalog Catalog { get { return activeHandler; } set { activeHandler = value; } }
+  public static CatalogEntry[] SelectedItems { get { return SelectedItemsArray; } }
+  public static bool HasItemSelection { get { return HasSelection; } }
+  public static string NormalizePath(string path) { return EnsureTrailingBackslash(path); }
+  public static string c(string path) { return EnsureTrailingBackslash(path); }
+  public static string f(string path) { return EscapeUrlPath(path); }
+  public static void g(string path, string destination, string text) { SaveTextFile(path, destination, text); }
+  #endregion
+
   public static void SaveTextFile(string path, string destination, string text) {
     // Any existing file at path is overwritten before the move.
     System.IO.File.WriteAllText(path, text);

@@ -14,6 +14,9 @@ public static class PendingFileCleaner
     private static Thread Thread = null;
     private static List<string> List = new List<string>();
 
+    // The name another part calls QueueForDeletion by.
+    public static void QueueDeletion(string path) { QueueForDeletion(path); }
+
     public static void QueueForDeletion(string path)
     {
         lock (Lock)

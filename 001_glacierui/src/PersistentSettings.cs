@@ -26,6 +26,7 @@ public abstract class PersistentSettings
     public static string StorageFolder { get { return SettingsFolder; } }
     public static string fx_ { get { return SettingsFolder; } }
     public static string AppDataFolder { get { return SettingsFolder; } }
+    public static string DataDirectory { get { return SettingsFolder; } }
 
     private string BackupFilePath
     {

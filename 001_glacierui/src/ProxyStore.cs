@@ -226,6 +226,12 @@ public static class ProxyStore {
     ReplaceProfiles(Profiles);
   }
 
-  // The name the other parts call the selected account by.
+  // The names the other parts call the store by.
   public static GlacierAccount SelectedAccount { get { return Selected; } }
+  public static GlacierAccount Catalog { get { return Selected; } }
+  public static GlacierAccount o_ { get { return Selected; } }
+  public static void Persist() { SaveProfiles(); }
+  public static GlacierAccount[] Providers { get { return Profiles; } }
+  public static GlacierAccount a(string label) { return FindProfile(label); }
+  public static void AddProvider(GlacierAccount account) { AddProfile(account); }
 }

@@ -34,9 +34,9 @@ public class ReferenceItem : DownloadJobBase {
       // An out-of-range source date only logs a warning. The file is already moved, so the task
       // still succeeds.
       try {
-         FileSystemHelper.SetLastWriteTime(fr_, this.State.Payload.cq_);
+         FileSystemHelper.SetLastWriteTime(fr_, this.StateData.Payload.cq_);
       } catch (ArgumentOutOfRangeException e) {
-         Logger.Instance.Error(StringTable.a(51984) + this.State.Payload.cq_ + StringTable.a(22486) + e.Message);
+         Logger.Instance.Error(StringTable.a(51984) + this.StateData.Payload.cq_ + StringTable.a(22486) + e.Message);
       }
 
       return true;

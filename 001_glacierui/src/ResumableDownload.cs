@@ -70,7 +70,7 @@ public class ResumableDownload : ZipSaveJob
         {
             return true;
         }
-        if (!this.ResetState())
+        if (!this.OkToRun())
         {
             // FinishSave runs before failure is reported.
             this.FinishSave();

@@ -19,8 +19,8 @@ public class TaskProcessingForm : PersistentForm
             if (this.workerPool == null)
             {
                 this.workerPool = new WorkerPool(1);
-                this.workerPool.JobCompleted += new WorkerPool.JobCallback(this.TaskProcessor_OnJobCompleted);
-                this.workerPool.Idle += new WorkerPool.IdleCallback(TaskProcessor_OnEmpty);
+                this.workerPool.JobCompleted += new WorkerPool.TaskHandler(this.TaskProcessor_OnJobCompleted);
+                this.workerPool.Idle += new WorkerPool.IdleHandler(TaskProcessor_OnEmpty);
                 FormClosing += new FormClosingEventHandler(this.TaskProcessingForm_FormClosing);
             }
             return this.workerPool;
@@ -36,7 +36,7 @@ public class TaskProcessingForm : PersistentForm
         {
             this.BeginInvoke
             (
-                new WorkerPool.JobCallback(this.TaskProcessor_OnJobCompleted),
+                new WorkerPool.TaskHandler(this.TaskProcessor_OnJobCompleted),
                 new object[] { job }
             );
             return;
@@ -44,7 +44,7 @@ public class TaskProcessingForm : PersistentForm
         else
         {
             // Attached on the UI thread so that status updates for this job reach the status bar.
-            job.a += new DownloadJob.CompletionCallback(this.Job_OnCompleted);
+            job.a += new DownloadJob.ItemEventHandler(this.Job_OnCompleted);
             UpdateStatusBar(job.Status);
         }
         // Runs only on the UI thread, because the worker-thread branch returns first.
@@ -58,7 +58,7 @@ public class TaskProcessingForm : PersistentForm
         {
             this.BeginInvoke
             (
-                new WorkerPool.JobCallback(this.Job_OnCompleted),
+                new WorkerPool.TaskHandler(this.Job_OnCompleted),
                 new object[] { job }
             );
         }
@@ -73,7 +73,7 @@ public class TaskProcessingForm : PersistentForm
         bool needEndInvoke = this.InvokeRequired;
         if (needEndInvoke == true)
         {
-            this.BeginInvoke(new WorkerPool.IdleCallback(TaskProcessor_OnEmpty));
+            this.BeginInvoke(new WorkerPool.IdleHandler(TaskProcessor_OnEmpty));
         }
         else
         {

@@ -162,7 +162,10 @@ public class UiText {
   public static string q { get { return Link13; } }
   public static string r { get { return Link14; } }
   public static string av { get { return Link32; } }
+  public static string ap { get { return Link29; } }
   public static string bb { get { return Link35; } }
+  public static string AccessDenied { get { return Link15; } }
+  public static string Label { get { return Link16; } }
   #endregion
 
   #region Names the other parts call these texts by
@@ -173,6 +176,9 @@ public class UiText {
   public static string DebugInfo { get { return Title; } }
   public static string ShortInfo { get { return Caption; } }
   public static string ChannelSuffix { get { return Title; } }
+  public static string edition { get { return ProductName; } }
+  public static string productName { get { return Publisher; } }
+  public static string Prefixed(string suffix) { return BuildLinkMessage(suffix); }
   public static string Compose(string topic, string extra) { return BuildMessage(topic, extra); }
   #endregion
 

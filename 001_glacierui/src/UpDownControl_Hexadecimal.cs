@@ -86,8 +86,8 @@ public class TextEntryForm :
             if (this.pool == null)
             {
                 this.pool = new WorkerPool(1);
-                this.pool.JobCompleted += new WorkerPool.JobCallback(this.OnJobCompleted);
-                this.pool.Idle += new WorkerPool.IdleCallback(this.OnPoolIdle);
+                this.pool.JobCompleted += new WorkerPool.TaskHandler(this.OnJobCompleted);
+                this.pool.Idle += new WorkerPool.IdleHandler(this.OnPoolIdle);
                 this.FormClosing += new FormClosingEventHandler(this.OnFormClosing);
             }
 			return this.pool;
@@ -102,11 +102,11 @@ public class TextEntryForm :
 	{
         if (this.InvokeRequired)
         {
-            this.BeginInvoke(new WorkerPool.JobCallback(this.OnJobCompleted), new object[] { job });
+            this.BeginInvoke(new WorkerPool.TaskHandler(this.OnJobCompleted), new object[] { job });
         }
         else
         {
-            job.Finished += new DownloadJob.CompletionCallback(this.OnJobFinished);
+            job.Finished += new DownloadJob.ItemEventHandler(this.OnJobFinished);
             this.LogStatus(job.Status);
             this.UpdateControlStates(true);
         }
@@ -119,7 +119,7 @@ public class TextEntryForm :
 	{
         if (this.InvokeRequired)
         {
-            this.BeginInvoke(new WorkerPool.JobCallback(this.OnJobFinished), new object[] { job });
+            this.BeginInvoke(new WorkerPool.TaskHandler(this.OnJobFinished), new object[] { job });
         }
         else if ("NoStatus" != job.ResultCode)
         {
@@ -135,7 +135,7 @@ public class TextEntryForm :
 	{
         if (this.InvokeRequired)
         {
-            this.BeginInvoke(new WorkerPool.IdleCallback(this.OnPoolIdle));
+            this.BeginInvoke(new WorkerPool.IdleHandler(this.OnPoolIdle));
         }
         else
         {
@@ -170,7 +170,7 @@ public class TextEntryForm :
 	private void ResolveDescription(TextPair entry)
 	{
 		CodeResolver resolver = new CodeResolver(entry);
-		resolver.Finished += new DownloadJob.CompletionCallback(this.OnDescriptionResolved);
+		resolver.Finished += new DownloadJob.ItemEventHandler(this.OnDescriptionResolved);
 		this.Pool.Enqueue(resolver);
 	}
 	
@@ -178,7 +178,7 @@ public class TextEntryForm :
 	{
 		if (this.InvokeRequired)
 		{
-			this.BeginInvoke(new DownloadJob.CompletionCallback(this.OnDescriptionResolved), new object[] { job });
+			this.BeginInvoke(new DownloadJob.ItemEventHandler(this.OnDescriptionResolved), new object[] { job });
 		} 
 		else
 		{
@@ -207,7 +207,7 @@ public class TextEntryForm :
 	private void SaveDescription(TextPair entry, string description)
     {
         SaveRequest request = new SaveRequest(entry, description);
-        request.Finished += new DownloadJob.CompletionCallback(this.OnSaveFinished);
+        request.Finished += new DownloadJob.ItemEventHandler(this.OnSaveFinished);
 		this.Pool.Enqueue(request);
 	}
 	
@@ -215,7 +215,7 @@ public class TextEntryForm :
     {
         if (this.InvokeRequired)
         {
-            this.BeginInvoke(new DownloadJob.CompletionCallback(this.OnSaveFinished), new object[] { job });
+            this.BeginInvoke(new DownloadJob.ItemEventHandler(this.OnSaveFinished), new object[] { job });
         }
         else
         {
@@ -234,7 +234,7 @@ public class TextEntryForm :
 	private void DeleteDescription(TextPair entry)
     {
         DeleteRequest request = new DeleteRequest(entry);
-        request.Finished += new DownloadJob.CompletionCallback(this.OnDeleteFinished);
+        request.Finished += new DownloadJob.ItemEventHandler(this.OnDeleteFinished);
 		this.Pool.Enqueue(request);
 	}
 	
@@ -242,7 +242,7 @@ public class TextEntryForm :
 	{
         if (this.InvokeRequired)
         {
-            this.BeginInvoke(new DownloadJob.CompletionCallback(this.OnDeleteFinished), new object[] { job });
+            this.BeginInvoke(new DownloadJob.ItemEventHandler(this.OnDeleteFinished), new object[] { job });
         }
         else
         {

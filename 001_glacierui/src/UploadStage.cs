@@ -3,6 +3,7 @@ public enum UploadStage
     Created,
     Preparing,
     Transferring,
+    Paused,
     Verifying,
     Assembling,
     Completed,

@@ -151,7 +151,7 @@ public abstract class ZipSaveJob : ChecksumJobBase
     {
         // Only an aborted job with an output path registers the entry. The path is handed on only
         // if that job succeeds.
-        if (this.a == UploadStage.Aborted && !string.IsNullOrEmpty(this.OutputPath))
+        if (this.Stage == UploadStage.Aborted && !string.IsNullOrEmpty(this.OutputPath))
         {
             CatalogEntry entry = new CatalogEntry(this.OutputPath, this.CurrentEntry.Info);
 
@@ -160,7 +160,7 @@ public abstract class ZipSaveJob : ChecksumJobBase
                 fw_ = this.fw_
             }))
             {
-                fs_.b.c(this.OutputPath);
+                fs_.Job.Remove(this.OutputPath);
             }
         }
 
@@ -182,6 +182,82 @@ public abstract class ZipSaveJob : ChecksumJobBase
 
         base.Cancel();
     }
+
+    /// <summary>
+    /// Makes the file that is sent. When the compression rules ask for compression or a password
+    /// for this file, the source is zipped into the cache folder with that level and password, and
+    /// the job sends the zip (ResolveFileName later queues it for deletion). Returns false when the
+    /// zip can't be made; a file that needs neither is sent as it is.
+    /// </summary>
+    public bool OkToRun()
+    {
+        string key;
+        CompressionRules.ResolveOptions(this.cj, this.ck.Text, out this.HasSource, out this.HasDestination, out this.compressionLevel, out key);
+        if (!this.HasSource && !this.HasDestination)
+        {
+            return true;
+        }
+        this.Overwrite = this.HasSource;
+        this.FlattenPaths = this.HasDestination;
+        this.Password = key;
+        this.IsRunning = true;
+        try
+        {
+            lock (saveLock)
+            {
+                this.cachedName = BuildCachePath(this.SourceFileName);
+                using (ZipFile zip = new ZipFile())
+                {
+                    zip.CompressionLevel = this.compressionLevel;
+                    if (this.HasDestination)
+                    {
+                        zip.Password = key;
+                    }
+                    zip.AddFile(this.SourceFileName, "");
+                    zip.SaveProgress += this.OnSaveProgress;
+                    zip.Save(this.cachedName);
+                }
+            }
+            if (this.cv)
+            {
+                return true;
+            }
+            this.fr_ = this.cachedName;
+            this.IsDirty = true;
+            return true;
+        }
+        catch (Exception ex)
+        {
+            this.fy_ = ex.GetType().ToString();
+            this.fz_ = ex.Message;
+            this.w(ex.ToString());
+            return false;
+        }
+        finally
+        {
+            this.IsRunning = false;
+        }
+    }
+
+    #region Names the other parts call these by
+    public Batch gl_ { get { return this.ChunkList; } set { this.ChunkList = value; } }
+    public Batch Options { get { return this.ChunkList; } set { this.ChunkList = value; } }
+    protected Batch azm { get { return this.Chunks; } }
+    public long azj { get { return this.BytesTotal; } set { this.BytesTotal = value; } }
+    public long azk { get { return this.BytesDone; } set { this.BytesDone = value; } }
+    public long azl { get { return this.BytesSkipped; } set { this.BytesSkipped = value; } }
+    public string p { get { return this.SourceFileName; } set { this.SourceFileName = value; } }
+    public new string o { get { return this.Password; } set { this.Password = value; } }
+    public bool n { get { return this.IsDirty; } set { this.IsDirty = value; } }
+    public string DisplayName { get { return this.SourceFileName; } set { this.SourceFileName = value; } }
+    public bool Compress { get { return this.Overwrite; } set { this.Overwrite = value; } }
+    public long AccessedTicks { get { return this.BytesSkipped; } set { this.BytesSkipped = value; } }
+    protected bool j { get { return this.IsRunning; } set { this.IsRunning = value; } }
+    public bool b() { return this.OkToRun(); }
+    public void c() { this.ApplyEntryOptions(); }
+    public void d() { this.FinishSave(); }
+    public void e() { this.ResolveFileName(); }
+    #endregion
 
     private void OnSaveProgress(Object sender, SaveProgressEventArgs e)
     {

@@ -441,8 +441,86 @@ public abstract class AppInfo
     }
 
     #region Names the other parts call these by
+    // The jobs of the first part.
+    public TaskContext cj { get { return this.config; } set { this.config = value; } }
+    public TaskContext Target { get { return this.config; } set { this.config = value; } }
     public bool cv { get { return this.isCancelRequested; } set { this.isCancelRequested = value; } }
     protected bool cw { get { return this.checkAccessKeys; } set { this.checkAccessKeys = value; } }
+    public FileRecord ck { get { return this.proxy; } set { this.proxy = value; } }
+    public CacheEntry fs_ { get { return this.context; } set { this.context = value; } }
+    public Display ci { get { return this.parentQueue; } set { this.parentQueue = value; } }
+    public object cp { get { return this.tag; } set { this.tag = value; } }
+    public StorageProvider fw_ { get { return this.Credentials; } set { this.Credentials = value; } }
+    public string fx_ { get { return this.CredentialsLabel; } }
+    public string fy_ { get { return this.Label; } set { this.Label = value; } }
+    public string ErrorCode { get { return this.Label; } set { this.Label = value; } }
+    public string fz_ { get { return this.Message; } set { this.Message = value; } }
+    public string ErrorMessage { get { return this.Message; } set { this.Message = value; } }
+    public long ga_ { get { return this.Progress; } set { this.Progress = value; } }
+    public long gb_ { get { return this.Total; } set { this.Total = value; } }
+    public long gc_ { get { return this.Offset; } set { this.Offset = value; } }
+    public string fr_ { get { return this.Body; } set { this.Body = value; } }
+    public string fo_ { get { return this.PayloadHash; } set { this.PayloadHash = value; } }
+    protected string h(string text) { return this.ComputeSha256(text); }
+    public void o(string name, string value) { this.AddQueryParam(name, value); }
+    public void r(string name, string value) { this.AddHeader(name, value); }
+    protected void v(string text) { this.LogInfo(text); }
+    protected void w(string text) { this.LogError(text); }
+    protected void x() { this.LogStatus(); }
+    protected void y(string text) { this.SetStatusAndLog(text); }
+    protected void z(string text) { this.SetErrorStatus(text); }
+
+    public UploadStage Stage { get { return (UploadStage)this.ConfigFilePath; } set { this.ConfigFilePath = (int)value; } }
+
+    // The jobs of the second part that derive from the upload bases.
+    public bool uc { get { return this.isCancelRequested; } set { this.isCancelRequested = value; } }
+    public bool isCompleted { get { return this.checkAccessKeys; } set { this.checkAccessKeys = value; } }
+    public long bk_ { get { return this.Offset; } set { this.Offset = value; } }
+    public string bg_ { get { return this.Label; } set { this.Label = value; } }
+    public string bh_ { get { return this.Message; } set { this.Message = value; } }
+    public string az_ { get { return this.Body; } set { this.Body = value; } }
+    public string aw_ { get { return this.PayloadHash; } set { this.PayloadHash = value; } }
+    public StorageProvider be_ { get { return this.Credentials; } set { this.Credentials = value; } }
+    public TaskContext to { get { return this.config; } set { this.config = value; } }
+    public FileRecord tq { get { return this.proxy; } set { this.proxy = value; } }
+    public Display tn { get { return this.parentQueue; } set { this.parentQueue = value; } }
+    public CacheEntry ba_ { get { return this.context; } set { this.context = value; } }
+    public long bi_ { get { return this.Progress; } set { this.Progress = value; } }
+    protected void u() { this.ClearHeaders(); }
+
+    public event ItemEventHandler a
+    {
+        add { this.Finished += value; }
+        remove { this.Finished -= value; }
+    }
+
+    // The jobs of the third part.
+    public int State { get { return this.ConfigFilePath; } set { this.ConfigFilePath = value; } }
+    public int Items { get { return this.ConfigFilePath; } set { this.ConfigFilePath = value; } }
+    public string Nonce { get { return this.PayloadHash; } set { this.PayloadHash = value; } }
+    protected string HashString(string text) { return this.ComputeSha256(text); }
+    public Display listener { get { return this.parentQueue; } set { this.parentQueue = value; } }
+    public FileRecord payload { get { return this.proxy; } set { this.proxy = value; } }
+    public string RequestLabel { get { return this.Label; } set { this.Label = value; } }
+    public string RequestTarget { get { return this.Message; } set { this.Message = value; } }
+    public long TransferredBytes { get { return this.Progress; } set { this.Progress = value; } }
+    public long ByteLimit { get { return this.Offset; } set { this.Offset = value; } }
+    public long SentBytes { get { return this.Progress; } set { this.Progress = value; } }
+    public string StatusDescription { get { return this.StatusText; } }
+    public static bool accessKeysFailed { get { return AppInfo.accessKeysInvalid; } set { AppInfo.accessKeysInvalid = value; } }
+    public void Reset() { this.Complete(); }
+    public bool isStopping { get { return this.isCancelRequested; } set { this.isCancelRequested = value; } }
+    protected bool isEnabled { get { return this.checkAccessKeys; } set { this.checkAccessKeys = value; } }
+    public CacheEntry ResponseHandler { get { return this.context; } set { this.context = value; } }
+    public long TotalBytes { get { return this.Total; } set { this.Total = value; } }
+    protected void SetStatusAndLogInfo(string text) { this.SetStatusAndLog(text); }
+    protected void SetStatusAndLogError(string text) { this.SetErrorStatus(text); }
+
+    public event ItemEventHandler Completed
+    {
+        add { this.Finished += value; }
+        remove { this.Finished -= value; }
+    }
     #endregion
 
     public virtual string Status

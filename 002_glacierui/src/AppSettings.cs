@@ -38,6 +38,10 @@ public class AppSettings
     public int RightMargin { get { return Store.ae.IntValue; } }
     public SettingNode RightMarginValue { get { return Store.ae; } }
 
+    // Retrievals: limit on or off, megabytes allowed.
+    public SettingNode Offset { get { return Store.retrievalLimit; } }
+    public SettingNode PageSize { get { return Store.retrievalLimitSize; } }
+
     // Log: written to file, level filter.
     public SettingNode Compress { get { return Store.logToFile; } }
     public int WorkerCount { get { return Store.logLevel.IntValue; } }

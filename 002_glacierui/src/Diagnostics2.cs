@@ -406,6 +406,7 @@ public sealed class Diagnostics2
 	public void p(string message) { this.ErrorReporter(message); }
 	public void Ignore(string message) { this.ErrorReporter(message); }
 	public void DebugLog(string message) { this.Error(message); }
+	public void Write(string message) { this.Error(message); }
 	public void InfoWithInt(string format, int number) { this.InfoWithNumber(format, number); }
 	public void InfoWithTwoArgs(string format, string arg1, string arg2) { this.InfoWithArgs(format, arg1, arg2); }
 

@@ -304,12 +304,26 @@ public partial class Display {
 		return result;
 	}
 
-	/// <summary>
-	/// The short name the parts call ExecuteTask by.
-	/// </summary>
-	public static bool d(AppInfo task) {
-		return Display.ExecuteTask(task);
+	#region Names the other parts call the queue by
+	public static bool d(AppInfo task) { return Display.ExecuteTask(task); }
+	public static bool ProcessJob(AppInfo task) { return Display.ExecuteTask(task); }
+	public void Submit(AppInfo task) { this.Enqueue(task); }
+	public void Send(AppInfo task) { this.Enqueue(task); }
+	public void g(AppInfo task) { this.Enqueue(task); }
+	public void Add(AppInfo task) { this.Enqueue(task); }
+	public long a { get { return this.QueuedCount; } }
+	public long b { get { return this.MaxThreads; } }
+	public void Flush() { this.RemoveFinished(); }
+	public void Connect() { this.CancelAll(); }
+	public void Stop() { this.CancelAll(); }
+	public bool IsConnected { get { return this.IsAccepting; } }
+	public int JobFailed { get { return this.MaxThreads; } set { this.MaxThreads = value; } }
+
+	public event TaskHandler ConnectionOpened {
+		add { this.TaskQueued += value; }
+		remove { this.TaskQueued -= value; }
 	}
+	#endregion
 
 	/// <summary>
 	/// 遇到指定状态时停止重试

@@ -63,6 +63,20 @@ public class EventHub
     // The names the other parts call the hub and its queues by.
     public static EventHub a { get { return Instance; } }
     public static EventHub Current { get { return Instance; } }
+    public Display Primary { get { return this.Default; } }
+    public Display Secondary { get { return this.Fallback; } }
+    public Display Tertiary { get { return this.Backup; } }
+    public Display Quaternary { get { return this.Third; } }
+    public Display Quinary { get { return this.Fourth; } }
+    public Display Senary { get { return this.Extra; } }
+    public Display PrimaryChannel { get { return this.Default; } }
+    public Display FallbackChannel { get { return this.Fallback; } }
+    public Display TertiaryChannel { get { return this.Backup; } }
+    public Display ReserveChannel { get { return this.Third; } }
+    public Display ArchiveChannel { get { return this.Fourth; } }
+
+    public event ChangeHandler ClientCreated { add { this.QueueCreated += value; } remove { this.QueueCreated -= value; } }
+    public event ChangeHandler PoolCreated { add { this.QueueCreated += value; } remove { this.QueueCreated -= value; } }
 
     public Display Default
     {

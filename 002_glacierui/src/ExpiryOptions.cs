@@ -25,6 +25,11 @@ public class ExpiryOptions
 
     public string Id;
 
+    // The names another part calls these by.
+    public bool IsEnabled { get { return this.FirstFlag; } set { this.FirstFlag = value; } }
+    public bool IsDeleted { get { return this.SecondFlag; } set { this.SecondFlag = value; } }
+    public string Token { get { return this.Id; } set { this.Id = value; } }
+
     public long Size;
 
     public ExpiryOptions()
@@ -80,6 +85,17 @@ public class ExpiryOptions
         root.Size = long.Parse(text.Substring(SizeOffset));
 
         return root;
+    }
+
+    // The name another part calls Clear by.
+    public void Reset()
+    {
+        this.Clear();
+    }
+
+    public void d()
+    {
+        this.Clear();
     }
 
     public void Clear()

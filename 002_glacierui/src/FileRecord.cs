@@ -21,8 +21,15 @@ public class FileRecord
 			this._FilePath = value;
 		}
 	}
-	// The name another part calls the path by.
+	// The names the other parts call these by.
 	public string Text { get { return this.Content; } set { this.Content = value; } }
+	public string dh_ { get { return this.Content; } set { this.Content = value; } }
+	public string cl_ { get { return this.Content; } set { this.Content = value; } }
+	public ExpiryOptions Tag { get { return this.Options; } set { this.Options = value; } }
+	public DateTime Timestamp { get { return this.Expiry; } set { this.Expiry = value; } }
+	public string Name { get { return this.Content; } set { this.Content = value; } }
+	public ExpiryOptions aeb { get { return this.Options; } set { this.Options = value; } }
+	public string a() { return this.Serialize(); }
 
 	public DateTime Expiry = DateTime.MinValue;
 	public ExpiryOptions Options = new ExpiryOptions();

@@ -6,7 +6,7 @@ using System.Net;
 /// Base for a job that uploads one part of a local file, starting at StartOffset and running for
 /// bk_ bytes, as a single request.
 /// </summary>
-public abstract class FileUploadJob : global::RemoteTask
+public abstract class FileUploadJob : RemoteTask
 {
     protected long StartOffset;
 
@@ -83,7 +83,7 @@ public abstract class FileUploadJob : global::RemoteTask
         {
             return true;
         }
-        HttpWebRequest request = !gl_.dm_ ? base.GetRequest(StringTable2.a(51567), StringTable2.a(56558)) : base.GetRequest(StringTable2.a(51781), StringTable2.a(56551) + global::gl_.ank);
+        HttpWebRequest request = !gl_.dm_ ? base.GetRequest(StringTable2.a(51567), StringTable2.a(56558)) : base.GetRequest(StringTable2.a(51781), StringTable2.a(56551) + gl_.ank);
         request.ContentLength = bk_;
         request.Timeout = -1;
         using (FileStream source = FileHelper.OpenForRead(az_))

@@ -12,7 +12,7 @@ public class Options
 			SettingNode modeNode = parent.FindChild(StringTable2.a(32447));
 			if ((object)modeNode != null)
 			{
-				string modeText = modeNode.Changed;
+				string modeText = modeNode.Value;
 				string modeValue = modeText;
 				if (!(modeValue == StringTable2.a(32427)))
 				{
@@ -100,4 +100,7 @@ public class Options
 	public bool Visible = false;
 	public bool Expanded = false;
 	public bool Selected = false;
+
+	// The name another part calls Selected by.
+	public bool SkipTitles { get { return this.Selected; } set { this.Selected = value; } }
 }

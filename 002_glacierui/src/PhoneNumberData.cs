@@ -9,6 +9,9 @@ public class PhoneNumberData : PhoneNumberFormats
     /// <summary>
     /// Double-checked locking on a volatile field creates one instance, so the file is read once.
     /// </summary>
+    // The name another part calls the store by.
+    public static PhoneNumberData Default { get { return Instance; } }
+
     public static PhoneNumberData Instance
     {
         get

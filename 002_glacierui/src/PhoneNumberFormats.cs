@@ -91,6 +91,9 @@ public abstract class PhoneNumberFormats
         Save();
     }
 
+    // The name another part calls IsAllowed by.
+    public bool IsValid(string path) { return IsAllowed(path); }
+
     /// <summary>
     /// Only inverted entries are consulted here. If the primary list has any, the path must match
     /// at least one of them: two inverted entries matching neither gives false. A matching inverted

@@ -157,6 +157,9 @@ public class SettingNode {
     public bool fl_ { get { return BoolValue; } set { BoolValue = value; } }
     public bool gc_ { get { return BoolValue; } set { BoolValue = value; } }
     public bool bool_Value { get { return BoolValue; } set { BoolValue = value; } }
+    public int fn_ { get { return IntValue; } set { IntValue = value; } }
+    public long fo_ { get { return LongValue; } set { LongValue = value; } }
+    public bool fp_ { get { return BoolValue; } set { BoolValue = value; } }
     public string d() { return ToXmlString(); }
     public void e(XmlNode xml) { LoadXml(xml); }
     public void b(SettingNode node) { AddChild(node); }

@@ -118,6 +118,12 @@ public class TaskContext
 
     public string b { get { return this.Value; } set { this.Value = value; } }
 
+    public string Label { get { return this.Value; } set { this.Value = value; } }
+
+    public string VaultName { get { return this.Value; } set { this.Value = value; } }
+
+    public string Region { get { return this.Key; } set { this.Key = value; } }
+
     private byte[] keyBytes;
 
     private byte[] valueBytes;

@@ -16,6 +16,10 @@ public class TreeNode2
 	private TreeNode2 parent;
 	private List<TreeNode2> children = new List<TreeNode2>();
 	public TreeNode2 Target;
+
+	// The names another part calls Target and Description by.
+	public TreeNode2 Next { get { return this.Target; } }
+	public string Title { get { return this.Description; } }
 	public long TotalSize;
 	public long ItemCount;
 	public long Size {

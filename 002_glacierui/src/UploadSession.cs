@@ -102,6 +102,20 @@ public class UploadSession
     /// <summary>
     /// True once a result id has been set
     /// </summary>
+    /// <summary>
+    /// The parts recorded so far.
+    /// </summary>
+    public FileEntry2[] Blocks
+    {
+        get
+        {
+            lock (this.blocks)
+            {
+                return this.blocks.ToArray();
+            }
+        }
+    }
+
     public bool Had
     {
         get
@@ -113,6 +127,21 @@ public class UploadSession
     /// <summary>
     /// Cancel all the tasks of the session and forget them
     /// </summary>
+    #region Names the other parts call these by
+    public string czc { get { return ResultId; } set { ResultId = value; } }
+    public string ank { get { return ResultId; } set { ResultId = value; } }
+    public string UploadId { get { return ResultId; } set { ResultId = value; } }
+    public string aej { get { return ResultId; } set { ResultId = value; } }
+    public string Label { get { return ResultId; } set { ResultId = value; } }
+    public bool HasLabel { get { return Had; } }
+    public bool cs_ { get { return Had; } }
+    public bool dm_ { get { return Had; } }
+    public bool anl { get { return IsConfirmed; } set { IsConfirmed = value; } }
+    public void a(FileEntry2 newBlock) { AddBlock(newBlock); }
+    public bool b(long start, long length) { return ExistsAlready(start, length); }
+    public void Close() { Cancel(); }
+    #endregion
+
     public void Cancel()
     {
         if (tasks != null)

@@ -325,7 +325,7 @@ public class FolderListTask : AppInfo
                     JsonArray arr = (JsonArray)result[StringTable2.a(55453)];
 
                     foreach (JsonObject arrayItem in arr)
-                        folders.Add(FolderEntry.a(arrayItem));
+                        folders.Add(FolderEntry.FromJson(arrayItem));
 
                     if (result[StringTable2.a(52590)] != null)
                         marker = result[StringTable2.a(52590)].ToString();
@@ -389,7 +389,7 @@ public class FileListTask : RemoteTask
                     JsonObject result = (JsonObject)JsonConvert.Import(reader.ReadToEnd());
                     JsonArray arr = (JsonArray)result[StringTable2.a(55543)];
                     foreach (JsonObject arrayItem in arr)
-                        entries.Add(FileEntry2.a(arrayItem));
+                        entries.Add(FileEntry2.FromJson(arrayItem));
 
                     if (result[StringTable2.a(52590)] != null)
                         marker = result[StringTable2.a(52590)].ToString();

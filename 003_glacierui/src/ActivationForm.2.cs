@@ -81,7 +81,7 @@ public class ActivationForm : PersistentForm
         // before any control is touched.
         if (InvokeRequired)
         {
-            BeginInvoke(new ActivationClient.ConnectionOpenedHandler(OnClientConnectionOpened), task);
+            BeginInvoke(new ActivationClient.TaskHandler(OnClientConnectionOpened), task);
         }
         else
         {
@@ -96,7 +96,7 @@ public class ActivationForm : PersistentForm
     {
         if (InvokeRequired)
         {
-            BeginInvoke(new ActivationClient.CompletedHandler(OnClientCompleted));
+            BeginInvoke(new ActivationClient.IdleHandler(OnClientCompleted));
         }
         else
         {
@@ -127,7 +127,7 @@ public class ActivationForm : PersistentForm
         // on the UI thread.
         if (InvokeRequired)
         {
-            BeginInvoke(new RequestTask.TaskEventHandler(OnActivationReply), task);
+            BeginInvoke(new RequestTask.ItemEventHandler(OnActivationReply), task);
             return;
         }
 
@@ -202,7 +202,7 @@ public class ActivationForm : PersistentForm
     {
         if (InvokeRequired)
         {
-            BeginInvoke(new RequestTask.TaskEventHandler(OnValidationReply), task);
+            BeginInvoke(new RequestTask.ItemEventHandler(OnValidationReply), task);
             return;
         }
 

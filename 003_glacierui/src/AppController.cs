@@ -203,7 +203,7 @@ public static partial class AppController
 	private static void Enqueue(ThrottledUpload task, Record record) {
 		task.Credentials = Catalog3.Catalog;
 		task.ResponseHandler = record;
-		task.Finished += new RequestTask.TaskEventHandler(CompleteTask);
+		task.Finished += new RequestTask.ItemEventHandler(CompleteTask);
 		ChannelHub.Instance.ReserveChannel.Add(task);
 	}
 
@@ -224,8 +224,8 @@ public static partial class AppController
 	public static void QueueFiles(TaskContext context, string folder, string[] files, Catalog catalog) {
 		PrepareUploadTask task = new PrepareUploadTask(context, folder, files);
 		task.ResponseHandler = new Record(0L, catalog);
-		task.Finished += new RequestTask.TaskEventHandler(OnPrepareFinished);
-		task.Prepared += new RequestTask.TaskEventHandler(OnArchivePrepared);
+		task.FileFound += new RequestTask.ItemEventHandler(OnPrepareFinished);
+		task.Prepared += new RequestTask.ItemEventHandler(OnArchivePrepared);
 		// Handlers run in subscription order, so the list reloads after OnPrepareFinished has
 		// queued its upload.
 		task.Finished += delegate(RequestTask finished) { TransferListController.ReloadItems(); };
@@ -266,7 +266,7 @@ public static partial class AppController
 			// decrement it, because QueueFiles starts the Record at zero.
 			upload.ResponseHandler.Key++;
 		}
-		upload.Finished += new RequestTask.TaskEventHandler(RunTask);
+		upload.Finished += new RequestTask.ItemEventHandler(RunTask);
 		ChannelHub.Instance.PrimaryChannel.Add(upload);
 	}
 
@@ -275,7 +275,7 @@ public static partial class AppController
 		if(7 != task.Items) {
 			return;
 		}
-		QueueTransfer(task.config, task.payload, task.Body, item.DisplayName, task.Credentials, task.ResponseHandler, null, item.FileName, true);
+		QueueTransfer(task.config, task.payload, task.Body, item.Password, task.Credentials, task.ResponseHandler, null, item.OutputFilePath, true);
 	}
 
 	/// <summary>
@@ -387,7 +387,7 @@ public static partial class AppController
 			return;
 		}
 		UpdateCheckTask task = new UpdateCheckTask();
-		task.Finished += new RequestTask.TaskEventHandler(OnUpdateChecked);
+		task.Finished += new RequestTask.ItemEventHandler(OnUpdateChecked);
 		ChannelHub.Instance.ReserveChannel.Add(task);
 		// Stored when the check is queued, not when it returns, so a failed check is not retried
 		// the same day.
@@ -406,7 +406,7 @@ public static partial class AppController
 		// The handler may run off the UI thread, so the call is re-posted to the first open form.
 		// With no open form it runs on the current thread.
 		if(form != null && form.InvokeRequired) {
-			form.BeginInvoke(new RequestTask.TaskEventHandler(OnUpdateChecked), new object[] { task });
+			form.BeginInvoke(new RequestTask.ItemEventHandler(OnUpdateChecked), new object[] { task });
 			return;
 		}
 		UpdateCheckTask check = (UpdateCheckTask)task;
@@ -475,7 +475,7 @@ public static partial class AppController
 			GroupItem task = new GroupItem(context, items[index]);
 			task.Credentials = Catalog3.Catalog;
 			task.ResponseHandler = record;
-			task.Finished += new RequestTask.TaskEventHandler(OnDeleteProgress);
+			task.Finished += new RequestTask.ItemEventHandler(OnDeleteProgress);
 			ChannelHub.Instance.ReserveChannel.Add(task);
 		}
 		TransferListController.ReloadItems();
@@ -516,7 +516,7 @@ public static partial class AppController
 			return;
 		}
 		RemoveTask task = new RemoveTask(context);
-		task.Finished += new RequestTask.TaskEventHandler(OnRemoveCompleted);
+		task.Finished += new RequestTask.ItemEventHandler(OnRemoveCompleted);
 		ChannelHub.Instance.FallbackChannel.Add(task);
 	}
 

@@ -342,7 +342,7 @@ public class CacheTabPage : TabPage
 		update_list (props);
 
 		ItemListFetchTask task = new ItemListFetchTask (page);
-		((RequestTask)task).Completed += new RequestTask.TaskEventHandler (fetch_task_finished);
+		((RequestTask)task).Completed += new RequestTask.ItemEventHandler (fetch_task_finished);
 		selection_cache.Run (task);
 	}
 
@@ -352,7 +352,7 @@ public class CacheTabPage : TabPage
 		// BeginInvoke and only touches the list on the control's thread.
 		if (properties.InvokeRequired)
 		{
-			properties.BeginInvoke (new RequestTask.TaskEventHandler (fetch_task_finished), new object[] { task });
+			properties.BeginInvoke (new RequestTask.ItemEventHandler (fetch_task_finished), new object[] { task });
 			return;
 		}
 

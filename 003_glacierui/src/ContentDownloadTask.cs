@@ -15,7 +15,7 @@ public class ContentDownloadTask : ThrottledFileHasher
 
     public override bool Execute()
     {
-        TaskEventHandler handler = null;
+        ItemEventHandler handler = null;
 
         if (!base.Execute())
         {
@@ -54,9 +54,9 @@ public class ContentDownloadTask : ThrottledFileHasher
 
                 GroupItem group = new GroupItem(config, item);
                 if (handler == null)
-                    handler = new TaskEventHandler(File_DownloadFile);
+                    handler = new ItemEventHandler(File_DownloadFile);
 
-                ((RequestTask)group).Items += handler;
+                ((RequestTask)group).Finished += handler;
                 ChannelHub.Instance.ReserveChannel.g(group);
                 // Counted only after the group is queued; each completion callback decrements it.
                 System.Threading.Interlocked.Increment(ref _threadsCount);

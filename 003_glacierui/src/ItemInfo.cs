@@ -43,6 +43,36 @@ public class ItemInfo
 
 	public string Tag;
 
+	#region Names the callers use (the letters follow the original order of the fields)
+	public int j { get { return this.Unit; } set { this.Unit = value; } }
+	public ConfigEntry k { get { return this.Signature; } set { this.Signature = value; } }
+	public string m { get { return this.Name; } set { this.Name = value; } }
+	public long n { get { return this.Defaults; } set { this.Defaults = value; } }
+	public string o { get { return this.ContentType; } set { this.ContentType = value; } }
+	public string s { get { return this.Path; } set { this.Path = value; } }
+	public string u { get { return this.Provider; } set { this.Provider = value; } }
+	public long y { get { return this.Start; } set { this.Start = value; } }
+	public long z { get { return this.Length; } set { this.Length = value; } }
+	public bool cg_ { get { return this.HasRange; } }
+	public static ItemInfo a(JsonObject json) { return ItemInfo.FromJson(json); }
+	public string b() { return this.ToJson(); }
+	public static string c(int unit) { return ItemInfo.UnitToText(unit); }
+	public string e() { return this.ToXml(); }
+	public static ItemInfo f(string xml) { return ItemInfo.FromXml(xml); }
+	public int Kind { get { return this.Unit; } set { this.Unit = value; } }
+	public static string DescribeKind(int unit) { return ItemInfo.UnitToText(unit); }
+	public long PartStart { get { return this.Start; } set { this.Start = value; } }
+	public long PartLength { get { return this.Length; } set { this.Length = value; } }
+	public long Size { get { return this.Defaults; } set { this.Defaults = value; } }
+	public long OutputSize { get { return this.Revision; } set { this.Revision = value; } }
+	public string JobId { get { return this.Path; } set { this.Path = value; } }
+	public ConfigEntry Vault { get { return this.Signature; } set { this.Signature = value; } }
+	public bool Completed { get { return this.IsPartial; } set { this.IsPartial = value; } }
+	public DateTime CreationDate { get { return this.Updated; } set { this.Updated = value; } }
+	public ConfigEntry Payload { get { return this.Signature; } set { this.Signature = value; } }
+	public string Url { get { return this.Provider; } set { this.Provider = value; } }
+	#endregion
+
 	public bool HasRange
 	{
 		get

@@ -120,9 +120,9 @@ internal sealed class ListExporter : HtmlTagBase
                 builder.Append(System.Security.SecurityElement.Escape(saveTask.Options.aej));
                 builder.Append(StringTable.a(40650));
             }
-            if (!string.IsNullOrEmpty(saveTask.FileName)) {
+            if (!string.IsNullOrEmpty(saveTask.OutputFilePath)) {
                 builder.Append(StringTable.a(40653));
-                builder.Append(System.Security.SecurityElement.Escape(saveTask.FileName));
+                builder.Append(System.Security.SecurityElement.Escape(saveTask.OutputFilePath));
                 builder.Append(StringTable.a(40641));
             }
             if (saveTask.AccessedTicks > 0) {
@@ -144,14 +144,14 @@ internal sealed class ListExporter : HtmlTagBase
                 builder.Append(StringTable.a(40695));
             }
         }
-        else if (task is FileTransfer) {
+        else if (task is ReferenceItem) {
             builder.Append(StringTable.a(40600));
 
             builder.Append(StringTable.a(40599));
             builder.Append(System.Security.SecurityElement.Escape(((CancelableRequest)task).Items.e()));
             builder.Append(StringTable.a(40591));
             builder.Append(StringTable.a(40587));
-            builder.Append(((FileTransfer)task).TransferredBytes);
+            builder.Append(((ReferenceItem)task).TransferredBytes);
             builder.Append(StringTable.a(40578));
         }
         else if (task is GroupItem) {

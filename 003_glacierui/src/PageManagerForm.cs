@@ -24,7 +24,7 @@ public partial class PageManagerForm : StatusForm {
     private void LoadPages()
     {
         LoadPagesTask task = new LoadPagesTask(context);
-        ((RequestTask)task).Items += new RequestTask.TaskEventHandler(OnPagesLoaded);
+        ((RequestTask)task).Items += new RequestTask.ItemEventHandler(OnPagesLoaded);
         TaskRunner.g(task);
     }
 
@@ -34,7 +34,7 @@ public partial class PageManagerForm : StatusForm {
         // thread before touching controls.
         if (InvokeRequired)
         {
-            BeginInvoke(new RequestTask.TaskEventHandler(OnPagesLoaded), new object[] { task });
+            BeginInvoke(new RequestTask.ItemEventHandler(OnPagesLoaded), new object[] { task });
             return;
         }
         // Any status other than 7 is reported in the status bar and leaves the list unchanged.
@@ -56,7 +56,7 @@ public partial class PageManagerForm : StatusForm {
     private void SavePages()
     {
         SavePagesTask task = new SavePagesTask(context, pages);
-        task.Items += new RequestTask.TaskEventHandler(OnPagesSaved);
+        task.Items += new RequestTask.ItemEventHandler(OnPagesSaved);
         TaskRunner.g(task);
     }
 
@@ -64,7 +64,7 @@ public partial class PageManagerForm : StatusForm {
     {
         if (InvokeRequired)
         {
-            BeginInvoke(new RequestTask.TaskEventHandler(OnPagesSaved), new object[] { task });
+            BeginInvoke(new RequestTask.ItemEventHandler(OnPagesSaved), new object[] { task });
             return;
         }
         if (7 != task.Items)
@@ -85,7 +85,7 @@ public partial class PageManagerForm : StatusForm {
             list.Add(item.Tag as TextPair);
         }
         ReloadPagesTask task = new ReloadPagesTask(context, list.ToArray());
-        task.Items += new RequestTask.TaskEventHandler(OnPagesReloaded);
+        task.Items += new RequestTask.ItemEventHandler(OnPagesReloaded);
         TaskRunner.g(task);
     }
 
@@ -93,7 +93,7 @@ public partial class PageManagerForm : StatusForm {
     {
         if (InvokeRequired)
         {
-            BeginInvoke(new RequestTask.TaskEventHandler(OnPagesReloaded), new object[] { task });
+            BeginInvoke(new RequestTask.ItemEventHandler(OnPagesReloaded), new object[] { task });
             return;
         }
         if (7 != task.Items)

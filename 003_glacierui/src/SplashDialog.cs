@@ -22,7 +22,7 @@ public class SplashDialog : PersistentForm {
 		closeReason = reason;
 		this.Text = MessageTexts.ChannelSuffix;
 		Shown += new EventHandler(OnShown);
-		Log.ErrorLog.Write(StringTable.Get(11090), closeReason.ToString());
+		Log.ErrorLog.InfoWithArg(StringTable.Get(11090), closeReason.ToString());
 	}
 
 	private void FinishAndClose() {

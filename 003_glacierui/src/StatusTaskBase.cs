@@ -2,7 +2,7 @@ using System;
 
 public abstract class StatusTaskBase : ThrottledFileHasher
 {
-	public RequestTask.TaskEventHandler ProgressCallback;
+	public RequestTask.ItemEventHandler ProgressCallback;
 
 	public StatusTaskBase.ItemHandler OnItemFound;
 

@@ -28,8 +28,8 @@ public class SyncTask : RequestTask
 			break;
 		case 0:
 		{
-			ByteLimit = CurrentState.IsPartial ? CurrentState.PartLength : CurrentState.Size;
-			string text = ((!CurrentState.IsPartial) ? ItemInfo.DescribeKind(CurrentState.Kind) : string.Format(StringTable.Get(46708), ItemInfo.DescribeKind(CurrentState.Kind), CurrentState.PartStart, CurrentState.PartStart + CurrentState.PartLength - 1));
+			ByteLimit = CurrentState.HasRange ? CurrentState.PartLength : CurrentState.Size;
+			string text = ((!CurrentState.HasRange) ? ItemInfo.DescribeKind(CurrentState.Kind) : string.Format(StringTable.Get(46708), ItemInfo.DescribeKind(CurrentState.Kind), CurrentState.PartStart, CurrentState.PartStart + CurrentState.PartLength - 1));
 			Status = string.Format(StringTable.Get(46622), text, config.Label, CurrentState.Vault.Name, config.Key);
 			break;
 		}
@@ -65,7 +65,7 @@ public class SyncTask : RequestTask
 		{
 			RemoteJsonFetch fetch = new RemoteJsonFetch(config, CurrentState.JobId);
 			fetch.Credentials = Credentials;
-			if (!ActivationClient.Run(fetch))
+			if (!ActivationClient.d(fetch))
 			{
 				RequestLabel = fetch.RequestLabel;
 				RequestTarget = fetch.RequestTarget;

@@ -55,7 +55,7 @@ public static class TransferListController
             if (null == mClient)
             {
                 mClient = new ActivationClient(1);
-                mClient.ConnectionOpened += new ActivationClient.ConnectionOpenedHandler(OnTaskCreated);
+                mClient.ConnectionOpened += new ActivationClient.TaskHandler(OnTaskCreated);
             }
             return mClient;
         }
@@ -99,8 +99,8 @@ public static class TransferListController
         mRefreshTimer.Enabled = true;
         mRefreshTimer.Tick += new EventHandler(RefreshTimerTick);
 
-        AppSettings2.AppContext.Events.Changed += new ChannelEvents.ChannelDelegate(settingsChangedHandler);
-        ChannelHub.Instance.ClientCreated += new ChannelHub.ChannelHandler(clientCreatedHandler);
+        AppSettings2.AppContext.Events.Changed += new ChannelEvents.ChangedHandler(settingsChangedHandler);
+        ChannelHub.Instance.ClientCreated += new ChannelHub.ChangeHandler(clientCreatedHandler);
 
         ImportLibrary();
     }
@@ -137,7 +137,7 @@ public static class TransferListController
             mTasks.Values.CopyTo(snapshot, 0);
         }
         ListExporter exporter = new ListExporter(snapshot);
-        exporter.Items += new RequestTask.TaskEventHandler(exportFinishedHandler);
+        exporter.Finished += new RequestTask.ItemEventHandler(exportFinishedHandler);
         Client.Submit(exporter);
     }
 
@@ -153,8 +153,8 @@ public static class TransferListController
     {
         mImporting = true;
         XmlLibraryImporter importer = new XmlLibraryImporter();
-        importer.Items += new RequestTask.TaskEventHandler(OnTaskCreated);
-        ((RequestTask)importer).Items += new RequestTask.TaskEventHandler(importFinishedHandler);
+        importer.Items += new RequestTask.ItemEventHandler(OnTaskCreated);
+        ((RequestTask)importer).Finished += new RequestTask.ItemEventHandler(importFinishedHandler);
         Client.Submit(importer);
     }
 
@@ -185,7 +185,7 @@ public static class TransferListController
             {
                 RequestTask task = mTasks[key];
 
-                if (!(task is FileTransfer))
+                if (!(task is ReferenceItem))
                     continue;
 
                 if (name != ((CancelableRequest)task).Items.Name)
@@ -293,7 +293,7 @@ public static class TransferListController
     {
         if (null != mListView && mListView.InvokeRequired)
         {
-            mListView.BeginInvoke(new RequestTask.TaskEventHandler(OnTaskCreated), new object[] { task });
+            mListView.BeginInvoke(new RequestTask.ItemEventHandler(OnTaskCreated), new object[] { task });
             return;
         }
 
@@ -914,7 +914,7 @@ public static class TransferListController
 
     private static void clientCreatedHandler(ActivationClient client)
     {
-        client.ConnectionOpened += new ActivationClient.ConnectionOpenedHandler(OnTaskCreated);
+        client.ConnectionOpened += new ActivationClient.TaskHandler(OnTaskCreated);
     }
 
     private static void exportFinishedHandler(RequestTask task)

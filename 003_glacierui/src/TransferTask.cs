@@ -192,7 +192,7 @@ public abstract class TransferTask : CancelableRequest
         bool unused;
         CompressionLevel level;
         // This fills Session.LastMessage, which TryRestoreSession then reuses as the temp path.
-        q.e(config, context.k.i, out unused, out unused, out level, out Session.LastMessage);
+        CompressionRules.ResolveOptions(config, context.k.i, out unused, out unused, out level, out Session.LastMessage);
         if (TryRestoreSession())
             return true;
 
@@ -244,6 +244,56 @@ public abstract class TransferTask : CancelableRequest
         }
         return false;
     }
+
+    /// <summary>
+    /// Writes a downloaded archive that was zipped when it was sent (compressed, encrypted or
+    /// both): its one entry is taken out of the zip into the target file, with the password when
+    /// it was encrypted, and the downloaded zip is deleted.
+    /// </summary>
+    protected bool WriteToFile(string archivePath, string targetPath)
+    {
+        try
+        {
+            using (ZipFile zip = ZipFile.Read(archivePath))
+            {
+                zip.ExtractProgress += new EventHandler<ExtractProgressEventArgs>(OnExtractProgress);
+                foreach (ZipEntry entry in zip)
+                {
+                    using (FileStream output = File.Create(targetPath))
+                    {
+                        if (IsSecured)
+                        {
+                            entry.ExtractWithPassword(output, TempPath);
+                        }
+                        else
+                        {
+                            entry.Extract(output);
+                        }
+                    }
+                    break;
+                }
+            }
+            FileSystemHelper.DeleteFile(archivePath);
+            return true;
+        }
+        catch (Exception ex)
+        {
+            RequestLabel = ex.GetType().ToString();
+            RequestTarget = ex.Message;
+            SetStatusAndLogError(ex.ToString());
+            return false;
+        }
+    }
+
+    #region Names the callers use
+    protected bool h(string archivePath, string targetPath) { return WriteToFile(archivePath, targetPath); }
+    protected bool g(string archivePath, string targetPath) { return WriteToFile(archivePath, targetPath); }
+    protected ItemInfo StateData { get { return context; } }
+    protected bool AutoCleanup { get { return IsResumable; } }
+    protected bool RetainDestination { get { return IsSecured; } }
+    protected bool LoadSettings() { return PrepareSession(); }
+    protected bool VerifyFileHash(string hash, string path, long length) { return CheckZipFileIntegrity(hash, path, length); }
+    #endregion
 
     private void OnExtractProgress(object sender, ExtractProgressEventArgs e)
     {

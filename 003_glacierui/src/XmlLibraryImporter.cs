@@ -12,7 +12,7 @@ internal sealed class XmlLibraryImporter : HtmlTagBase
     /// <summary>
     /// Raised once per rebuilt task. With no handler attached, tasks are built and then dropped.
     /// </summary>
-    public event RequestTask.TaskEventHandler Items;
+    public event RequestTask.ItemEventHandler Items;
 
     public XmlLibraryImporter() : base()
     {
@@ -220,7 +220,7 @@ internal sealed class XmlLibraryImporter : HtmlTagBase
                                     // those are never raised through Items here.
                                     if (!tooLarge && string.IsNullOrEmpty(uploadTarget)) {
                                         task = new FileTask(context, document, label, filePath);
-                                        task.Items += new RequestTask.TaskEventHandler(AppController.RunTask);
+                                        task.Finished += new RequestTask.ItemEventHandler(AppController.RunTask);
 
                                         if (restore) {
                                             ((ZipSaveTask)task).DisplayName = displayName;
@@ -229,11 +229,11 @@ internal sealed class XmlLibraryImporter : HtmlTagBase
                                         }
                                     }
                                     else if (restore) {
-                                        AppController.o(context, document, filePath, errorMessage, provider, record, uploadTarget, label, false);
+                                        AppController.QueueTransfer(context, document, filePath, errorMessage, provider, record, uploadTarget, label, false);
                                         continue;
                                     }
                                     else {
-                                        AppController.l(context, document.Text, label, filePath, uploadTarget, provider, record, false);
+                                        AppController.QueueUpload(context, document.Text, label, filePath, uploadTarget, provider, record, false);
                                         continue;
                                     }
 
@@ -262,16 +262,16 @@ internal sealed class XmlLibraryImporter : HtmlTagBase
                                 if (itemInfo.cg_)
                                     task = new ChunkedFileTask(context, itemInfo);
                                 else
-                                    task = new FileTransfer(context, itemInfo);
+                                    task = new ReferenceItem(context, itemInfo);
 
                                 // Carries the saved byte count over into the new task.
                                 task.TransferredBytes = transferred;
-                                task.Items += new RequestTask.TaskEventHandler(CacheWriter.g);
+                                task.Finished += new RequestTask.ItemEventHandler(CacheWriter.g);
                                 task.listener = ChannelHub.Instance.TertiaryChannel;
                             } 
                             else if (StringTable.a(16225) == kind) {
                                 task = new GroupItem(context, new CatalogItem(catalogName, document));
-                                task.Items += new RequestTask.TaskEventHandler(AppController.OnDeleteProgress);
+                                task.Finished += new RequestTask.ItemEventHandler(AppController.OnDeleteProgress);
                                 task.listener = ChannelHub.Instance.ReserveChannel;
 
                                 Record record = this.GetRecord(providerName, context);
@@ -291,7 +291,7 @@ internal sealed class XmlLibraryImporter : HtmlTagBase
                                 DateTime due = now.AddSeconds(delaySeconds);
 
                                 task = new ThrottledUpload(context, itemInfo, due);
-                                task.Items += new RequestTask.TaskEventHandler(AppController.CompleteTask);
+                                task.Finished += new RequestTask.ItemEventHandler(AppController.CompleteTask);
                                 task.listener = ChannelHub.Instance.ReserveChannel;
 
                                 Record record = this.GetRecord(providerName, context);
