@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 
 /// <summary>
-/// Starts the program's executables under Mono, with the tests' own home folder, and waits for them.
+/// Starts the program's executables under Mono and waits for them.
 /// </summary>
 public static class Apps
 {
@@ -22,8 +22,6 @@ public static class Apps
         start.UseShellExecute = false;
         start.RedirectStandardOutput = true;
         start.RedirectStandardError = true;
-        start.EnvironmentVariables["HOME"] = Home.Folder;
-        start.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(Home.Folder, ".config");
         using (Process process = Process.Start(start))
         {
             output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
@@ -34,22 +32,5 @@ public static class Apps
             }
             return process.ExitCode;
         }
-    }
-}
-
-/// <summary>
-/// One home folder for the whole test run, so that the settings the tests write stay out of the user's.
-/// </summary>
-public static class Home
-{
-    public static readonly string Folder = Create();
-
-    private static string Create()
-    {
-        string folder = Path.Combine(Path.GetTempPath(), "glacierui-tests-" + Process.GetCurrentProcess().Id);
-        Directory.CreateDirectory(folder);
-        Environment.SetEnvironmentVariable("HOME", folder);
-        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(folder, ".config"));
-        return folder;
     }
 }

@@ -11,7 +11,7 @@ public class WindowProgramTests
     [Fact]
     public void InstallIdCommandWritesTheIdToTheFile()
     {
-        string file = Path.Combine(Home.Folder, Guid.NewGuid() + ".txt");
+        string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
         string installId = ActivationCheck.InstallId;
         AppConfig.DefaultEntry.WriteToDisk();
 

@@ -1,0 +1,60 @@
+using System;
+using System.Threading;
+using System.Windows.Forms;
+
+/// <summary>
+/// Runs test code on one window thread for the whole test run (Mono's window system wants a single
+/// thread), and waits for it.
+/// </summary>
+public static class Ui
+{
+    private static readonly object runLock = new object();
+
+    public static void Run(Action action)
+    {
+        lock (runLock)
+        {
+            Exception error = null;
+            Thread thread = new Thread(delegate()
+            {
+                try
+                {
+                    action();
+                }
+                catch (Exception ex)
+                {
+                    error = ex;
+                }
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            if (!thread.Join(120000))
+            {
+                throw new TimeoutException("The window code did not end.");
+            }
+            if (error != null)
+            {
+                throw new Exception("The window code failed.", error);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Shows the form, runs the step once it is on screen, and returns when the form has closed.
+    /// </summary>
+    public static void Show(Form form, Action<Form> step)
+    {
+        form.Shown += delegate
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            timer.Interval = 100;
+            timer.Tick += delegate
+            {
+                timer.Stop();
+                step(form);
+            };
+            timer.Start();
+        };
+        Application.Run(form);
+    }
+}
