@@ -90,3 +90,4 @@ global using SettingsForm = PersistentForm;
 global using ActionHost = HoverLinkLabel;
 global using DividerLine = BorderedUserControl;
 global using SeparatorLine = BorderedUserControl;
+global using FileOperations = AppController;

@@ -169,7 +169,7 @@ internal sealed class Program
             {
                 XmlEntry entry = entries[i];
                 // No break, so when several entries match the last one wins.
-                if (entry.FirstValue == VaultArg && entry.SecondValue == RegionSplit)
+                if (entry.FirstValue == RegionSplit && entry.SecondValue == VaultArg)
                 {
                     selvault = entry;
                 }
@@ -179,7 +179,7 @@ internal sealed class Program
             {
                 // A plain pair, not an entry, makes EnsureVault check the service and create the
                 // vault if needed.
-                selvault = new TextPair (VaultArg, RegionSplit);
+                selvault = new TextPair (RegionSplit, VaultArg);
             }
 
             if (!EnsureVault (selvault))

@@ -456,6 +456,8 @@ public abstract class AppInfo
     public string ErrorCode { get { return this.Label; } set { this.Label = value; } }
     public string fz_ { get { return this.Message; } set { this.Message = value; } }
     public string ErrorMessage { get { return this.Message; } set { this.Message = value; } }
+    public string FilePath { get { return this.Body; } }
+    public FileRecord Item { get { return this.proxy; } }
     public long ga_ { get { return this.Progress; } set { this.Progress = value; } }
     public long gb_ { get { return this.Total; } set { this.Total = value; } }
     public long gc_ { get { return this.Offset; } set { this.Offset = value; } }

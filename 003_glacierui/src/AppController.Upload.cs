@@ -59,6 +59,39 @@ public static partial class AppController
 		}
 	}
 
+	/// <summary>
+	/// Uploads the given files into the vault folder. The record is held at one more than the
+	/// tasks queued until every file is queued, so the batch can't end early; the last task to
+	/// end, or the release here when every task has already ended, saves the catalog and raises
+	/// RefreshHandler.
+	/// </summary>
+	public static void Upload(TaskContext context, string folder, string[] files, Catalog catalog) {
+		Record record = new Record(1L, catalog);
+		string prefix = AppSelection.NormalizePath(folder ?? string.Empty);
+		foreach(string file in files) {
+			QueueUpload(context, prefix + System.IO.Path.GetFileName(file), null, file, null, null, record, true);
+		}
+		lock(record.SyncRoot) {
+			record.Key--;
+			if(record.Key > 0L) {
+				return;
+			}
+		}
+		if(RefreshHandler != null) {
+			RefreshHandler();
+		}
+	}
+
+	public static event TaskHandler JobFailed {
+		add { TaskChanged += value; }
+		remove { TaskChanged -= value; }
+	}
+
+	public static event PlainAction Finished {
+		add { RefreshHandler += value; }
+		remove { RefreshHandler -= value; }
+	}
+
 	// The name another part calls ScheduleWithLimit by.
 	public static DateTime DistributeTimeSlots(TaskContext context, CatalogItem[] items, string targetFolder, long limit, Record record, bool enqueue) {
 		return ScheduleWithLimit(context, items, targetFolder, limit, record, enqueue);

@@ -2,21 +2,21 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 
 /// <summary>
-/// Starts the program's executables under Mono and waits for them.
+/// Starts the program's starts: as a process under Mono, or through their Main in this process,
+/// which shares the stores (accounts, settings) that the tests fill.
 /// </summary>
 public static class Apps
 {
     public static readonly string Window = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GlacierWindow.exe");
 
-    public static int Run(string exe, params string[] args)
-    {
-        string output;
-        return Run(exe, out output, args);
-    }
+    public static readonly string Upload = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GlacierUpload.exe");
 
-    public static int Run(string exe, out string output, params string[] args)
+    private static readonly object consoleLock = new object();
+
+    public static int Run(string exe, params string[] args)
     {
         ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + exe + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\"")));
         start.UseShellExecute = false;
@@ -24,13 +24,40 @@ public static class Apps
         start.RedirectStandardError = true;
         using (Process process = Process.Start(start))
         {
-            output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
-            if (!process.WaitForExit(120000))
+            System.Threading.Tasks.Task<string> stdout = process.StandardOutput.ReadToEndAsync();
+            if (!process.WaitForExit(180000))
             {
                 process.Kill();
-                throw new TimeoutException(exe + " did not end: " + output);
+                throw new TimeoutException(exe + " did not end: " + stdout.Result);
             }
             return process.ExitCode;
+        }
+    }
+
+    /// <summary>
+    /// Calls the start's Main with the arguments and returns its exit code; the console output,
+    /// including the log lines it prints, is handed back in output.
+    /// </summary>
+    public static int Main(string exe, out string output, params string[] args)
+    {
+        MethodInfo main = Assembly.LoadFrom(exe).GetType("Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
+        lock (consoleLock)
+        {
+            TextWriter console = Console.Out;
+            StringWriter captured = new StringWriter();
+            Console.SetOut(captured);
+            try
+            {
+                object exitCode = main.Invoke(null, new object[] { args });
+                // The log lines reach the console from the logger's own thread about once a second.
+                System.Threading.Thread.Sleep(2000);
+                return (int)exitCode;
+            }
+            finally
+            {
+                Console.SetOut(console);
+                output = captured.ToString();
+            }
         }
     }
 }
