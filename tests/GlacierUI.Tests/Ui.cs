@@ -57,4 +57,28 @@ public static class Ui
         };
         Application.Run(form);
     }
+
+    /// <summary>
+    /// Closes the first window of the given type that opens (with Cancel), from another thread.
+    /// </summary>
+    public static void CloseWhenShown(Type formType)
+    {
+        Thread watcher = new Thread(delegate()
+        {
+            for (int i = 0; i < 600; i++)
+            {
+                Thread.Sleep(100);
+                foreach (Form form in Application.OpenForms)
+                {
+                    if (formType.IsInstanceOfType(form) && form.Visible)
+                    {
+                        form.BeginInvoke(new MethodInvoker(delegate { form.DialogResult = DialogResult.Cancel; }));
+                        return;
+                    }
+                }
+            }
+        });
+        watcher.IsBackground = true;
+        watcher.Start();
+    }
 }

@@ -19,6 +19,24 @@ public class UploadToolTests
     }
 
     [Fact]
+    public void WithNoUsableAccountTheToolLogsTheErrorAndExits31()
+    {
+        ProxyStore.ReplaceProfiles(new GlacierAccount[0]);
+        string output = null;
+        int exitCode = 0;
+
+        // With no account at all, the store asks for one; the dialog is cancelled.
+        Ui.Run(delegate
+        {
+            Ui.CloseWhenShown(typeof(AccountSettingsForm));
+            exitCode = Apps.Main(Apps.Upload, out output, "nobody", Path.GetTempPath(), "vault", "us-east-1");
+        });
+
+        Assert.Equal(31, exitCode);
+        Assert.DoesNotContain(StringTable.Get(21878), output);
+    }
+
+    [Fact]
     public void AStoredAccountAndVaultUploadTheListedFilesAndReportTheFailedOnes()
     {
         Accounts.StoreWithVault("uploader", "vault1", "us-east-1");
