@@ -91,3 +91,7 @@ global using ActionHost = HoverLinkLabel;
 global using DividerLine = BorderedUserControl;
 global using SeparatorLine = BorderedUserControl;
 global using FileOperations = AppController;
+global using ag = InputDialog;
+global using BaseForm = PersistentForm;
+global using PageModel = EntryRecord;
+global using ListViewSorting = ListViewSortHelper;

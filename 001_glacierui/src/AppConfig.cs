@@ -85,6 +85,9 @@ public class AppConfig : PersistentSettings
     public SavedSetting retrievalLimit = new SavedSetting("LimitRetrievals", 0);
     public SavedSetting retrievalLimitSize = new SavedSetting("RetrievalLimit", 100);
 
+    // Ask before showing more than 100 000 transfers in the list.
+    public SavedSetting confirmLargeLists = new SavedSetting("ConfirmLargeLists", true);
+
     // Daily check for a newer version, and the day of the month it last ran.
     public SavedSetting checkForUpdates = new SavedSetting("CheckForUpdates", true);
     public SavedSetting lastCheckDay = new SavedSetting("LastCheckDay", 0);

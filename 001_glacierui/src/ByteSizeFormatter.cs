@@ -60,4 +60,5 @@ public static class ByteSizeFormatter
     // The name another part calls it by.
     public static string FormatSize(long size, bool custom) { return Format(size, custom); }
     public static string e(long size, bool custom) { return Format(size, custom); }
+    public static string FormatBytes(long size, bool custom) { return Format(size, custom); }
 }

@@ -14,6 +14,8 @@ public class CatalogEntry
 	public StoredValue Record { get { return this.Info; } set { this.Info = value; } }
 	public StoredValue Metadata { get { return this.Info; } set { this.Info = value; } }
 	public bool HasRelatedExtension { get { return this.IsTemporary; } }
+	public DateTime Timestamp { get { return this.Modified; } }
+	public string Location { get { return this.Tag; } }
 	public long e { get { return this.Size; } set { this.Size = value; } }
 	public string dg_ { get { return this.Name; } set { this.Name = value; } }
 	public string b { get { return this.Tag; } set { this.Tag = value; } }

@@ -12,6 +12,13 @@ public class EntryRecord : TextPair
     // ********************************************************
     public EntryRecord(string name) : base(name) { }
 
+    // The names another part calls these by.
+    public DateTime LastModified { get { return CreatedAt; } set { CreatedAt = value; } }
+    public DateTime UploadDate { get { return ModifiedAt; } set { ModifiedAt = value; } }
+    public string Description { get { return Tag; } set { Tag = value; } }
+    public string Id { get { return SecondValue; } }
+    public string SourceId { get { return FirstValue; } }
+
     // ********************************************************
     public static EntryRecord FromDictionary(string name, object source)
     {

@@ -316,6 +316,13 @@ public abstract class GlacierAccount
 	public string e(string region_code) { return GetRegionName(region_code); }
 	public string ResolveRegion(string region_code) { return GetRegionName(region_code); }
 	public string FormatKey(string region_code) { return GetRegionName(region_code); }
+	public string GetTerm(string region_code) { return GetRegionName(region_code); }
+	public string d(string region_name) { return GetGlacierRegionCode(region_name); }
+	public string RegionNameFromDisplayName(string region_name) { return GetGlacierRegionCode(region_name); }
+	public string[] k_ { get { return RegionNames; } }
+	public string[] AvailableRegionNamesDisplay { get { return RegionNames; } }
+	public string DisplayRegionNameFromRegionName(string region_code) { return GetRegionName(region_code); }
+	public float GetRetrievalPricePerGb(string region_code) { return GetCostOfDownload(ResultCode.Warning, region_code); }
 	public string lg { get { return label; } }
 	public float g(string region_code) { return GetCostOfDownload(ResultCode.Warning, region_code) / 1073741824f; }
 	public long l { get { return BytesUploadedInLifetime; } }

@@ -4,6 +4,7 @@ public class HelpLauncher
 {
     // The name another part calls ShowHelpTopic by.
     public static void ShowHelpFile(string fileName) { ShowHelpTopic(fileName); }
+    public static void a(string fileName) { ShowHelpTopic(fileName); }
 
     public static void ShowHelpTopic(string fileName)
     {

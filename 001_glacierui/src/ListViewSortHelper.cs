@@ -4,6 +4,9 @@ using System.Windows.Forms;
 
 public static class ListViewSortHelper
 {
+	// The name another part calls it by.
+	public static void SetSortIndicator(ListView listView, int columnIndex, SortOrder order) { SetColumnSortOrder(listView, columnIndex, order); }
+
 	public static void SetColumnSortOrder(ListView listView, int columnIndex, SortOrder order)
 	{
 		EnvironmentInfo.HeaderItem item = new EnvironmentInfo.HeaderItem();

@@ -230,6 +230,9 @@ public static class ProxyStore {
   public static GlacierAccount SelectedAccount { get { return Selected; } }
   public static GlacierAccount Catalog { get { return Selected; } }
   public static GlacierAccount o_ { get { return Selected; } }
+  public static GlacierAccount ValueFormatter { get { return Selected; } }
+  public static bool IsReady { get { return HasSelected; } }
+  public static bool p_ { get { return HasSelected; } }
   public static void Persist() { SaveProfiles(); }
   public static GlacierAccount[] Providers { get { return Profiles; } }
   public static GlacierAccount a(string label) { return FindProfile(label); }

@@ -66,6 +66,8 @@ public class SyncMessage
     // The names the other parts call the members by.
     public string d { get { return this.Source; } set { this.Source = value; } }
     public string Name { get { return this.Source; } set { this.Source = value; } }
+    public string Text { get { return this.Source; } }
+    public string Code { get { return this.Payload; } }
     public string i { get { return this.Source; } set { this.Source = value; } }
     public string Label { get { return this.Source; } set { this.Source = value; } }
     public string FileName { get { return this.Source; } set { this.Source = value; } }

@@ -166,6 +166,7 @@ public class UiText {
   public static string bb { get { return Link35; } }
   public static string AccessDenied { get { return Link15; } }
   public static string Label { get { return Link16; } }
+  public static string Warning { get { return Link06; } }
   #endregion
 
   #region Names the other parts call these texts by

@@ -499,6 +499,8 @@ public abstract class AppInfo
     // The jobs of the third part.
     public int State { get { return this.ConfigFilePath; } set { this.ConfigFilePath = value; } }
     public int Items { get { return this.ConfigFilePath; } set { this.ConfigFilePath = value; } }
+    public int StatusCode { get { return this.ConfigFilePath; } }
+    public void AddFormValue(string name, string value) { this.AddQueryParam(name, value); }
     public string Nonce { get { return this.PayloadHash; } set { this.PayloadHash = value; } }
     protected string HashString(string text) { return this.ComputeSha256(text); }
     public Display listener { get { return this.parentQueue; } set { this.parentQueue = value; } }

@@ -42,6 +42,9 @@ public class AppSettings
     public SettingNode Offset { get { return Store.retrievalLimit; } }
     public SettingNode PageSize { get { return Store.retrievalLimitSize; } }
 
+    // The region shown by default.
+    public SettingNode Theme { get { return Store.aj; } }
+
     // Log: written to file, level filter.
     public SettingNode Compress { get { return Store.logToFile; } }
     public int WorkerCount { get { return Store.logLevel.IntValue; } }

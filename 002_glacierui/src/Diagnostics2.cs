@@ -428,6 +428,9 @@ public sealed class Diagnostics2
 
 		public string Message;
 
+		// The name another part calls the level by.
+		public int a { get { return this.Level; } }
+
 		public LogEntry(int level, string message)
 		{
 			this.Level = level;

@@ -317,6 +317,9 @@ public partial class Display {
 	public void Connect() { this.CancelAll(); }
 	public void Stop() { this.CancelAll(); }
 	public bool IsConnected { get { return this.IsAccepting; } }
+	public bool IsActive { get { return this.IsAccepting; } }
+	public void Activate() { this.CancelAll(); }
+	public void Run(AppInfo task) { this.Enqueue(task); }
 	public int JobFailed { get { return this.MaxThreads; } set { this.MaxThreads = value; } }
 
 	public event TaskHandler ConnectionOpened {

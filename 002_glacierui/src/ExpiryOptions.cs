@@ -29,6 +29,11 @@ public class ExpiryOptions
     public bool IsEnabled { get { return this.FirstFlag; } set { this.FirstFlag = value; } }
     public bool IsDeleted { get { return this.SecondFlag; } set { this.SecondFlag = value; } }
     public string Token { get { return this.Id; } set { this.Id = value; } }
+    public bool Compressed { get { return this.FirstFlag; } }
+    public bool Encrypted { get { return this.SecondFlag; } }
+    public bool HasSource { get { return this.HasAnyFlag; } }
+    public string SourcePath { get { return this.Id; } }
+    public long SourceSize { get { return this.Size; } }
 
     public long Size;
 

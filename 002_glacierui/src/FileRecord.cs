@@ -28,6 +28,10 @@ public class FileRecord
 	public ExpiryOptions Tag { get { return this.Options; } set { this.Options = value; } }
 	public DateTime Timestamp { get { return this.Expiry; } set { this.Expiry = value; } }
 	public string Name { get { return this.Content; } set { this.Content = value; } }
+	public string Description { get { return this.Content; } }
+	public string ArchiveName { get { return this.Content; } }
+	public DateTime Version { get { return this.Expiry; } }
+	public DateTime CreatedDate { get { return this.Expiry; } }
 	public ExpiryOptions aeb { get { return this.Options; } set { this.Options = value; } }
 	public string a() { return this.Serialize(); }
 

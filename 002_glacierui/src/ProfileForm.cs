@@ -57,11 +57,11 @@ public class ProfileForm : SettingsForm
 		// The combo box holds display names, so the region is converted back to a region name
 		// before it is passed to the task.
 		TaskContext vaultConfig = new TaskContext (NameFormatter.ValueFormatter.RegionNameFromDisplayName (regionComboBox.Text), nameTextBox.Text);
-		PingTask task = new PingTask (vaultConfig);
+		VaultCreateJob task = new VaultCreateJob (vaultConfig);
 
 		// The handler is attached before Enqueue so that an event raised as soon as the task
 		// starts is not missed.
-		task.Progress += new AppInfo.ItemEventHandler (UpdateVaultFormProgress);
+		task.Finished += new AppInfo.ItemEventHandler (UpdateVaultFormProgress);
 		TaskQueue.Enqueue (task);
 		// Name and buttons stay disabled until the first progress callback, so a second task
 		// cannot be started from this dialog meanwhile.

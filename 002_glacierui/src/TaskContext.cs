@@ -124,6 +124,10 @@ public class TaskContext
 
     public string Region { get { return this.Key; } set { this.Key = value; } }
 
+    public string Primary { get { return this.Key; } set { this.Key = value; } }
+
+    public string Secondary { get { return this.Value; } set { this.Value = value; } }
+
     private byte[] keyBytes;
 
     private byte[] valueBytes;

@@ -64,7 +64,7 @@ internal sealed class ToolbarPanel : System.Windows.Forms.ToolStrip {
     private static void OnDeleteClick(object sender, System.EventArgs e) {
         // Deletes against whatever folder is current when the button is clicked, not when the
         // toolbar was built.
-        FileTransfer.ConfirmDelete(FileWriter.CurrentFolder);
+        FileTransfer.ConfirmRemove(FileWriter.CurrentFolder);
     }
     private static void OnStatusClick(object sender, System.EventArgs e) {
         FileTransfer.RaiseStatus(null);

@@ -97,6 +97,27 @@ public static partial class AppController
 		return ScheduleWithLimit(context, items, targetFolder, limit, record, enqueue);
 	}
 
+	// The names the file list and the bottom tool strip call these by.
+	public static void UploadFiles(TaskContext context, string folder, string[] files, Catalog catalog) {
+		QueueFiles(context, folder, files, catalog);
+	}
+
+	public static void g() {
+		SelectFiles();
+	}
+
+	public static void h(IntPtr owner) {
+		ImportDialog(owner);
+	}
+
+	public static void i(IntPtr owner) {
+		ChooseAndAddItems(owner);
+	}
+
+	public static void j() {
+		ConfirmDelete();
+	}
+
 	private static void Queue(RequestTask task, Display channel, StorageProvider provider, Record record, bool start) {
 		task.Credentials = provider;
 		task.ResponseHandler = record;

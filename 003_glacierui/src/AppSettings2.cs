@@ -98,6 +98,12 @@ public class AppSettings2
     public class RetrievalOptions
     {
         public int PollMinutes { get { return Store.af.IntValue; } }
+
+        public bool WarnOnLargeFilter
+        {
+            get { return Store.confirmLargeLists.BoolValue; }
+            set { Store.confirmLargeLists.BoolValue = value; }
+        }
     }
 
     public class RefreshEvents

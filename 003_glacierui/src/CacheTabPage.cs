@@ -203,9 +203,9 @@ public class CacheTabPage : TabPage
 		props.Add (StringTable.Get (504), info.ArchiveHash);
 		props.Add (StringTable.Get (1796), info.Completed.ToString ());
 		props.Add (StringTable.Get (177), info.CompletionDate.ToString ());
-		props.Add (StringTable.Get (482), info.CreationDate.ToString ());
+		props.Add (StringTable.Get (482), info.Revision.ToString ());
 		props.Add (StringTable.Get (32376), info.Description);
-		props.Add (StringTable.Get (32370), info.JobId);
+		props.Add (StringTable.Get (32370), info.RangeText);
 		props.Add (StringTable.Get (32359), info.ByteRange);
 		props.Add (StringTable.Get (32272), info.TreeHash);
 		props.Add (StringTable.Get (32269), info.Topic);
@@ -256,8 +256,8 @@ public class CacheTabPage : TabPage
 
 		foreach (var _ca in archives)
 		{
-			size += _ca.Size;
-			csize += _ca.CompressedSize;
+			size += _ca.Offset;
+			csize += _ca.Size;
 
 			if (_ca.LastModified < data_first_modified)
 				data_first_modified = _ca.LastModified;
@@ -332,8 +332,8 @@ public class CacheTabPage : TabPage
 		props.Add ("Storage Preference", Catalog3.Catalog.GetTerm (page.SourceId));
 		props.Add (StringTable.Get (28514), page.LastModified.ToString ());
 		props.Add (StringTable.Get (28444), DateTime.MinValue == page.UploadDate ? StringTable.Get (28416) : page.UploadDate.ToString ());
-		props.Add (StringTable.Get (28464), page.CompressedSize.ToString ());
-		props.Add (StringTable.Get (5036), FormatHelper.FormatSize (page.Size, true));
+		props.Add (StringTable.Get (28464), page.Size.ToString ());
+		props.Add (StringTable.Get (5036), FormatHelper.FormatSize (page.Offset, true));
 		props.Add (StringTable.Get (28453), page.Description);
 		// These two rows are placeholders; fetch_task_finished later overwrites them through the
 		// same keys once the background fetch finishes.

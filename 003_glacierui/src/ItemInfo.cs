@@ -70,6 +70,17 @@ public class ItemInfo
 	public bool Completed { get { return this.IsPartial; } set { this.IsPartial = value; } }
 	public DateTime CreationDate { get { return this.Updated; } set { this.Updated = value; } }
 	public ConfigEntry Payload { get { return this.Signature; } set { this.Signature = value; } }
+	public string Action { get { return this.UnitName; } }
+	public string ArchiveId { get { return this.Name; } }
+	public long ArchiveSize { get { return this.Defaults; } }
+	public string ArchiveHash { get { return this.ContentType; } }
+	public DateTime CompletionDate { get { return this.Updated; } }
+	public string Description { get { return this.Path; } }
+	public string ByteRange { get { return this.Provider; } }
+	public string TreeHash { get { return this.Category; } }
+	public string Topic { get { return this.Owner; } }
+	public string StatusMessage { get { return this.Tag; } }
+	public ConfigEntry Status { get { return this.Signature; } }
 	public string Url { get { return this.Provider; } set { this.Provider = value; } }
 	#endregion
 

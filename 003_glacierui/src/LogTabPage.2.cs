@@ -34,7 +34,7 @@ public class LogTabPage : TabPage
         this.InitializeComponent();
         // Log batches arrive through this event and are only queued. The timer below moves them
         // into the list.
-        Log.ErrorLog.a += new Log.LogBatchHandler(this.OnEntriesLogged);
+        Log.ErrorLog.LogEntriesAdded += new Log.ConsoleLine(this.OnEntriesLogged);
         timer = new System.Windows.Forms.Timer();
         timer.Interval = 500;
         timer.Enabled = true;

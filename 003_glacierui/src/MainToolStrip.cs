@@ -36,11 +36,11 @@ public class MainToolStrip : System.Windows.Forms.ToolStrip {
 			settingsButton.Click += delegate(object sender, System.EventArgs e) {
 				if (this.FilterDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK) {
 					if (this.FilterRequested != null) {
-						this.FilterRequested(this.FilterDialog.ab_);
+						this.FilterRequested(this.FilterDialog.InputText);
 					}
 					// The check mark shows whether a filter is set. It only changes when the
 					// dialog returns OK.
-					settingsButton.Checked = !string.IsNullOrEmpty(this.FilterDialog.ab_);
+					settingsButton.Checked = !string.IsNullOrEmpty(this.FilterDialog.InputText);
 				}
 			};
 			this.fixedItems.Add(settingsButton);

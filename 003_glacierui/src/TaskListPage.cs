@@ -55,7 +55,7 @@ public class TaskListPage : TabPage
         // page reachable.
         TransferListController.ViewChanged += new TransferListController.NotifyHandler(hj_SummaryChanged);
         TransferListController.AttachListView(lstTasks);
-        TransferListController.CountsChanged += new TransferListController.NotifyHandler(updateTab);
+        TransferListController.ItemsUpdated += new TransferListController.NotifyHandler(updateTab);
 
         // Fills the labels once at start, before any CountsChanged event has fired.
         updateTab();
