@@ -95,3 +95,6 @@ global using ag = InputDialog;
 global using BaseForm = PersistentForm;
 global using PageModel = EntryRecord;
 global using ListViewSorting = ListViewSortHelper;
+
+// The tests reach the main window's parts, which are internal classes.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("GlacierUI.Tests")]

@@ -161,6 +161,7 @@ public class UiText {
   public static string i { get { return Link05; } }
   public static string q { get { return Link13; } }
   public static string r { get { return Link14; } }
+  public static string x { get { return Link20; } }
   public static string av { get { return Link32; } }
   public static string ap { get { return Link29; } }
   public static string bb { get { return Link35; } }

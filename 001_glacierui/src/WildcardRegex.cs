@@ -9,7 +9,8 @@ public class WildcardRegex : Regex
 
     public static string ToWildcardPattern(string pattern)
     {
-        // Escape also escapes '|', and the first Replace turns it back.
-        return "[^" + Regex.Escape(pattern).Replace(@"\|", "|").Replace(@"(e!?)", "") + "]*$";
+        // Escape also escapes '|', and the first Replace turns it back, so "*.a|*.b" gives two
+        // alternatives; * and ? are the wildcards and the whole string must match.
+        return "^(" + Regex.Escape(pattern).Replace(@"\|", "|").Replace(@"\*", ".*").Replace(@"\?", ".") + ")$";
     }
 }

@@ -220,6 +220,23 @@ public class FileRecord
 	{
 		FileRecord desc = new FileRecord((string)null);
 		desc.Content = urlFormat;
+		// The form Serialize writes: the version, /filepath/ and the path in base64, /timestamp/,
+		// an optional /checksum/, then /place_holder. Other text stays the path as it is.
+		int path = urlFormat.IndexOf("/filepath/");
+		int stamp = urlFormat.IndexOf("/timestamp/", path + 1);
+		int end = urlFormat.LastIndexOf("/place_holder");
+		if (path < 0 || stamp < 0 || end < stamp)
+		{
+			return desc;
+		}
+		int checksum = urlFormat.IndexOf("/checksum/", stamp);
+		int stampEnd = checksum < 0 ? end : checksum;
+		desc.Content = FileRecord.UTF8.GetString(System.Convert.FromBase64String(urlFormat.Substring(path + 10, stamp - path - 10)));
+		desc.Expiry = TimeConverter.ParseCompactStamp(urlFormat.Substring(stamp + 11, stampEnd - stamp - 11));
+		if (checksum >= 0)
+		{
+			desc.Options = ExpiryOptions.Parse(urlFormat.Substring(checksum + 10, end - checksum - 10));
+		}
 
 		return desc;
 	}

@@ -1,20 +1,319 @@
+using System;
 using System.Drawing;
 using System.Windows.Forms;
 
 /// <summary>
-/// The program's main window. Closing it goes through the exit-wait window, which saves the
-/// settings, the accounts and the transfer queue before the program ends.
+/// The program's main window: the vault tree with its tool strip, the path bar, the archive list
+/// with its action bar, and the transfers, log and properties tabs. It keeps the current
+/// selection (account, vault, folder, archives) that the tool strips and drag-drop read, answers
+/// the controller's events, and closes through the exit-wait window, which saves the settings,
+/// the accounts and the transfer queue before the program ends.
 /// </summary>
 public class MainForm : PersistentForm
 {
     private bool exiting;
 
-    public MainForm() : base(new Size(800, 600))
+    private readonly VaultTreeView vaultTree;
+
+    private readonly ToolbarPanel vaultToolbar = new ToolbarPanel();
+
+    private readonly MainToolStrip pathBar = new MainToolStrip();
+
+    private readonly FileListView archiveList = new FileListView();
+
+    private readonly BottomToolStrip actionBar = new BottomToolStrip();
+
+    private readonly TabControl tabs = new TabControl();
+
+    private readonly LogTabPage logTab = new LogTabPage();
+
+    private readonly CacheTabPage propertiesTab;
+
+    private readonly StatusMessagePanel messagePanel;
+
+    public MainForm() : base(new Size(1000, 700))
     {
         this.Name = "MainForm";
         this.Text = MessageTexts.ChannelSuffix;
+        this.vaultTree = new VaultTreeView(AppSettings2.AppContext.IdleStatus.Value);
+        this.propertiesTab = new CacheTabPage(this.tabs);
+        this.BuildLayout();
+        this.messagePanel = new StatusMessagePanel(this.archiveList);
+        this.WireParts();
         this.FormClosing += new FormClosingEventHandler(OnMainFormClosing);
         RestoreSizeAndPosition();
+    }
+
+    private void BuildLayout()
+    {
+        this.vaultTree.Name = "vaultTree";
+        this.vaultTree.Dock = DockStyle.Fill;
+        this.vaultTree.ContextMenuStrip = this.CreateVaultMenu();
+        this.archiveList.Name = "archiveList";
+        this.archiveList.Dock = DockStyle.Fill;
+        this.tabs.Name = "tabs";
+        this.tabs.Dock = DockStyle.Fill;
+        this.tabs.TabPages.Add(new TaskListPage());
+        this.tabs.TabPages.Add(this.logTab);
+        this.tabs.TabPages.Add(this.propertiesTab);
+
+        SplitContainer archivesAndTabs = new SplitContainer();
+        archivesAndTabs.Name = "archivesAndTabs";
+        archivesAndTabs.Dock = DockStyle.Fill;
+        archivesAndTabs.Orientation = Orientation.Horizontal;
+        // Fill first, then the strips, so that the list takes only the room they leave.
+        archivesAndTabs.Panel1.Controls.Add(this.archiveList);
+        archivesAndTabs.Panel1.Controls.Add(this.pathBar);
+        archivesAndTabs.Panel1.Controls.Add(this.actionBar);
+        archivesAndTabs.Panel2.Controls.Add(this.tabs);
+
+        SplitContainer treeAndArchives = new SplitContainer();
+        treeAndArchives.Name = "treeAndArchives";
+        treeAndArchives.Dock = DockStyle.Fill;
+        treeAndArchives.Panel1.Controls.Add(this.vaultTree);
+        treeAndArchives.Panel1.Controls.Add(this.vaultToolbar);
+        treeAndArchives.Panel2.Controls.Add(archivesAndTabs);
+
+        this.Controls.Add(treeAndArchives);
+        MenuStrip menu = this.CreateMenu();
+        this.Controls.Add(menu);
+        this.MainMenuStrip = menu;
+    }
+
+    private ContextMenuStrip CreateVaultMenu()
+    {
+        ContextMenuStrip menu = new ContextMenuStrip();
+        menu.Items.AddRange(this.CreateVaultItems());
+        return menu;
+    }
+
+    private ToolStripItem[] CreateVaultItems()
+    {
+        return new ToolStripItem[] {
+            MenuItem("Create vault...", delegate { new ProfileForm(AppSettings2.AppContext.IdleStatus.Value, true).ShowDialog(this); }),
+            MenuItem("Delete vault...", delegate { if (AppSelection.Context != null) AppController.ConfirmRemove(AppSelection.Context); }),
+            MenuItem("Request inventory...", delegate { if (AppSelection.Context != null) AppController.ConfirmRemoveItem(AppSelection.Context); }),
+            MenuItem("New folder...", delegate { if (AppSelection.Context != null) new PageCacheForm(AppSelection.Context, AppSelection.CurrentPath, AppSelection.activeHandler).ShowDialog(this); }),
+            MenuItem("Refresh", delegate { AppController.RaiseStatus(null); }),
+        };
+    }
+
+    private MenuStrip CreateMenu()
+    {
+        MenuStrip menu = new MenuStrip();
+        menu.Name = "mainMenu";
+        menu.Items.Add(MenuGroup("Accounts",
+            MenuItem("Add account...", delegate { AppController.ConfirmOverwrite(); })));
+        ToolStripMenuItem vault = MenuGroup("Vault");
+        vault.DropDownItems.AddRange(this.CreateVaultItems());
+        menu.Items.Add(vault);
+        menu.Items.Add(MenuGroup("Archives",
+            MenuItem("Upload files...", delegate { AppController.SelectFiles(); }),
+            MenuItem("Upload files and folders...", delegate { AppController.ImportDialog(this.Handle); }),
+            MenuItem("Download...", delegate { AppController.ChooseAndAddItems(this.Handle); }),
+            MenuItem("Delete...", delegate { AppController.ConfirmDelete(); }),
+            MenuItem("Select all", delegate { this.archiveList.SelectAll(); }),
+            MenuItem("Invert selection", delegate { this.archiveList.InvertSelection(); })));
+        menu.Items.Add(MenuGroup("Help",
+            MenuItem("About...", delegate { new AboutDialog(MessageTexts.ChannelSuffix).ShowDialog(this); })));
+        return menu;
+    }
+
+    private static ToolStripMenuItem MenuGroup(string text, params ToolStripItem[] items)
+    {
+        ToolStripMenuItem group = new ToolStripMenuItem(text);
+        group.DropDownItems.AddRange(items);
+        return group;
+    }
+
+    private static ToolStripMenuItem MenuItem(string text, EventHandler click)
+    {
+        return new ToolStripMenuItem(text, null, click);
+    }
+
+    private void WireParts()
+    {
+        this.vaultTree.RegionSelected = new VaultTreeView.RegionSelectedHandler(OnRegionSelected);
+        this.vaultTree.VaultSelected = new VaultTreeView.VaultSelectedHandler(OnVaultSelected);
+        this.pathBar.OpenRequested = new MainToolStrip.PathRequestHandler(OpenFolder);
+        this.pathBar.FilterRequested = new MainToolStrip.FilterRequestHandler(this.archiveList.ApplySearch);
+        this.archiveList.FolderOpened += new FileListView.FolderOpenedHandler(OpenFolder);
+        this.archiveList.SelectionChanged += new FileListView.SelectionChangedHandler(OnArchivesSelected);
+        AppController.StatusMessage += new AppController.MessageHandler(OnReloadRegion);
+        AppController.UpdateAvailable += new AppController.PlainAction(OnUpdateAvailable);
+        AppController.TaskChanged += new AppController.TaskHandler(OnTaskFailed);
+        AppController.RefreshHandler += new AppController.PlainAction(OnUploadsDone);
+        AppController.resetHandler += new AppController.PlainAction(OnDeletesDone);
+        AppController.IdleHandler += new AppController.PlainAction(OnRetrievalsDone);
+        TransferListController.JobOpened += new TransferListController.JobHandler(OnJobOpened);
+        Notifier.Primary += new Notifier.FileEventHandler(OnPasswordRequested);
+    }
+
+    protected override void OnShown(EventArgs e)
+    {
+        base.OnShown(e);
+        // The startup calls: the daily update check and the licence's machine addresses. The saved
+        // transfer queue was reloaded when the transfers tab attached its list.
+        AppController.CheckDailyReset();
+        MacAddressSync.SyncMacAddresses();
+        this.vaultTree.LoadNodes();
+    }
+
+    protected override void OnFormClosed(FormClosedEventArgs e)
+    {
+        AppController.StatusMessage -= new AppController.MessageHandler(OnReloadRegion);
+        AppController.UpdateAvailable -= new AppController.PlainAction(OnUpdateAvailable);
+        AppController.TaskChanged -= new AppController.TaskHandler(OnTaskFailed);
+        AppController.RefreshHandler -= new AppController.PlainAction(OnUploadsDone);
+        AppController.resetHandler -= new AppController.PlainAction(OnDeletesDone);
+        AppController.IdleHandler -= new AppController.PlainAction(OnRetrievalsDone);
+        TransferListController.JobOpened -= new TransferListController.JobHandler(OnJobOpened);
+        Notifier.Primary -= new Notifier.FileEventHandler(OnPasswordRequested);
+        base.OnFormClosed(e);
+    }
+
+    private void OnRegionSelected(string region)
+    {
+        AppSettings2.AppContext.IdleStatus.Value = region;
+        this.vaultToolbar.SetOpenDialogEnabled(true);
+        this.vaultToolbar.SetRefreshEnabled(this.vaultTree.IsChildSelected);
+        if (!this.vaultTree.HasChildren())
+        {
+            AppController.RaiseStatus(region);
+        }
+    }
+
+    /// <summary>
+    /// A vault becomes the current selection at its top folder, and the archive list shows its
+    /// local inventory cache.
+    /// </summary>
+    private void OnVaultSelected(PageModel vault)
+    {
+        AppSelection.Context = vault;
+        AppSelection.activeHandler = EntryFactory.Load(Catalog3.Selected.label, vault);
+        this.vaultToolbar.SetRefreshEnabled(true);
+        this.actionBar.SetSecondaryEnabled(true);
+        this.OpenFolder(string.Empty);
+        this.propertiesTab.RefreshWhenSelected();
+    }
+
+    private void OpenFolder(string path)
+    {
+        if (AppSelection.activeHandler == null)
+        {
+            return;
+        }
+        AppSelection.CurrentPath = path ?? string.Empty;
+        this.archiveList.LoadFolder(AppSelection.CurrentPath, AppSelection.activeHandler);
+        this.pathBar.ApplyFilter(AppSelection.CurrentPath);
+    }
+
+    private void OnArchivesSelected()
+    {
+        this.actionBar.SetPrimaryEnabled(AppSelection.HasSelection);
+        this.actionBar.StatusText = this.archiveList.SelectedItems.Count + " / " + this.archiveList.Items.Count;
+        this.propertiesTab.RefreshServerSelection();
+    }
+
+    /// <summary>
+    /// Reloads the vaults of the region; an empty region means the current one.
+    /// </summary>
+    private void OnReloadRegion(string region)
+    {
+        this.OnUi(delegate {
+            this.vaultTree.AddPlaceholder(region);
+            VaultListTask task = new VaultListTask(new TaskContext(region, string.Empty));
+            task.Credentials = Catalog3.Selected;
+            task.Finished += new RequestTask.ItemEventHandler(OnVaultsListed);
+            ChannelHub.Instance.FallbackChannel.Add(task);
+        });
+    }
+
+    private void OnVaultsListed(RequestTask task)
+    {
+        this.OnUi(delegate {
+            PageModel[] vaults = 7 == task.Items ? ((VaultListTask)task).Vaults : new PageModel[0];
+            string selected = AppSelection.Context == null ? null : AppSelection.Context.b;
+            this.vaultTree.RefreshItems(task.config.a, vaults, selected);
+        });
+    }
+
+    private void OnUpdateAvailable()
+    {
+        this.OnUi(delegate { this.messagePanel.ShowMessage("A newer version is available.", 10000); });
+    }
+
+    private void OnTaskFailed(RequestTask task)
+    {
+        this.OnUi(delegate { AppController.ShowError(task); });
+    }
+
+    private void OnUploadsDone()
+    {
+        this.OnUi(delegate { this.OpenFolder(AppSelection.CurrentPath); this.messagePanel.ShowMessage("Uploads finished.", 5000); });
+    }
+
+    private void OnDeletesDone()
+    {
+        this.OnUi(delegate { this.OpenFolder(AppSelection.CurrentPath); this.messagePanel.ShowMessage("Deletes finished.", 5000); });
+    }
+
+    private void OnRetrievalsDone()
+    {
+        this.OnUi(delegate { this.messagePanel.ShowMessage("Retrievals queued.", 5000); });
+    }
+
+    private void OnJobOpened(ItemInfo job)
+    {
+        this.OnUi(delegate { this.propertiesTab.ShowQueryDetails(job); });
+    }
+
+    /// <summary>
+    /// Asks, on the window's thread, what to do for an encrypted archive: the dialog's choice,
+    /// the typed password and whether the answer holds for the other archives.
+    /// </summary>
+    private void OnPasswordRequested(string file, ref int settings, ref bool applyToAll, ref string password)
+    {
+        int choice = settings;
+        bool remember = applyToAll;
+        string text = password;
+        MethodInvoker ask = delegate {
+            using (SettingsDialog dialog = new SettingsDialog(file))
+            {
+                dialog.ShowDialog(this);
+                choice = (int)dialog.SelectedChoice;
+                remember = dialog.RememberChecked;
+                text = dialog.InputText;
+            }
+        };
+        if (this.InvokeRequired)
+        {
+            this.Invoke(ask);
+        }
+        else
+        {
+            ask();
+        }
+        settings = choice;
+        applyToAll = remember;
+        password = text;
+    }
+
+    /// <summary>
+    /// Runs the action on the window's thread; the controller raises its events on workers.
+    /// </summary>
+    private void OnUi(MethodInvoker action)
+    {
+        if (this.IsDisposed || !this.IsHandleCreated)
+        {
+            return;
+        }
+        if (this.InvokeRequired)
+        {
+            this.BeginInvoke(action);
+            return;
+        }
+        action();
     }
 
     private void OnMainFormClosing(object sender, FormClosingEventArgs e)

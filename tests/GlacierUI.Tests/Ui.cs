@@ -56,6 +56,9 @@ public static class Ui
             timer.Start();
         };
         Application.Run(form);
+        // The program ends with its window; the tests go on in the same process, so the transfer
+        // list lets go of the closed window's list (it attaches to the first one only).
+        typeof(TransferListController).GetField("mListView", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
     }
 
     /// <summary>

@@ -1,0 +1,87 @@
+using System;
+using System.Windows.Forms;
+using Xunit;
+
+public class MainFormPartsTests
+{
+    private static T Find<T>(Control parent) where T : Control
+    {
+        foreach (Control child in parent.Controls)
+        {
+            T found = child as T ?? Find<T>(child);
+            if (found != null)
+            {
+                return found;
+            }
+        }
+        return null;
+    }
+
+    [Fact]
+    public void SelectingAVaultSelectsItAndListsItsCachedInventoryWhichTheFilterNarrows()
+    {
+        ProxyStore.Selected = Accounts.StoreWithVault("main-window", "photos", "us-east-1");
+        PageModel vault = new PageModel("us-east-1");
+        vault.SecondValue = "photos";
+        Catalog inventory = new Catalog();
+        inventory.Add(new CatalogEntry("id-a", new FileRecord("alpha.txt", DateTime.Now)));
+        inventory.Add(new CatalogEntry("id-b", new FileRecord("beta.log", DateTime.Now)));
+        FileCache.Save("main-window", vault, inventory);
+        int listed = -1, filtered = -1;
+        bool uploadEnabled = false;
+
+        Ui.Run(delegate
+        {
+            Ui.Show(new MainForm(), delegate(Form form)
+            {
+                VaultTreeView tree = Find<VaultTreeView>(form);
+                tree.RefreshItems(tree.Nodes[0].Name, new PageModel[] { vault }, null);
+                // The tree raises the selection through MainForm's handlers.
+                tree.SelectedNode = tree.Nodes[0].Nodes[0];
+                FileListView list = Find<FileListView>(form);
+                listed = list.Items.Count;
+                uploadEnabled = Find<BottomToolStrip>(form).Items[0].Enabled;
+                Find<MainToolStrip>(form).FilterRequested("A*");
+                filtered = list.Items.Count;
+                list.SelectAll();
+                form.Close();
+            });
+        });
+
+        Assert.Same(vault, PathHelper.Root);
+        Assert.Equal("photos", PathHelper.Root.b);
+        Assert.Equal(string.Empty, PathHelper.BasePath);
+        Assert.Equal(2, listed);
+        Assert.True(uploadEnabled);
+        Assert.Equal(1, filtered);
+        Assert.Equal("alpha.txt", PathHelper.FirstSelected.Info.ArchiveName);
+    }
+
+    [Fact]
+    public void TheLogTabShowsTheProgramsLogLines()
+    {
+        string shown = null;
+
+        Ui.Run(delegate
+        {
+            Ui.Show(new MainForm(), delegate(Form form)
+            {
+                int before = Find<LogTabPage>(form).GetAllText().Length;
+                Log.ErrorLog.Write("log tab line");
+                // The logger hands its lines on about every second; the tab takes them on its timer.
+                Timer wait = new Timer();
+                wait.Interval = 3000;
+                wait.Tick += delegate
+                {
+                    wait.Stop();
+                    shown = Find<LogTabPage>(form).GetAllText().Substring(before);
+                    form.Close();
+                };
+                wait.Start();
+            });
+        });
+
+        // Each line shows through the hidden format string of the log's lines.
+        Assert.NotEmpty(shown.Trim());
+    }
+}
