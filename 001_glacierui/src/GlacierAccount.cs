@@ -165,6 +165,17 @@ public abstract class GlacierAccount
 		}
 	}
 
+	// The region codes, in the order of Regions (the sync tool lists them in its usage).
+	public string[] k {
+		get {
+			ChartSeries[] regions = Regions;
+			List<string> codes = new List<string>();
+			foreach (ChartSeries region in regions)
+				codes.Add(region.Title);
+			return codes.ToArray();
+		}
+	}
+
 	public string GetGlacierRegionCode(string region_name) {
 		foreach (ChartSeries region in Regions)
 			if (region_name == region.Unit)

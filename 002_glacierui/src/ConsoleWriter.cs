@@ -123,7 +123,7 @@ internal sealed class ConsoleWriter
 
     static ConsoleWriter()
     {
-        Bootstrap.a();
+        CrashReporter.RegisterHandlers();
         display = new Display(1);
         usageText =
             StringTable2.a(53617) + OptionsHelp +
@@ -159,6 +159,130 @@ internal sealed class ConsoleWriter
 
             return builder.ToString();
         }
+    }
+
+    /// <summary>
+    /// account[:passphrase] folder vault region[:vault folder] [flags]: compares the local folder
+    /// with the vault's inventory, uploads what is new or changed and, when the flags ask for it,
+    /// deletes what is gone from the folder.
+    /// </summary>
+    private static int Main(string[] args)
+    {
+        if (args.Length < 4)
+        {
+            Console.WriteLine(usageText);
+            return -1;
+        }
+
+        Diagnostics2.Instance.LogEntriesAdded += WriteEntries;
+
+        string account, passphrase, region, folder;
+        SplitArgument(args[0], out account, out passphrase);
+        SplitArgument(args[3], out region, out folder);
+        Options options = ParseOptions(args);
+
+        foreach (GlacierAccount profile in ProxyStore.Profiles)
+        {
+            if (account == profile.profilePath)
+            {
+                ProxyStore.Selected = profile;
+                ProxyStore.Selected.Passphrase = passphrase;
+                break;
+            }
+        }
+
+        if (!ProxyStore.IsSelectedUsable())
+        {
+            return -1;
+        }
+
+        TaskContext vault = new TaskContext(region, args[2]);
+
+        foreach (Entry entry in ProxyStore.Selected.Entries)
+        {
+            if (entry.FirstValue == region && entry.SecondValue == args[2])
+            {
+                vault = entry;
+            }
+        }
+
+        if (!ProbeService(vault))
+        {
+            return -1;
+        }
+
+        FolderInfo inventory = FileCache.Load(ProxyStore.Selected.label, vault);
+        TreeNode2 local = new TreeNode2(args[1]);
+        TreeNode2 remote = new TreeNode2(folder);
+        var router = new EventRouter();
+        router.RootNode = new TreeNode2(string.Empty);
+        router.RightNode = new TreeNode2(args[1]);
+        router.LeftNode = new TreeNode2(args[1]);
+        router.TargetNode = new TreeNode2(folder);
+        router.Statuses = new List<AppInfo>();
+
+        var hashJob = new FileHashJob(local, args[1]);
+        hashJob.ItemReceived += router.UpdateRoot;
+        hashJob.ProgressChanged += WriteFirstStatus;
+        hashJob.Finished += router.MarkStatusOne;
+        var scanTask = new TreeScanTask(remote, inventory.Items, folder);
+        scanTask.ItemReceived += router.UpdateRootOnChange;
+        scanTask.ProgressChanged += WriteSecondStatus;
+        scanTask.Finished += router.MarkStatusTwo;
+        SaveCursor();
+        display.Enqueue(hashJob);
+        display.Enqueue(scanTask);
+
+        while (!router.StatusOneSeen || !router.StatusTwoSeen)
+        {
+            Thread.Sleep(500);
+        }
+
+        // Built only now: it counts the local tree's files when it is created.
+        var loadTask = new TreeLoadTask(local, remote, options);
+        loadTask.ItemReceived += router.UpdateRootOnReset;
+        loadTask.ProgressChanged += WriteThirdStatus;
+        loadTask.OnLoaded += router.UpdateRightNode;
+        loadTask.OnFailed += router.UpdateLeftNode;
+        loadTask.OnMissing += router.RefreshTarget;
+        loadTask.Finished += router.MarkStatusThree;
+        SaveCursor();
+        display.Enqueue(loadTask);
+
+        while (!router.StatusThreeSeen)
+        {
+            Thread.Sleep(500);
+        }
+
+        LogChildren(router.RootNode, "! {0}");
+        LogChildren(router.RightNode, "+ {0}");
+        LogChildren(router.LeftNode, "* {0}");
+        LogChildren(router.TargetNode, "- {0}");
+
+        // Subscribed before anything is queued, so that no failure or end is missed.
+        FileTransfer.TaskChanged += router.AddStatus;
+        FileTransfer.RefreshHandler += router.MarkClosed;
+        FileTransfer.resetHandler += router.MarkReset;
+
+        var nodeList = new List<TreeNode2>();
+        NodeCollector.CollectNodes(local, ref nodeList);
+        FileTransfer.ResolvePaths(vault, folder, nodeList.ToArray(), args[1], inventory, options);
+
+        var entryList = new List<FileEntry>();
+
+        if (options.Visible)
+        {
+            NodeCollector.CollectInfos(router.TargetNode, ref entryList);
+            FileTransfer.DeleteItems(vault, entryList.ToArray(), inventory);
+        }
+
+        // An empty batch raises no end, so only a batch that has something is waited for.
+        while ((nodeList.Count > 0 && !router.Closed) || (entryList.Count > 0 && !router.Reset))
+        {
+            Thread.Sleep(500);
+        }
+
+        return router.Statuses.Count == 0 ? 0 : MapCode(router.Statuses.Count);
     }
 
     internal static int MapCode(int code)
@@ -390,14 +514,14 @@ internal sealed class ConsoleWriter
             return true;
         }
 
-        // Only falls back to the ping task when the fetch failed with that particular result; any
+        // Only creates the vault when the fetch failed with that particular result; any
         // other failure reports the service as unavailable.
         if (StringTable2.a(6394) != fetch.bg_)
         {
             return false;
         }
 
-        return Display.d(new PingTask(context));
+        return Display.d(new VaultCreateJob(context));
     }
 
     private static void WriteEntries(Diagnostics2.LogEntry[] entries)
@@ -410,7 +534,7 @@ internal sealed class ConsoleWriter
             {
                 // Level 2 prints yellow, 3 red, anything else the colour saved at startup. The
                 // colour is set per entry and not restored afterwards.
-                switch (entry.a)
+                switch (entry.Level)
                 {
                     case 2 :
                         Console.ForegroundColor = ConsoleColor.Yellow;

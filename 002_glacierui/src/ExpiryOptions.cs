@@ -29,6 +29,9 @@ public class ExpiryOptions
     public bool IsEnabled { get { return this.FirstFlag; } set { this.FirstFlag = value; } }
     public bool IsDeleted { get { return this.SecondFlag; } set { this.SecondFlag = value; } }
     public string Token { get { return this.Id; } set { this.Id = value; } }
+    public bool di_ { get { return this.HasAnyFlag; } }
+    public string e { get { return this.Id; } set { this.Id = value; } }
+    public long f { get { return this.Size; } set { this.Size = value; } }
 
     public long Size;
 

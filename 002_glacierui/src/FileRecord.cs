@@ -29,6 +29,8 @@ public class FileRecord
 	public DateTime Timestamp { get { return this.Expiry; } set { this.Expiry = value; } }
 	public string Name { get { return this.Content; } set { this.Content = value; } }
 	public ExpiryOptions aeb { get { return this.Options; } set { this.Options = value; } }
+	public DateTime ana { get { return this.Expiry; } set { this.Expiry = value; } }
+	public ExpiryOptions anb { get { return this.Options; } set { this.Options = value; } }
 	public string a() { return this.Serialize(); }
 
 	public DateTime Expiry = DateTime.MinValue;

@@ -45,7 +45,7 @@ public static class NodeCollector
             }
             else
             {
-                list.Add(new FileEntry(mx.FullPath, new FileRecord(mx.LastModified)));
+                list.Add(new FileEntry(mx.Description, new FileRecord(mx.FullPath)));
             }
         }
     }

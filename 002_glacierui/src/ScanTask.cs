@@ -11,6 +11,10 @@ public abstract class ScanTask : UploadState
 
     protected long lastReportTick;
 
+    // The names another part calls ProgressChanged and lastReportTick by.
+    public AppInfo.ItemEventHandler b { get { return this.ProgressChanged; } set { this.ProgressChanged = value; } }
+    protected long us { get { return this.lastReportTick; } set { this.lastReportTick = value; } }
+
     public ScanTask() : base(null)
     {
         isCompleted = false;

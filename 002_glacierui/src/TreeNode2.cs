@@ -20,6 +20,23 @@ public class TreeNode2
 	// The names another part calls Target and Description by.
 	public TreeNode2 Next { get { return this.Target; } }
 	public string Title { get { return this.Description; } }
+	// The names the sync tool and its jobs call these by.
+	public string tc { get { return this.Description; } set { this.Description = value; } }
+	public string td { get { return this.Path; } set { this.Path = value; } }
+	public int te { get { return this.Attributes; } set { this.Attributes = value; } }
+	public DateTime tf { get { return this.Modified; } set { this.Modified = value; } }
+	public bool Checked { get { return this.IsIncluded; } }
+	public bool Deleted { get { return this.IsDirectory; } }
+	public bool i { get { return this.IsReadOnly; } set { this.IsReadOnly = value; } }
+	public TreeNode2 l { get { return this.Target; } set { this.Target = value; } }
+	public long ar_ { get { return this.Size; } set { this.Size = value; } }
+	public TreeNode2[] as_ { get { return this.Children; } }
+	public TreeNode2[] Inventory { get { return this.Children; } }
+	public bool at_ { get { return this.HasChildren; } }
+	public bool IsDir { get { return this.HasChildren; } }
+	public string au_ { get { return this.FullPath; } }
+	public void b(TreeNode2 child) { this.AddChild(child); }
+	public void c(TreeNode2 child) { this.Rebase(child); }
 	public long TotalSize;
 	public long ItemCount;
 	public long Size {

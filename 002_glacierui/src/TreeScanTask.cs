@@ -116,7 +116,7 @@ public class TreeScanTask : ScanTask
 			}
 			catch (System.Exception ex)
 			{
-				a(ex, entry.amu.dh_);
+				ReportError(ex, entry.amu.dh_);
 			}
 		}
 	}

@@ -14,6 +14,8 @@ public static class Apps
 
     public static readonly string Upload = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GlacierUpload.exe");
 
+    public static readonly string Sync = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GlacierSync.exe");
+
     private static readonly object consoleLock = new object();
 
     public static int Run(string exe, params string[] args)
@@ -40,7 +42,7 @@ public static class Apps
     /// </summary>
     public static int Main(string exe, out string output, params string[] args)
     {
-        MethodInfo main = Assembly.LoadFrom(exe).GetType("Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
+        MethodInfo main = Assembly.LoadFrom(exe).EntryPoint;
         lock (consoleLock)
         {
             TextWriter console = Console.Out;
