@@ -34,6 +34,9 @@ public class ExpiryOptions
     public bool HasSource { get { return this.HasAnyFlag; } }
     public string SourcePath { get { return this.Id; } }
     public long SourceSize { get { return this.Size; } }
+    public bool di_ { get { return this.HasAnyFlag; } }
+    public string e { get { return this.Id; } set { this.Id = value; } }
+    public long f { get { return this.Size; } set { this.Size = value; } }
 
     public long Size;
 

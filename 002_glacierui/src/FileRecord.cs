@@ -33,6 +33,8 @@ public class FileRecord
 	public DateTime Version { get { return this.Expiry; } }
 	public DateTime CreatedDate { get { return this.Expiry; } }
 	public ExpiryOptions aeb { get { return this.Options; } set { this.Options = value; } }
+	public DateTime ana { get { return this.Expiry; } set { this.Expiry = value; } }
+	public ExpiryOptions anb { get { return this.Options; } set { this.Options = value; } }
 	public string a() { return this.Serialize(); }
 
 	public DateTime Expiry = DateTime.MinValue;

@@ -23,9 +23,11 @@ public class MainFormPartsTests
         ProxyStore.Selected = Accounts.StoreWithVault("main-window", "photos", "us-east-1");
         PageModel vault = new PageModel("us-east-1");
         vault.SecondValue = "photos";
+        // Two-digit seconds: the hidden date format reads back only those.
+        DateTime uploaded = new DateTime(2026, 1, 2, 3, 4, 15);
         Catalog inventory = new Catalog();
-        inventory.Add(new CatalogEntry("id-a", new FileRecord("alpha.txt", DateTime.Now)));
-        inventory.Add(new CatalogEntry("id-b", new FileRecord("beta.log", DateTime.Now)));
+        inventory.Add(new CatalogEntry("id-a", new FileRecord("alpha.txt", uploaded)));
+        inventory.Add(new CatalogEntry("id-b", new FileRecord("beta.log", uploaded)));
         FileCache.Save("main-window", vault, inventory);
         int listed = -1, filtered = -1;
         bool uploadEnabled = false;
