@@ -100,7 +100,7 @@ public class IamRoleAccount : GlacierAccount2
     /// service.
     /// </summary>
     private DateTime m_time_of_expiry = DateTime.Now;
-    private static string m_iam_data_url = @"http://169.254.169.254/latest/meta-data/iam/security-credentials/";
+    private static string m_iam_data_url { get { return AppConfig.DefaultEntry.instanceMetadataUrl.StringValue; } }
 
     public override AccountType AccountType
     {

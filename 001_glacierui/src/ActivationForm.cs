@@ -80,7 +80,7 @@ public partial class ActivationForm : PersistentForm
         }
         // Only a job that ends in the Aborted stage goes on to read the server's answer; any other
         // stage is shown as a job error and the response is never applied.
-        if (job.a != UploadStage.Aborted)
+        if (job.Stage != UploadStage.Aborted)
         {
             Show_job_error(job);
             return;
@@ -133,7 +133,7 @@ public partial class ActivationForm : PersistentForm
             BeginInvoke(new DownloadJob.ItemEventHandler(On_ping_finished), job);
             return;
         }
-        if (job.a != UploadStage.Aborted)
+        if (job.Stage != UploadStage.Aborted)
         {
             Show_job_error(job);
             return;

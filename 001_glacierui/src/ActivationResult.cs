@@ -14,5 +14,17 @@ public enum ActivationResult
     FileDetails = 6,
     IsJamon = 7,
     Reserved = 8,
-    Invalid = 5
+    Invalid = 5,
+
+    // The names the licence window calls these by.
+    b = Endpoint,
+    c = SimpDB,
+    d = Region,
+    e = IsCulture,
+    g = FileDetails,
+    h = IsJamon,
+    i = Reserved,
+
+    // No answer imported yet.
+    None = 9
 }

@@ -99,6 +99,9 @@ public class AppConfig : PersistentSettings
     // Window sizes, positions, column widths and splitters, one child per window.
     public SavedSetting aa = new SavedSetting("Layout", (string)null);
 
+    // Where the instance-role account asks for its role and credentials.
+    public SavedSetting instanceMetadataUrl = new SavedSetting("InstanceMetadataUrl", "http://169.254.169.254/latest/meta-data/iam/security-credentials/");
+
     private AppConfig() : base("settings")
     {
     }

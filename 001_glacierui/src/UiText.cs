@@ -162,6 +162,9 @@ public class UiText {
   public static string q { get { return Link13; } }
   public static string r { get { return Link14; } }
   public static string x { get { return Link20; } }
+  public static string ar { get { return Link30; } }
+  public static string at { get { return Link31; } }
+  public static string ImportHelpTopic { get { return Link29; } }
   public static string av { get { return Link32; } }
   public static string ap { get { return Link29; } }
   public static string bb { get { return Link35; } }
@@ -182,6 +185,7 @@ public class UiText {
   public static string productName { get { return Publisher; } }
   public static string Prefixed(string suffix) { return BuildLinkMessage(suffix); }
   public static string Compose(string topic, string extra) { return BuildMessage(topic, extra); }
+  public static DateTime Timestamp { get { return ReleaseDate; } }
   #endregion
 
   public static DateTime ReleaseDate {

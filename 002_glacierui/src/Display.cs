@@ -326,6 +326,16 @@ public partial class Display {
 		add { this.TaskQueued += value; }
 		remove { this.TaskQueued -= value; }
 	}
+
+	public event TaskHandler JobCompleted {
+		add { this.TaskDone += value; }
+		remove { this.TaskDone -= value; }
+	}
+
+	public event IdleHandler Idle {
+		add { this.AllDone += value; }
+		remove { this.AllDone -= value; }
+	}
 	#endregion
 
 	/// <summary>

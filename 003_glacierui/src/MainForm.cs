@@ -102,8 +102,12 @@ public class MainForm : PersistentForm
     {
         MenuStrip menu = new MenuStrip();
         menu.Name = "mainMenu";
-        menu.Items.Add(MenuGroup("Accounts",
-            MenuItem("Add account...", delegate { AppController.ConfirmOverwrite(); })));
+        ToolStripMenuItem accounts = MenuGroup("Accounts",
+            MenuItem("Add account...", delegate { if (DialogResult.OK == AppController.ConfirmOverwrite()) this.ReloadRegions(); }),
+            MenuItem("Edit account...", delegate { this.EditAccount(); }),
+            new ToolStripSeparator());
+        accounts.DropDownOpening += delegate { this.ListAccounts(accounts); };
+        menu.Items.Add(accounts);
         ToolStripMenuItem vault = MenuGroup("Vault");
         vault.DropDownItems.AddRange(this.CreateVaultItems());
         menu.Items.Add(vault);
@@ -115,8 +119,69 @@ public class MainForm : PersistentForm
             MenuItem("Select all", delegate { this.archiveList.SelectAll(); }),
             MenuItem("Invert selection", delegate { this.archiveList.InvertSelection(); })));
         menu.Items.Add(MenuGroup("Help",
-            MenuItem("About...", delegate { new AboutDialog(MessageTexts.ChannelSuffix).ShowDialog(this); })));
+            MenuItem("About...", delegate { new AboutDialog(MessageTexts.ChannelSuffix).ShowDialog(this); }),
+            MenuItem("Licence...", delegate { new ActivationForm().ShowDialog(this); })));
         return menu;
+    }
+
+    /// <summary>
+    /// One entry for each stored account after the fixed ones; the selected one is checked.
+    /// </summary>
+    private void ListAccounts(ToolStripMenuItem accounts)
+    {
+        while (accounts.DropDownItems.Count > 3)
+        {
+            accounts.DropDownItems.RemoveAt(3);
+        }
+        foreach (GlacierAccount account in Catalog3.Profiles)
+        {
+            GlacierAccount picked = account;
+            ToolStripMenuItem item = MenuItem(account.label, delegate { this.SelectAccount(picked); });
+            item.Checked = Catalog3.HasSelected && Catalog3.Selected.label == account.label;
+            accounts.DropDownItems.Add(item);
+        }
+    }
+
+    private void SelectAccount(GlacierAccount account)
+    {
+        Catalog3.Selected = account;
+        if (account.TryToDecryptAccessKeys())
+        {
+            this.ReloadRegions();
+        }
+    }
+
+    /// <summary>
+    /// The edited account takes the place of the selected one, which keeps its label.
+    /// </summary>
+    private void EditAccount()
+    {
+        if (!Catalog3.HasSelected)
+        {
+            return;
+        }
+        GlacierAccount current = Catalog3.Selected;
+        AccountSettingsForm form = new AccountSettingsForm(current);
+        if (DialogResult.OK != form.ShowDialog(this))
+        {
+            return;
+        }
+        GlacierAccount[] profiles = Catalog3.Profiles;
+        for (int index = 0; index < profiles.Length; index++)
+        {
+            if (profiles[index] == current)
+            {
+                profiles[index] = form.Settings;
+            }
+        }
+        Catalog3.ReplaceProfiles(profiles);
+        this.ReloadRegions();
+    }
+
+    private void ReloadRegions()
+    {
+        this.vaultTree.ClearNodes();
+        this.vaultTree.LoadNodes();
     }
 
     private static ToolStripMenuItem MenuGroup(string text, params ToolStripItem[] items)
@@ -151,12 +216,17 @@ public class MainForm : PersistentForm
 
     protected override void OnShown(EventArgs e)
     {
-        base.OnShown(e);
         // The startup calls: the daily update check and the licence's machine addresses. The saved
         // transfer queue was reloaded when the transfers tab attached its list.
         AppController.CheckDailyReset();
         MacAddressSync.SyncMacAddresses();
-        this.vaultTree.LoadNodes();
+        // The stored selection, unlocked with its passphrase; with no account at all the account
+        // dialog opens. Shown is raised once that is settled.
+        if (Catalog3.IsSelectedUsable())
+        {
+            this.vaultTree.LoadNodes();
+        }
+        base.OnShown(e);
     }
 
     protected override void OnFormClosed(FormClosedEventArgs e)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using Xunit;
 
@@ -63,6 +64,7 @@ public class MainFormPartsTests
     public void TheLogTabShowsTheProgramsLogLines()
     {
         string shown = null;
+        Accounts.StoreWithVault("log-tab", "vault1", "us-east-1");
 
         Ui.Run(delegate
         {
@@ -85,5 +87,38 @@ public class MainFormPartsTests
 
         // Each line shows through the hidden format string of the log's lines.
         Assert.NotEmpty(shown.Trim());
+    }
+
+    [Fact]
+    public void EachMenuEntryOpensItsScreen()
+    {
+        Accounts.StoreWithVault("menu", "vault1", "us-east-1");
+        Dictionary<string, Type> screens = new Dictionary<string, Type>();
+        screens.Add("Edit account...", typeof(AccountSettingsForm));
+        screens.Add("Create vault...", typeof(ProfileForm));
+        screens.Add("About...", typeof(AboutDialog));
+        screens.Add("Licence...", typeof(ActivationForm));
+        List<Type> opened = new List<Type>();
+
+        Ui.Run(delegate
+        {
+            Ui.Show(new MainForm(), delegate(Form form)
+            {
+                foreach (ToolStripMenuItem group in form.MainMenuStrip.Items)
+                {
+                    foreach (ToolStripItem item in group.DropDownItems)
+                    {
+                        if (screens.ContainsKey(item.Text))
+                        {
+                            Ui.Answer(screens[item.Text], delegate(Form screen) { opened.Add(screen.GetType()); screen.DialogResult = DialogResult.Cancel; });
+                            item.PerformClick();
+                        }
+                    }
+                }
+                form.Close();
+            });
+        });
+
+        Assert.Equal(screens.Values, opened);
     }
 }

@@ -9,6 +9,7 @@ public class MainWindowTests
     {
         string settingsFile = Path.Combine(PersistentSettings.SettingsFolder, "settings.dat");
         File.Delete(settingsFile);
+        Accounts.StoreWithVault("closing", "vault1", "us-east-1");
         bool waitWindowShown = false;
 
         Ui.Run(delegate

@@ -62,6 +62,39 @@ public static class Ui
     }
 
     /// <summary>
+    /// Answers the windows of the given type as they open, one answer each in turn, on the
+    /// window's own thread; returns the thread that watches, to be joined.
+    /// </summary>
+    public static Thread Answer(Type formType, params Action<Form>[] answers)
+    {
+        Thread watcher = new Thread(delegate()
+        {
+            int next = 0;
+            for (int i = 0; i < 600 && next < answers.Length; i++)
+            {
+                Thread.Sleep(100);
+                foreach (Form form in Application.OpenForms)
+                {
+                    if (formType.IsInstanceOfType(form) && form.Visible)
+                    {
+                        Action<Form> answer = answers[next++];
+                        form.Invoke(new MethodInvoker(delegate { answer(form); }));
+                        // The same window may be shown again: the next answer waits until it hides.
+                        for (int j = 0; j < 100 && form.Visible; j++)
+                        {
+                            Thread.Sleep(50);
+                        }
+                        break;
+                    }
+                }
+            }
+        });
+        watcher.IsBackground = true;
+        watcher.Start();
+        return watcher;
+    }
+
+    /// <summary>
     /// Closes the first window of the given type that opens (with Cancel), from another thread.
     /// </summary>
     public static void CloseWhenShown(Type formType)

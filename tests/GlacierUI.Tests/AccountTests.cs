@@ -1,0 +1,128 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml;
+using glacier_ui;
+using Xunit;
+
+public class AccountTests
+{
+    private static T Field<T>(object owner, string name)
+    {
+        return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+    }
+
+    /// <summary>
+    /// The store as a first start finds it: no profiles file and nothing loaded.
+    /// </summary>
+    private static void ForgetAccounts()
+    {
+        foreach (string name in new string[] { "profiles", "selected", "selectedLabel" })
+        {
+            typeof(ProxyStore).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
+        File.Delete(Path.Combine(PersistentSettings.SettingsFolder, StringTable.a(22646)));
+    }
+
+    [Fact]
+    public void AFirstStartAsksForAnAccountWhichTheDialogTakesOnlyWithANameAndTheStoreSavesAndSelects()
+    {
+        ForgetAccounts();
+        bool refusedWithoutName = false;
+
+        Ui.Run(delegate
+        {
+            Ui.Answer(typeof(AccountSettingsForm), delegate(Form form)
+            {
+                Field<TextBox>(form, "awsAccessKeyID").Text = "";
+                Field<TextBox>(form, "awsSecretAccessKey").Text = "AKIDFIRST";
+                Field<TextBox>(form, "secretAccessKeyDisplay").Text = "first-secret";
+                refusedWithoutName = !Field<Button>(form, "okButton").Enabled;
+                Field<TextBox>(form, "awsAccessKeyID").Text = "first-account";
+                Field<CheckBox>(form, "useProxy").Checked = true;
+                Field<TextBox>(form, "proxyPassword").Text = "first-passphrase";
+                Field<Button>(form, "okButton").PerformClick();
+            });
+            Ui.Show(new MainForm(), delegate(Form form) { form.Close(); });
+        });
+
+        Assert.True(refusedWithoutName);
+        Assert.True(File.Exists(Path.Combine(PersistentSettings.SettingsFolder, StringTable.a(22646))));
+        Assert.Equal("first-account", ProxyStore.Selected.profilePath);
+        Assert.Contains(ProxyStore.Selected, ProxyStore.Profiles);
+        Assert.Equal("AKIDFIRST", ProxyStore.Selected.AccessKey);
+        Assert.True(ProxyStore.Selected.HasCustomPassphrase);
+    }
+
+    [Fact]
+    public void ASavedAccountWithAPassphraseUnlocksThroughThePromptWhichAsksAgainAfterAWrongOne()
+    {
+        GlacierAccount account = GlacierAccount.Create(AccountType.Glacier);
+        account.label = "locked";
+        account.profilePath = "locked";
+        account.Passphrase = "right";
+        XmlDocument saved = new XmlDocument();
+        // A wrong passphrase can, once in a few hundred, decrypt to noise that counts as a key; the
+        // keys are encrypted again (a new IV) until "wrong" gives nothing for either.
+        do
+        {
+            account.AccessKey = "AKIDLOCKED";
+            account.SecretKey = "locked-secret";
+            saved.LoadXml(account.Save());
+        }
+        while (CipherSelector.Decrypt(saved.DocumentElement["enc"].InnerText, "wrong", 3) != null
+            || CipherSelector.Decrypt(saved.DocumentElement["enc2"].InnerText, "wrong", 3) != null);
+        GlacierAccount loaded = GlacierAccount.Load(saved.DocumentElement);
+        int prompts = 0;
+        bool unlocked = false;
+        Action<Form> answer(string passphrase)
+        {
+            return delegate(Form form)
+            {
+                prompts++;
+                Field<TextBox>(form, "passwordTextBox").Text = passphrase;
+                Field<Button>(form, "okButton").PerformClick();
+            };
+        }
+
+        Ui.Run(delegate
+        {
+            Ui.Answer(typeof(PromptForm), answer("wrong"), answer("right"));
+            unlocked = loaded.TryToDecryptAccessKeys();
+        });
+
+        Assert.True(unlocked);
+        Assert.Equal(2, prompts);
+        Assert.Equal("locked", loaded.label);
+        Assert.Equal("AKIDLOCKED", loaded.AccessKey);
+        Assert.Equal("locked-secret", loaded.SecretKey);
+    }
+
+    [Fact]
+    public void TheEnvironmentAccountReadsItsKeysFromTheEnvironment()
+    {
+        Environment.SetEnvironmentVariable("ACCESSKEY", "AKIDENV");
+        Environment.SetEnvironmentVariable("SECRETKEY", "env-secret");
+        Environment.SetEnvironmentVariable("AWS_SECURITY_TOKEN", "env-token");
+        GlacierAccount account = GlacierAccount.Create(AccountType.GlacierViaEnvironmentVariables);
+
+        Assert.Equal("AKIDENV", account.AccessKey);
+        Assert.Equal("env-secret", account.SecretKey);
+        Assert.Equal("env-token", account.Token);
+    }
+
+    [Fact]
+    public void TheInstanceRoleAccountAsksTheMetadataServiceForItsRoleAndThenItsCredentials()
+    {
+        using (MetadataServer server = new MetadataServer("backup-role", "AKIDROLE", "role-secret", "role-token", DateTime.UtcNow.AddHours(1)))
+        {
+            AppConfig.DefaultEntry.instanceMetadataUrl.StringValue = server.Url;
+            GlacierAccount account = GlacierAccount.Create(AccountType.GlacierViaIAMRole);
+
+            Assert.Equal("AKIDROLE", account.AccessKey);
+            Assert.Equal("role-secret", account.SecretKey);
+            Assert.Equal("role-token", account.Token);
+        }
+    }
+}
