@@ -291,6 +291,11 @@ public class MainForm : PersistentForm
     private void OnReloadRegion(string region)
     {
         this.OnUi(delegate {
+            // Before any region is picked there is none to reload.
+            if (this.vaultTree.Nodes[region ?? string.Empty] == null)
+            {
+                return;
+            }
             this.vaultTree.AddPlaceholder(region);
             VaultListTask task = new VaultListTask(new TaskContext(region, string.Empty));
             task.Credentials = Catalog3.Selected;
