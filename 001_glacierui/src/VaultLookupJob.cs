@@ -2,13 +2,22 @@ using System.Net;
 
 /// <summary>
 /// Asks the service about a vault. A vault that doesn't exist ends the job with the service's
-/// error code in ErrorCode.
+/// error code in ErrorCode. The other requests on a whole vault (create, delete) are the same
+/// request with another method.
 /// </summary>
 public class VaultLookupJob : DownloadJob
 {
+    private readonly string method;
+
     public VaultLookupJob(TextPair vault)
+        : this(vault, StringTable.a(23508))
+    {
+    }
+
+    protected VaultLookupJob(TextPair vault, string method)
         : base(vault)
     {
+        this.method = method;
         AssignStatus();
     }
 
@@ -26,7 +35,7 @@ public class VaultLookupJob : DownloadJob
                 return true;
             }
             this.x();
-            using (WebResponse response = GetRequest(StringTable.a(23508), string.Empty).GetResponse())
+            using (WebResponse response = GetRequest(this.method, string.Empty).GetResponse())
             {
                 response.Close();
             }

@@ -99,22 +99,6 @@ public static class Ui
     /// </summary>
     public static void CloseWhenShown(Type formType)
     {
-        Thread watcher = new Thread(delegate()
-        {
-            for (int i = 0; i < 600; i++)
-            {
-                Thread.Sleep(100);
-                foreach (Form form in Application.OpenForms)
-                {
-                    if (formType.IsInstanceOfType(form) && form.Visible)
-                    {
-                        form.BeginInvoke(new MethodInvoker(delegate { form.DialogResult = DialogResult.Cancel; }));
-                        return;
-                    }
-                }
-            }
-        });
-        watcher.IsBackground = true;
-        watcher.Start();
+        Answer(formType, delegate(Form form) { form.DialogResult = DialogResult.Cancel; });
     }
 }
