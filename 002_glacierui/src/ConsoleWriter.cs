@@ -174,7 +174,8 @@ internal sealed class ConsoleWriter
             return -1;
         }
 
-        Diagnostics2.Instance.LogEntriesAdded += WriteEntries;
+        // Through EntriesFlushed, as the upload tool listens, so that Flush prints what was logged.
+        Diagnostics2.Instance.EntriesFlushed += WriteEntries;
 
         string account, passphrase, region, folder;
         SplitArgument(args[0], out account, out passphrase);
@@ -193,6 +194,8 @@ internal sealed class ConsoleWriter
 
         if (!ProxyStore.IsSelectedUsable())
         {
+            Diagnostics2.Instance.Fatal(StringTable.Get(22484));
+            Diagnostics2.Instance.Flush();
             return -1;
         }
 

@@ -25,6 +25,8 @@ public sealed class Diagnostics2
 
 	private Thread worker;
 
+	private bool handOnAtFlush;
+
 	public event Diagnostics2.ConsoleLine LogEntriesAdded
 	{
 		[MethodImpl(MethodImplOptions.Synchronized)]
@@ -233,6 +235,12 @@ public sealed class Diagnostics2
 
 	public void Flush()
 	{
+		// Those who listen through EntriesFlushed are handed the queued entries at once, as the worker hands them on.
+		if (this.handOnAtFlush)
+		{
+			lock (this.entries) { this.logEntriesAdded(this.entries.ToArray()); this.WriteToFile(); this.entries.Clear(); }
+			return;
+		}
 		this.WriteToFile();
 	}
 
@@ -393,7 +401,7 @@ public sealed class Diagnostics2
 
 	public event Diagnostics2.ConsoleLine EntriesFlushed
 	{
-		add { this.LogEntriesAdded += value; }
+		add { this.LogEntriesAdded += value; this.handOnAtFlush = true; }
 		remove { this.LogEntriesAdded -= value; }
 	}
 

@@ -37,6 +37,26 @@ public static class Apps
     }
 
     /// <summary>
+    /// Runs the code and returns the log entries that the logger handed on to its listeners, as
+    /// to the console, while it ran.
+    /// </summary>
+    public static System.Collections.Generic.List<Diagnostics2.LogEntry> HandedOn(Action run)
+    {
+        var handed = new System.Collections.Generic.List<Diagnostics2.LogEntry>();
+        Diagnostics2.ConsoleLine listener = entries => { lock (handed) handed.AddRange(entries); };
+        Diagnostics2.Instance.LogEntriesAdded += listener;
+        try
+        {
+            run();
+        }
+        finally
+        {
+            Diagnostics2.Instance.LogEntriesAdded -= listener;
+        }
+        return handed;
+    }
+
+    /// <summary>
     /// Calls the start's Main with the arguments and returns its exit code; the console output,
     /// including the log lines it prints, is handed back in output.
     /// </summary>
@@ -50,10 +70,8 @@ public static class Apps
             Console.SetOut(captured);
             try
             {
-                object exitCode = main.Invoke(null, new object[] { args });
-                // The log lines reach the console from the logger's own thread about once a second.
-                System.Threading.Thread.Sleep(2000);
-                return (int)exitCode;
+                // Read at once, as a process that ends: the logger's own thread hands lines on only about once a second.
+                return (int)main.Invoke(null, new object[] { args });
             }
             finally
             {

@@ -63,6 +63,25 @@ public class SyncToolTests
     }
 
     [Fact]
+    public void WithNoUsableAccountTheToolLogsTheErrorAndExits()
+    {
+        ProxyStore.ReplaceProfiles(new GlacierAccount[0]);
+        string output = null;
+        int exitCode = 0;
+
+        var handed = Apps.HandedOn(() => Ui.Run(delegate
+        {
+            Ui.CloseWhenShown(typeof(AccountSettingsForm));
+            exitCode = Apps.Main(Apps.Sync, out output, "nobody", Path.GetTempPath(), "vault", "us-east-1");
+        }));
+
+        Assert.Equal(-1, exitCode);
+        // The error is printed before the tool ends (its format is hidden, so the line is the format's placeholder).
+        Diagnostics2.LogEntry error = Assert.Single(handed, e => e.Level == 3 && e.Message == StringTable.Get(22484));
+        Assert.Contains(Diagnostics2.FormatEntry(error), output);
+    }
+
+    [Fact]
     public void AStoredAccountAndVaultCompareTheFolderAndUploadWhatIsNew()
     {
         Accounts.StoreWithVault("syncer", "syncvault", "us-east-1");

@@ -26,13 +26,16 @@ public class UploadToolTests
         int exitCode = 0;
 
         // With no account at all, the store asks for one; the dialog is cancelled.
-        Ui.Run(delegate
+        var handed = Apps.HandedOn(() => Ui.Run(delegate
         {
             Ui.CloseWhenShown(typeof(AccountSettingsForm));
             exitCode = Apps.Main(Apps.Upload, out output, "nobody", Path.GetTempPath(), "vault", "us-east-1");
-        });
+        }));
 
         Assert.Equal(31, exitCode);
+        // The error is printed before the tool ends (its format is hidden, so the line is the format's placeholder).
+        Diagnostics2.LogEntry error = Assert.Single(handed, e => e.Level == 3 && e.Message == StringTable.Get(22484));
+        Assert.Contains(Diagnostics2.FormatEntry(error), output);
         Assert.DoesNotContain(StringTable.Get(21878), output);
     }
 
