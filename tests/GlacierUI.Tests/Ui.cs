@@ -57,8 +57,12 @@ public static class Ui
         };
         Application.Run(form);
         // The program ends with its window; the tests go on in the same process, so the transfer
-        // list lets go of the closed window's list (it attaches to the first one only).
-        typeof(TransferListController).GetField("mListView", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        // list lets go of the closed window's list (it attaches to the first one only) and of its
+        // page's handlers.
+        foreach (string field in new string[] { "mListView", "ItemsUpdated", "ViewChanged" })
+        {
+            typeof(TransferListController).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        }
     }
 
     /// <summary>
