@@ -36,7 +36,7 @@ public class FileFilterDialog : SettingsForm
         get
         {
             foreach (FileFilterType type in Enum.GetValues(typeof(FileFilterType)))
-                if (FileFilter.GetTypeName(type) == cbFilterType.Text)
+                if (FileFilter.FormatFilterType(type) == cbFilterType.Text)
                     return type;
 
             return FileFilterType.Name;
@@ -44,7 +44,7 @@ public class FileFilterDialog : SettingsForm
 
         set
         {
-            cbFilterType.Text = FileFilter.GetTypeName(value);
+            cbFilterType.Text = FileFilter.FormatFilterType(value);
             // Changing the type rebuilds the comparison list and swaps in that type's editor
             // control.
             UpdateComparisonSelector();
@@ -56,7 +56,7 @@ public class FileFilterDialog : SettingsForm
         get
         {
             foreach (FileFilterComparisonType type in Enum.GetValues(typeof(FileFilterComparisonType)))
-                if (FileFilter.GetComparisonName(type) == cbComparison.Text)
+                if (FileFilter.FormatComparisonType(type) == cbComparison.Text)
                     return type;
 
             return FileFilterComparisonType.Equals;
@@ -64,7 +64,7 @@ public class FileFilterDialog : SettingsForm
 
         set
         {
-            cbComparison.Text = FileFilter.GetComparisonName(value);
+            cbComparison.Text = FileFilter.FormatComparisonType(value);
         }
     }
 
@@ -85,7 +85,7 @@ public class FileFilterDialog : SettingsForm
                 case FileFilterType.ModificationTime:
                     return this.fileFilterTypeModificationTime;
                 default:
-                    Diagnostics2.ErrorLogger.Log(StringTable2.Get(825));
+                    Diagnostics2.ErrorLogger.Error(StringTable2.Get(825));
                     break;
             }
 
@@ -121,12 +121,12 @@ public class FileFilterDialog : SettingsForm
                     filter = new ModificationTimeFilter(chkExclude.Checked, ComparisonType, fileFilterTypeModificationTime.Pattern);
                     break;
                 default:
-                    Diagnostics2.ErrorLogger.Log(StringTable2.Get(838));
+                    Diagnostics2.ErrorLogger.Error(StringTable2.Get(838));
                     break;
             }
 
             if (filter != null)
-                filter.SetTagIndex(this.tagIndex);
+                filter.SetId(this.tagIndex);
             
             return filter;
         }
@@ -136,11 +136,11 @@ public class FileFilterDialog : SettingsForm
             // Order matters. FilterType must come first because it resets the comparison list to
             // index 0 and picks the editor that receives Pattern. ComparisonType is set after it
             // so that reset does not overwrite it.
-            FilterType = value.FilterTypeValue;
+            FilterType = value.FileFilterType;
             FilterTypeControl.Pattern = value.Pattern;
-            ComparisonType = value.ComparisonTypeValue;
-            tagIndex = value.TagIndex;
-            chkExclude.Checked = value.IsNot;
+            ComparisonType = value.ComparisonType;
+            tagIndex = value.Id;
+            chkExclude.Checked = value.isInverted;
         }
     }
 
@@ -213,7 +213,7 @@ public class FileFilterDialog : SettingsForm
         cbFilterType.Items.Clear();
 
         foreach (FileFilterType type in Enum.GetValues(typeof(FileFilterType)))
-            cbFilterType.Items.Add(FileFilter.GetTypeName(type));
+            cbFilterType.Items.Add(FileFilter.FormatFilterType(type));
 
         cbFilterType.SelectedIndex = 0;
     }
@@ -231,7 +231,7 @@ public class FileFilterDialog : SettingsForm
         // Lists only the comparisons that the current type supports, using a throwaway filter
         // built by Criteria. At least one is required, since index 0 is then selected.
         foreach (FileFilterComparisonType type in Criteria.SupportedComparisonTypes)
-            cbComparison.Items.Add(FileFilter.GetComparisonName(type));
+            cbComparison.Items.Add(FileFilter.FormatComparisonType(type));
 
         cbComparison.SelectedIndex = 0;
     }
@@ -280,12 +280,12 @@ public class FileFilterDialog : SettingsForm
 
     private static void linkLabelTestRE_Click(object sender, EventArgs e)
     {
-        HelpLauncher.ShowHelpFile(ReportStrings.Summary);
+        HelpLauncher.ShowHelpFile(ReportStrings.Link11);
     }
 
     private static void linkLabelTestRE_Click_1(object sender, EventArgs e)
     {
-        HelpLauncher.ShowHelpFile(ReportStrings.Subject);
+        HelpLauncher.ShowHelpFile(ReportStrings.Link12);
     }
 
     private void cbFilterType_SelectedIndexChanged(object sender, EventArgs e)

@@ -62,7 +62,7 @@ public class ListEditorForm : SettingsForm {
 
     private void EditEntry() {
       FileFilterDialog dialog;
-      if(!ActiveList.HasSelectedItems) {
+      if(!ActiveList.HasSelection) {
         return;
       }
       
@@ -207,7 +207,7 @@ public class ListEditorForm : SettingsForm {
     /// </summary>
     private void UpdateButtons() {
       editButton.Enabled = this.ActiveList.HasSingleSelection;
-      removeButton.Enabled = this.ActiveList.HasSelectedItems;
+      removeButton.Enabled = this.ActiveList.HasSelection;
     }
     
     private void AddItem(ListView list, FileFilter filter) {
@@ -482,7 +482,7 @@ public class ListEditorForm : SettingsForm {
     }
 
     private static void OnHelpClicked(object sender, EventArgs e) { 
-      HelpLauncher.ShowHelpFile(ReportStrings.Reference);
+      HelpLauncher.ShowHelpFile(ReportStrings.Link10);
     }
     private void OnPrimaryListResized(object sender, EventArgs e) {
       this.ResizeColumns(primaryList);
