@@ -47,13 +47,13 @@ public class AttributeFilter : FileFilter
 			StringBuilder ret = new StringBuilder();
 			
 			if((128 & (int)_file_attributes) > 0)
-				ret.Append("Archive, ");
+				ret.Append("Normal, ");
 			
 			// This loop runs at most once because of the break, so it acts as an if on the
-			// directory bit; unlike the other flags no ", " is appended after "Directory".
+			// directory bit.
 			for(int a = 16 & (int)_file_attributes; a > 0; a/=2 )
 			{
-				ret.Append("Directory");
+				ret.Append("Directory, ");
 				break;
 			}
 
@@ -64,14 +64,14 @@ public class AttributeFilter : FileFilter
 			if((4 & (int)_file_attributes) > 0)
 				ret.Append("System, ");
 			if((32 & (int)_file_attributes) > 0)
-				ret.Append("Temporary, ");
+				ret.Append("Archive, ");
 			if((2048 & (int)_file_attributes) > 0)
 				ret.Append("Compressed, ");
 			if((16384 & (int)_file_attributes) > 0)
 				ret.Append("Encrypted, ");
 
-			// Trailing spaces and commas are removed, e.g. Archive and Hidden give "Archive,
-			// Hidden". With no known bits set the result is an empty string.
+			// Trailing spaces and commas are removed, e.g. Hidden and Archive give "Hidden,
+			// Archive". With no known bits set the result is an empty string.
 			return ret.ToString().Trim().Trim(',');
 		}
 	}
@@ -141,7 +141,7 @@ public class AttributeFilter : FileFilter
 		bool filtered = true;
 		System.IO.FileAttributes file_attributes = FileHelper.GetAttributes(_path);
 
-		// This loop runs once when the archive bit is requested (128 halves to 64, 32 and so on,
+		// This loop runs once when the normal bit is requested (128 halves to 64, 32 and so on,
 		// rechecking the same bit), so it behaves like the if statements below.
 		for(int a = 128 & (int)_file_attributes; a > 0; a/=2 )
 		{
