@@ -119,7 +119,7 @@ public class MainForm : PersistentForm
             MenuItem("Select all", delegate { this.archiveList.SelectAll(); }),
             MenuItem("Invert selection", delegate { this.archiveList.InvertSelection(); })));
         menu.Items.Add(MenuGroup("Tools",
-            MenuItem("File filters...", delegate { new ListEditorForm().ShowDialog(this); })));
+            MenuItem("File filters...", delegate { this.ShowOwned(new ListEditorForm()); })));
         menu.Items.Add(MenuGroup("Help",
             MenuItem("About...", delegate { this.ShowOwned(new AboutDialog(MessageTexts.ChannelSuffix)); }),
             MenuItem("Licence...", delegate { this.ShowOwned(new ActivationForm()); })));
