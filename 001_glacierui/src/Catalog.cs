@@ -114,6 +114,8 @@ public class Catalog
 							break;
 
 						case "__inventory__":
+							// The entries' own object starts follow the one that holds them.
+							reader.Read();
 							inInventory = true;
 							break;
 					}

@@ -90,10 +90,10 @@ public class MainForm : PersistentForm
     private ToolStripItem[] CreateVaultItems()
     {
         return new ToolStripItem[] {
-            MenuItem("Create vault...", delegate { new ProfileForm(AppSettings2.AppContext.IdleStatus.Value, true).ShowDialog(this); }),
+            MenuItem("Create vault...", delegate { this.ShowOwned(new ProfileForm(AppSettings2.AppContext.IdleStatus.Value, true)); }),
             MenuItem("Delete vault...", delegate { if (AppSelection.Context != null) AppController.ConfirmRemove(AppSelection.Context); }),
-            MenuItem("Request inventory...", delegate { if (AppSelection.Context != null) AppController.ConfirmRemoveItem(AppSelection.Context); }),
-            MenuItem("New folder...", delegate { if (AppSelection.Context != null) new PageCacheForm(AppSelection.Context, AppSelection.CurrentPath, AppSelection.activeHandler).ShowDialog(this); }),
+            MenuItem("Delete all archives...", delegate { if (AppSelection.Context != null) AppController.ConfirmRemoveItem(AppSelection.Context); }),
+            MenuItem("New folder...", delegate { if (AppSelection.Context != null) this.ShowOwned(new PageCacheForm(AppSelection.Context, AppSelection.CurrentPath, AppSelection.activeHandler)); }),
             MenuItem("Refresh", delegate { AppController.RaiseStatus(null); }),
         };
     }
@@ -119,8 +119,8 @@ public class MainForm : PersistentForm
             MenuItem("Select all", delegate { this.archiveList.SelectAll(); }),
             MenuItem("Invert selection", delegate { this.archiveList.InvertSelection(); })));
         menu.Items.Add(MenuGroup("Help",
-            MenuItem("About...", delegate { new AboutDialog(MessageTexts.ChannelSuffix).ShowDialog(this); }),
-            MenuItem("Licence...", delegate { new ActivationForm().ShowDialog(this); })));
+            MenuItem("About...", delegate { this.ShowOwned(new AboutDialog(MessageTexts.ChannelSuffix)); }),
+            MenuItem("Licence...", delegate { this.ShowOwned(new ActivationForm()); })));
         return menu;
     }
 
@@ -182,6 +182,18 @@ public class MainForm : PersistentForm
     {
         this.vaultTree.ClearNodes();
         this.vaultTree.LoadNodes();
+    }
+
+    /// <summary>
+    /// A dialog this window owns is disposed once closed: left to the finalizer, it would let go
+    /// of its owner from the finalizer's thread.
+    /// </summary>
+    private void ShowOwned(Form dialog)
+    {
+        using (dialog)
+        {
+            dialog.ShowDialog(this);
+        }
     }
 
     private static ToolStripMenuItem MenuGroup(string text, params ToolStripItem[] items)
