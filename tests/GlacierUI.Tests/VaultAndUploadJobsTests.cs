@@ -164,34 +164,6 @@ public class VaultAndUploadJobsTests
         return null;
     }
 
-    [Fact]
-    public void CreatingAVaultFromTheVaultToolStripRunsItsRequestToTheErrorWhichTheDialogShowsAndStaysOpenFor()
-    {
-        string shown = null, status = null;
-        bool stillOpen = false;
-
-        WithVault("create-vault", new string[0], delegate(Form form, PageModel vault)
-        {
-            Ui.Answer(typeof(ProfileForm), delegate(Form dialog) { dialogs.Add(dialog); Field<Button>(dialog, "createButton").PerformClick(); });
-            Ui.Answer(MessageBoxForm, delegate(Form box)
-            {
-                Form dialog = FindOpen(typeof(ProfileForm));
-                shown = BoxText(box);
-                status = Field<ToolStripStatusLabel>(dialog, "statusLabel").Text;
-                stillOpen = dialog.Visible;
-                box.DialogResult = DialogResult.OK;
-                dialog.DialogResult = DialogResult.Cancel;
-            });
-            Find<ToolbarPanel>(form).Items[0].PerformClick();
-            Dispose(typeof(ProfileForm));
-        });
-
-        // The create job's error, through the dialog's hidden error format.
-        Assert.StartsWith("s23358", shown);
-        Assert.Equal(shown, status);
-        Assert.True(stillOpen);
-    }
-
     /// <summary>
     /// The tool strips leave their closed dialogs to the finalizer, which under Mono lets go of
     /// the owner the dialog took from the active window; once the test's main window is gone that
@@ -220,6 +192,34 @@ public class VaultAndUploadJobsTests
             }
         }
         return null;
+    }
+
+    [Fact]
+    public void CreatingAVaultFromTheVaultToolStripRunsItsRequestToTheErrorWhichTheDialogShowsAndStaysOpenFor()
+    {
+        string shown = null, status = null;
+        bool stillOpen = false;
+
+        WithVault("create-vault", new string[0], delegate(Form form, PageModel vault)
+        {
+            Ui.Answer(typeof(ProfileForm), delegate(Form dialog) { dialogs.Add(dialog); Field<Button>(dialog, "createButton").PerformClick(); });
+            Ui.Answer(MessageBoxForm, delegate(Form box)
+            {
+                Form dialog = FindOpen(typeof(ProfileForm));
+                shown = BoxText(box);
+                status = Field<ToolStripStatusLabel>(dialog, "statusLabel").Text;
+                stillOpen = dialog.Visible;
+                box.DialogResult = DialogResult.OK;
+                dialog.DialogResult = DialogResult.Cancel;
+            });
+            Find<ToolbarPanel>(form).Items[0].PerformClick();
+            Dispose(typeof(ProfileForm));
+        });
+
+        // The create job's error, through the dialog's hidden error format.
+        Assert.StartsWith("s23358", shown);
+        Assert.Equal(shown, status);
+        Assert.True(stillOpen);
     }
 
     [Fact]
@@ -269,7 +269,7 @@ public class VaultAndUploadJobsTests
         List<UploadProbe> probes = null;
         string status = null;
         bool stillOpen = false;
-        int listed = -1;
+        int cachedArchives = -1;
 
         WithVault("new-folder", new string[] { "a.txt" }, delegate(Form form, PageModel vault)
         {
@@ -285,14 +285,14 @@ public class VaultAndUploadJobsTests
             });
             Find<BottomToolStrip>(form).Items[3].PerformClick();
             Dispose(typeof(PageCacheForm));
-            listed = FileCache.Load("jobs", vault).Items.Length;
+            cachedArchives = FileCache.Load("jobs", vault).Items.Length;
         });
 
-        Assert.True(AllFailed(probes, 1), probes.Count + " " + (probes.Count > 0 ? probes[0].Items + " " + probes[0].Status : "") + " open " + stillOpen);
+        Assert.True(AllFailed(probes, 1));
         Assert.StartsWith("reports", probes[0].ResponseInfo.Info.Text);
         Assert.Equal(probes[0].Status, status);
         Assert.True(stillOpen);
-        Assert.Equal(1, listed);
+        Assert.Equal(1, cachedArchives);
     }
 
     [Fact]
@@ -317,5 +317,114 @@ public class VaultAndUploadJobsTests
         Assert.True(loading);
         Assert.Equal(0, vaultsAfter);
         Assert.Contains(listings, delegate(VaultListTask task) { return task.config.a == regionName && 6 == task.Items; });
+    }
+
+    /// <summary>
+    /// A folder of files to upload, and a compression rule that encrypts the vault's *.doc files
+    /// with the given key while the code runs.
+    /// </summary>
+    private static string WithFilesAndRule(string folder, string key, Action<string> run, params string[] files)
+    {
+        string root = Path.Combine(Path.GetTempPath(), "upload-jobs-" + folder);
+        foreach (string file in files)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(root, file)));
+            File.WriteAllText(Path.Combine(root, file), "content of " + file);
+        }
+        CompressionRules.Save(new ServerProfile[] { new ServerProfile(true, null, null, "*.doc", Ionic.Zlib.CompressionLevel.None, key) });
+        try
+        {
+            run(root);
+        }
+        finally
+        {
+            CompressionRules.Save(new ServerProfile[0]);
+        }
+        return root;
+    }
+
+    [Fact]
+    public void UploadingFilesFromTheActionBarSendsEachOneItsRequestAndAFileTheRulesEncryptGoesZippedWithTheRulesKey()
+    {
+        List<FileUploadTask> uploads = null;
+        List<string> boxes = null;
+        bool logged = false;
+        string root = null;
+
+        WithVault("upload-files", new string[0], delegate(Form form, PageModel vault)
+        {
+            root = WithFilesAndRule("picked", "rule-key", delegate(string folder)
+            {
+                Type dialogForm = typeof(CommonDialog).GetNestedType("DialogForm", BindingFlags.NonPublic);
+                Ui.Answer(dialogForm, delegate(Form dialog)
+                {
+                    // Mono's file dialog: the typed names, then its open button.
+                    object picker = dialogForm.GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+                    ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(picker)).Text = "\"" + Path.Combine(folder, "notes.txt") + "\" \"" + Path.Combine(folder, "secret.doc") + "\"";
+                    ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(picker)).PerformClick();
+                });
+                boxes = AnswerBoxes(2, DialogResult.OK);
+                int logLength = Find<LogTabPage>(form).GetAllText().Length;
+                ToolStripDropDownButton uploadMenu = (ToolStripDropDownButton)Find<BottomToolStrip>(form).Items[0];
+                uploadMenu.DropDown.Items[0].PerformClick();
+                WaitFor(delegate { uploads = Transfers<FileUploadTask>("upload-files"); return AllFailed(uploads, 2) && boxes.Count == 2; });
+                WaitFor(delegate { return Find<LogTabPage>(form).GetAllText().Length > logLength; });
+                logged = Find<LogTabPage>(form).GetAllText().Length > logLength;
+            }, "notes.txt", "secret.doc");
+        });
+
+        Assert.True(AllFailed(uploads, 2));
+        Assert.Equal(new string[] { "s14228", "s14228" }, boxes.ConvertAll(delegate(string text) { return text.Substring(0, 6); }));
+        Assert.True(logged);
+        uploads.Sort(delegate(FileUploadTask x, FileUploadTask y) { return string.Compare(x.SourceFileName, y.SourceFileName); });
+        Assert.Equal(typeof(UriFormatException).FullName, uploads[0].RequestLabel);
+        Assert.Equal(Path.Combine(root, "notes.txt"), uploads[0].FilePath);
+        Assert.Null(uploads[0].Password);
+        Assert.Equal("rule-key", uploads[1].Password);
+        Assert.NotEqual(Path.Combine(root, "secret.doc"), uploads[1].FilePath);
+        Assert.True(Ionic.Zip.ZipFile.CheckZipPassword(uploads[1].FilePath, "rule-key"));
+    }
+
+    [Fact]
+    public void AFolderDroppedOnTheArchiveListSendsItsMarkerAndABigFileTheRulesEncryptInPartsOfItsZip()
+    {
+        List<UploadProbe> folders = null;
+        List<ChunkedUploadTask> parts = null;
+        List<string> boxes = null;
+        long limit = AppConfig.DefaultEntry.djp.fo_;
+
+        WithVault("drop-folder", new string[0], delegate(Form form, PageModel vault)
+        {
+            WithFilesAndRule("dropped", "drop-key", delegate(string folder)
+            {
+                // Files above the single-upload limit go in parts.
+                AppConfig.DefaultEntry.djo.fp_ = true;
+                AppConfig.DefaultEntry.djp.fo_ = 3;
+                try
+                {
+                    boxes = AnswerBoxes(2, DialogResult.OK);
+                    DataObject data = new DataObject(DataFormats.FileDrop, new string[] { Path.Combine(folder, "album") });
+                    typeof(FileListView).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Find<FileListView>(form), new object[] { new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy) });
+                    WaitFor(delegate
+                    {
+                        folders = Transfers<UploadProbe>("drop-folder");
+                        parts = Transfers<ChunkedUploadTask>("drop-folder");
+                        return AllFailed(folders, 1) && AllFailed(parts, 1) && boxes.Count == 2;
+                    });
+                }
+                finally
+                {
+                    AppConfig.DefaultEntry.djo.fp_ = false;
+                    AppConfig.DefaultEntry.djp.fo_ = limit;
+                }
+            }, Path.Combine("album", "photo.doc"));
+        });
+
+        Assert.True(AllFailed(folders, 1));
+        Assert.Contains("album", folders[0].ResponseInfo.Info.Text);
+        Assert.True(AllFailed(parts, 1));
+        Assert.Equal(2, boxes.Count);
+        Assert.Equal("drop-key", parts[0].Password);
+        Assert.True(Ionic.Zip.ZipFile.CheckZipPassword(parts[0].FilePath, "drop-key"));
     }
 }
