@@ -92,7 +92,8 @@ public class MainForm : PersistentForm
         return new ToolStripItem[] {
             MenuItem("Create vault...", delegate { this.ShowOwned(new ProfileForm(AppSettings2.AppContext.IdleStatus.Value, true)); }),
             MenuItem("Delete vault...", delegate { if (AppSelection.Context != null) AppController.ConfirmRemove(AppSelection.Context); }),
-            MenuItem("Request inventory...", delegate { if (AppSelection.Context != null) AppController.ConfirmRemoveItem(AppSelection.Context); }),
+            MenuItem("Request inventory...", delegate { if (AppSelection.Context != null) this.RequestInventory(AppSelection.Context); }),
+            MenuItem("Delete all archives...", delegate { if (AppSelection.Context != null) AppController.ConfirmRemoveItem(AppSelection.Context); }),
             MenuItem("New folder...", delegate { if (AppSelection.Context != null) this.ShowOwned(new PageCacheForm(AppSelection.Context, AppSelection.CurrentPath, AppSelection.activeHandler)); }),
             MenuItem("Refresh", delegate { AppController.RaiseStatus(null); }),
         };
@@ -188,6 +189,23 @@ public class MainForm : PersistentForm
     {
         this.vaultTree.ClearNodes();
         this.vaultTree.LoadNodes();
+    }
+
+    /// <summary>
+    /// Starts the vault's inventory job; once started, the job is waited for and its output
+    /// becomes the vault's stored catalog.
+    /// </summary>
+    private void RequestInventory(TaskContext vault)
+    {
+        UploadStart task = new UploadStart(vault);
+        task.Credentials = Catalog3.Catalog;
+        task.Finished += delegate(RequestTask done) {
+            if (7 == done.Items)
+            {
+                CacheWriter.WriteContext(done.config, ((UploadStart)done).Context);
+            }
+        };
+        ChannelHub.Instance.ReserveChannel.Add(task);
     }
 
     /// <summary>
