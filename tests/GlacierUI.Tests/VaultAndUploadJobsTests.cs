@@ -264,6 +264,21 @@ public class VaultAndUploadJobsTests
     }
 
     [Fact]
+    public void RequestingTheInventoryStartsTheVaultsInventoryJobWhoseRequestFails()
+    {
+        List<UploadStart> jobs = null;
+
+        WithVault("inventory", new string[0], delegate(Form form, PageModel vault)
+        {
+            MenuEntry(form, "Request inventory...").PerformClick();
+            WaitFor(delegate { jobs = Transfers<UploadStart>("inventory"); return AllFailed(jobs, 1); });
+        });
+
+        Assert.True(AllFailed(jobs, 1));
+        Assert.Equal(typeof(UriFormatException).FullName, jobs[0].RequestLabel);
+    }
+
+    [Fact]
     public void ANewFolderFromTheActionBarSendsItsMarkerWhoseErrorLeavesTheDialogOpenAndTheInventoryAsItWas()
     {
         List<UploadProbe> probes = null;
