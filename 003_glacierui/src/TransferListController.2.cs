@@ -772,7 +772,7 @@ public static class TransferListController
                 StopTask(item.Download);
             }
         }
-        else if (allSelectedTasksAreFailed || allSelectedTasksAreFinished)
+        else if (allSelectedTasksAreFailed || allSelectedTasksArePaused || allSelectedTasksAreFinished)
         {
             foreach (DownloadListItem item in mListView.SelectedItems)
             {
