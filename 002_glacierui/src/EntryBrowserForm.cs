@@ -31,8 +31,8 @@ public class EntryBrowserForm : SettingsForm {
             if ((this.taskQueue == null))
             {
                 this.taskQueue = new Display(1);
-                this.taskQueue.IsAccepting += new Display.IdleHandler(this.OnQueueIdle);
-                this.taskQueue.QueuedCount += new Display.TaskHandler(this.OnTaskQueued);
+                this.taskQueue.AllDone += new Display.IdleHandler(this.OnQueueIdle);
+                this.taskQueue.TaskQueued += new Display.TaskHandler(this.OnTaskQueued);
                 this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.HandleFormClosing);
             }
             return this.taskQueue;
@@ -52,7 +52,7 @@ public class EntryBrowserForm : SettingsForm {
         }
         // Subscribes to this task's own status changes so the status bar follows it until the
         // queue goes idle.
-        task.ConfigFilePath += new AppInfo.ItemEventHandler(this.OnTaskStatusChanged);
+        task.Finished += new AppInfo.ItemEventHandler(this.OnTaskStatusChanged);
         this.SetStatus(task.Status);
         this.SetBusy(true);
     }
@@ -95,8 +95,8 @@ public class EntryBrowserForm : SettingsForm {
     }
     private void FetchVaults(System.Windows.Forms.TreeNode node)
     {
-        ItemListFetch fetch = new ItemListFetch(global::NameFormatter.SelectedAccount.GetAccountKey(node.Text));
-        fetch.ConfigFilePath += new AppInfo.ItemEventHandler(this.OnFetchCompleted);
+        VaultListTask fetch = new VaultListTask(new TaskContext(NameFormatter.SelectedAccount.GetGlacierRegionCode(node.Text)));
+        fetch.Finished += new AppInfo.ItemEventHandler(this.OnFetchCompleted);
         this.Queue.Enqueue(fetch);
         fetch.tag = node;
     }
@@ -118,21 +118,21 @@ public class EntryBrowserForm : SettingsForm {
         // and shows the error.
         if ((task.ConfigFilePath == 7))
         {
-            Result[] results = (task as ItemListFetch).ConfigFilePath;
+            Result[] results = (task as VaultListTask).Vaults;
             int index = 0;
             while ((index < results.Length))
             {
                 this.AddVaultNode(treeNode, results[index]);
                 index = (index + 1);
             }
-            Entry[] entries = global::NameFormatter.SelectedAccount.Entries;
+            Entry[] entries = NameFormatter.SelectedAccount.Entries;
             int j = 0;
             while ((j < entries.Length))
             {
                 Entry entry = entries[j];
                 // Local entries belonging to the fetched account are added as separate vault nodes
                 // with the root icon.
-                if ((task.config.AccountKey == ((TaskContext)entry).AccountKey))
+                if ((task.config.Key == ((TaskContext)entry).Key))
                 {
                     this.AddRootVaultNode(treeNode, entry);
                 }
@@ -156,13 +156,13 @@ public class EntryBrowserForm : SettingsForm {
                 new System.Collections.Generic.List<string>();
         node.Nodes.Clear();
         this.ResolveNode(node, out context, out folder);
-        FolderInfo inventory = VaultFileStore.LoadInventory(global::NameFormatter.SelectedAccount.StoragePath, context);
-        FileEntry[] files = inventory.Entries;
+        FolderInfo inventory = FileCache.Load(NameFormatter.SelectedAccount.label, context);
+        FileEntry[] files = inventory.Snapshot;
         int i = 0;
         while ((i < files.Length))
         {
             FileEntry file = files[i];
-            string path = file.Payload.RelativePath;
+            string path = file.Info.ArchiveName;
             bool inFolder = true;
             if (!string.IsNullOrEmpty(folder))
             {
@@ -212,7 +212,7 @@ public class EntryBrowserForm : SettingsForm {
     }
     private void OnCreateFolderClick(object sender, System.EventArgs e)
     {
-        NameInputDialog dialog = new NameInputDialog(this.selectedEntry, this.selectedPath, VaultFileStore.LoadInventory(global::NameFormatter.SelectedAccount.StoragePath, this.selectedEntry));
+        PageCacheForm dialog = new PageCacheForm(this.selectedEntry, this.selectedPath, FileCache.Load(NameFormatter.SelectedAccount.label, this.selectedEntry));
         if ((System.Windows.Forms.DialogResult.OK == dialog.ShowDialog()))
         {
             // Reloads the selected node so that a newly created folder appears.
@@ -221,7 +221,7 @@ public class EntryBrowserForm : SettingsForm {
     }
     private void OnAccountSettingsClick(object sender, System.EventArgs e)
     {
-        ProfileForm form = new ProfileForm(this.selectedEntry.AccountKey, false);
+        ProfileForm form = new ProfileForm(this.selectedEntry.Key, false);
         if ((System.Windows.Forms.DialogResult.OK == form.ShowDialog()))
         {
             this.LoadChildren(this.treeView.SelectedNode);
@@ -257,7 +257,7 @@ public class EntryBrowserForm : SettingsForm {
             }
             node = node.Parent;
         }
-        string key = global::NameFormatter.SelectedAccount.GetAccountKey(account);
+        string key = NameFormatter.SelectedAccount.GetGlacierRegionCode(account);
         context = new TaskContext(key, vault);
         path = folder;
     }
@@ -268,8 +268,8 @@ public class EntryBrowserForm : SettingsForm {
         nodes.Clear();
         // Preselects the account of the root entry, or the account from the settings when there is
         // none.
-        string current = global::NameFormatter.SelectedAccount.GetAccountName(((null == this.rootEntry) ? AppSettings.Instance.Theme.AccountKey : this.rootEntry.AccountKey));
-        string[] names = global::NameFormatter.SelectedAccount.AccountNames;
+        string current = NameFormatter.SelectedAccount.GetRegionName(((null == this.rootEntry) ? AppSettings.Instance.Theme.Value : this.rootEntry.Key));
+        string[] names = NameFormatter.SelectedAccount.RegionNames;
         int i = 0;
         while ((i < names.Length))
         {

@@ -19,7 +19,7 @@ public class ItemListForm : SettingsForm
     private Button okButton_;
     private Button cancelButton_;
     private ActionHost urlView_;
-    private DoubleClickForwarder listView_;
+    private NoDoubleClickListView listView_;
     private ColumnHeader columnHeader1_;
     private ColumnHeader columnHeader3_;
     private ColumnHeader columnHeader5_;
@@ -37,7 +37,7 @@ public class ItemListForm : SettingsForm
 
     private void UpdateViewFromDataBindingSource()
     {
-        foreach (var p in RuleStore.Load())
+        foreach (var p in CompressionRules.Load())
         {
             AddListViewItem(p);
         }
@@ -55,7 +55,7 @@ public class ItemListForm : SettingsForm
 
     private void RemoveSelectedExclude()
     {
-        if (!listView_.HasSelectedItems) return;
+        if (!listView_.HasSelection) return;
         foreach (ListViewItem t in listView_.SelectedItems)
         {
             t.Remove();
@@ -64,7 +64,7 @@ public class ItemListForm : SettingsForm
 
     private void EditExclude()
     {
-        if (!listView_.HasSelectedItems) return;
+        if (!listView_.HasSelection) return;
 
         // Only the first selected row is edited. A double-click reaches here even when several
         // rows are selected.
@@ -107,8 +107,8 @@ public class ItemListForm : SettingsForm
     /// </summary>
     private void UpdateButtonStatus()
     {
-        editButton_.Enabled = listView_.HasSingleSelectedItem;
-        deleteButton_.Enabled = listView_.HasSelectedItems;
+        editButton_.Enabled = listView_.HasSingleSelection;
+        deleteButton_.Enabled = listView_.HasSelection;
     }
 
     private void UpdateListViewItemViewData(ListViewItem item)
@@ -122,22 +122,22 @@ public class ItemListForm : SettingsForm
 
         // An entry equal to StringTable2.Get(22383) counts as unset, just like null or empty, and
         // shows the placeholder text instead.
-        if (string.IsNullOrEmpty(viewData.EntryName) || StringTable2.Get(22383) == viewData.EntryName)
+        if (string.IsNullOrEmpty(viewData.Host) || StringTable2.Get(22383) == viewData.Host)
             item.SubItems.Add(StringTable2.Get(30396));
         else
-            item.SubItems.Add(NameFormatter.ValueFormatter.Format(viewData.EntryName));
+            item.SubItems.Add(NameFormatter.ValueFormatter.GetRegionName(viewData.Host));
 
-        if (string.IsNullOrEmpty(viewData.Title) || StringTable2.Get(22383) == viewData.Title)
+        if (string.IsNullOrEmpty(viewData.UserName) || StringTable2.Get(22383) == viewData.UserName)
             item.SubItems.Add(StringTable2.Get(30376));
         else
-            item.SubItems.Add(viewData.Title);
+            item.SubItems.Add(viewData.UserName);
 
-        if (string.IsNullOrEmpty(viewData.Comment) || StringTable2.Get(22383) == viewData.Comment)
+        if (string.IsNullOrEmpty(viewData.Password) || StringTable2.Get(22383) == viewData.Password)
             item.SubItems.Add(StringTable2.Get(30373));
         else
-            item.SubItems.Add(viewData.Comment);
+            item.SubItems.Add(viewData.Password);
 
-        item.SubItems.Add(viewData.CommandArguments);
+        item.SubItems.Add(viewData.Summary);
         item.Checked = viewData.Enabled;
     }
 
@@ -180,7 +180,7 @@ public class ItemListForm : SettingsForm
         {
             list.Add(x.Tag as PhoneNumberMatch);
         }
-        RuleStore.Save(list.ToArray());
+        CompressionRules.Save(list.ToArray());
 
         DialogResult = DialogResult.OK;
         Close();
@@ -211,7 +211,7 @@ public class ItemListForm : SettingsForm
 
     private static void OnUrlViewClick_(object o, EventArgs e)
     {
-        HelpLauncher.ShowHelpFile(ReportStrings.ActionOne);
+        HelpLauncher.ShowHelpFile(ReportStrings.Link17);
     }
 
     protected override void Dispose(bool disposing)
@@ -230,7 +230,7 @@ public class ItemListForm : SettingsForm
         titleLabel_ = new Label();
         dividerLine_ = new DividerLine();
         markerPictureBox_ = new PictureBox();
-        listView_ = new DoubleClickForwarder();
+        listView_ = new NoDoubleClickListView();
         columnHeader1_ = new ColumnHeader();
         columnHeader3_ = new ColumnHeader();
         columnHeader4_ = new ColumnHeader();

@@ -17,18 +17,18 @@ public class SettingsForm3 : SettingsForm
             // Index 0 is the placeholder and -1 means nothing is selected; both give a null
             // EntryName. An unchecked compression box gives level 0, and the secret is kept only
             // while the certificate box is checked.
-            return new PhoneNumberMatch() { EntryName = cbEntryName.SelectedIndex <= 0 ? null : NameFormatter.ValueFormatter.d(cbEntryName.Text), Title = tbProfileName.Text, Comment = tbIncludeFileSpec.Text, Level = (Ionic.Zlib.CompressionLevel)(cbCompress.Checked ? tbCompressionLevel.Value : 0), Tag = cbUseCertificate.Checked ? tbSecret.Text : null, Enabled = cbStore.Checked };
+            return new PhoneNumberMatch() { Host = cbEntryName.SelectedIndex <= 0 ? null : NameFormatter.ValueFormatter.d(cbEntryName.Text), UserName = tbProfileName.Text, Password = tbIncludeFileSpec.Text, Compression = (Ionic.Zlib.CompressionLevel)(cbCompress.Checked ? tbCompressionLevel.Value : 0), RemotePath = cbUseCertificate.Checked ? tbSecret.Text : null, Enabled = cbStore.Checked };
         }
         set
         {
             // Setting Text on a DropDownList selects only a name that is in the list.
-            if (string.IsNullOrEmpty(value.EntryName)) { cbEntryName.SelectedIndex = 0; } else { cbEntryName.Text = NameFormatter.ValueFormatter.e(value.EntryName); }
-            tbProfileName.Text = value.Title; tbIncludeFileSpec.Text = value.Comment; cbCompress.Checked = (int)value.Level > 0;
+            if (string.IsNullOrEmpty(value.Host)) { cbEntryName.SelectedIndex = 0; } else { cbEntryName.Text = NameFormatter.ValueFormatter.e(value.Host); }
+            tbProfileName.Text = value.UserName; tbIncludeFileSpec.Text = value.Password; cbCompress.Checked = (int)value.Compression > 0;
             // The slider range is 1..9, so a level outside it would throw. Level 0 means no
             // compression and leaves the slider untouched.
-            if (cbCompress.Checked) { tbCompressionLevel.Value = (int)value.Level; }
-            cbUseCertificate.Checked = !string.IsNullOrEmpty(value.Tag);
-            if (cbUseCertificate.Checked) { tbSecret.Text = value.Tag; }
+            if (cbCompress.Checked) { tbCompressionLevel.Value = (int)value.Compression; }
+            cbUseCertificate.Checked = !string.IsNullOrEmpty(value.RemotePath);
+            if (cbUseCertificate.Checked) { tbSecret.Text = value.RemotePath; }
             cbStore.Checked = value.Enabled;
         }
     }
@@ -91,7 +91,7 @@ public class SettingsForm3 : SettingsForm
     private void BrowseEntry()
     {
         // Trailing wildcards are stripped, e.g. "C:\Data\*" becomes "C:\Data\".
-        EntryBrowserForm browser = new EntryBrowserForm(new TaskContext(ConnectionSettings.EntryName, tbProfileName.Text), tbIncludeFileSpec.Text.TrimEnd('*'), true);
+        using (EntryBrowserForm browser = new EntryBrowserForm(new TaskContext(ConnectionSettings.Host, tbProfileName.Text), tbIncludeFileSpec.Text.TrimEnd('*'), true))
         // On OK the entry, profile name and file spec are all overwritten.
         if (browser.ShowDialog() == DialogResult.OK) { cbEntryName.Text = NameFormatter.ValueFormatter.e(browser.selectedEntry.a); tbProfileName.Text = browser.selectedEntry.b; tbIncludeFileSpec.Text = FileWriter.EnsureTrailingBackslash(browser.selectedPath) + StringTable2.a(22383); }
     }
@@ -244,8 +244,8 @@ public class SettingsForm3 : SettingsForm
 		this.Font = new System.Drawing.Font("Segoe UI", 9.75F); this.Margin = new System.Windows.Forms.Padding(4); this.Name = StringTable2.a(29338); this.StartPosition = System.Windows.Forms.FormStartPosition.Manual; this.Text = StringTable2.a(26227);
     ((System.ComponentModel.ISupportInitialize)(this.pbIcon)).EndInit(); this.tpEncryption.ResumeLayout(false); this.tpEncryption.PerformLayout(); this.tpCompression.ResumeLayout(false); this.tpCompression.PerformLayout(); ((System.ComponentModel.ISupportInitialize)(this.tbCompressionLevel)).EndInit(); this.tcProfileOptions.ResumeLayout(false); this.ResumeLayout(false); this.PerformLayout();
 	}
-    private static void OnHelpNewClick(object sender, EventArgs e) { HelpLauncher.ShowHelpFile(ReportStrings.ActionTwo); }
-    private static void OnHelpEditClick(object sender, EventArgs e) { HelpLauncher.ShowHelpFile(ReportStrings.ActionThree); }
+    private static void OnHelpNewClick(object sender, EventArgs e) { HelpLauncher.ShowHelpFile(ReportStrings.Link18); }
+    private static void OnHelpEditClick(object sender, EventArgs e) { HelpLauncher.ShowHelpFile(ReportStrings.Link19); }
     private void OnSecretChanged(object sender, EventArgs e) { this.UpdateOkButton(); }
     private void OnBrowseEntryClick(object sender, EventArgs e) { this.BrowseEntry(); }
     /// <summary>
@@ -260,10 +260,10 @@ public class SettingsForm3 : SettingsForm
     private void OnCancelClick(object sender, EventArgs e) { DialogResult = DialogResult.Cancel; Close(); }
     private void OnCompressionLevelCheck(object sender, EventArgs e)
     {
-        // When AppState.gr_ is set, any level but 6 is forced back to 6. The reset raises
+        // When ActivationCheck.IsDefault is set, any level but 6 is forced back to 6. The reset raises
         // ValueChanged again, which returns here because the value is 6, so there is no loop.
-        if (!AppState.gr_ || tbCompressionLevel.Value == 6) return;
-        if (MessageBox.Show(glacier_ui.Properties.Resources.TextCb + " (2-8)" + glacier_ui.Properties.Resources.TextBx, ReportStrings.DebugInfo, MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk) == DialogResult.Yes) HelpLauncher.ShowHelpFile(ReportStrings.Mailto(StringTable2.a(28990)));
+        if (!ActivationCheck.IsDefault || tbCompressionLevel.Value == 6) return;
+        if (MessageBox.Show(glacier_ui.Properties.Resources.TextCb + " (2-8)" + glacier_ui.Properties.Resources.TextBx, ReportStrings.DebugInfo, MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk) == DialogResult.Yes) HelpLauncher.ShowHelpFile(ReportStrings.BuildLinkMessage(StringTable2.a(28990)));
         tbCompressionLevel.Value = 6;
     }
 }

@@ -118,6 +118,8 @@ public class MainForm : PersistentForm
             MenuItem("Delete...", delegate { AppController.ConfirmDelete(); }),
             MenuItem("Select all", delegate { this.archiveList.SelectAll(); }),
             MenuItem("Invert selection", delegate { this.archiveList.InvertSelection(); })));
+        menu.Items.Add(MenuGroup("Tools",
+            MenuItem("Sync profiles...", delegate { new ItemListForm().ShowDialog(this); })));
         menu.Items.Add(MenuGroup("Help",
             MenuItem("About...", delegate { new AboutDialog(MessageTexts.ChannelSuffix).ShowDialog(this); }),
             MenuItem("Licence...", delegate { new ActivationForm().ShowDialog(this); })));
