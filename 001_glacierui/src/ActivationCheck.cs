@@ -80,9 +80,9 @@ public class ActivationCheck : NullTargetOperation
         }
     }
 
-    // The names the other parts read the free mode by.
+    // The names the other parts read the free mode by, and (ge_) the activated state.
     public static bool IsRestricted { get { return ActivationCheck.IsDefault; } }
-    public static bool ge_ { get { return ActivationCheck.IsDefault; } }
+    public static bool ge_ { get { return ActivationCheck.IsValid; } }
 
     public static readonly string verifyKey = StringTable.a(61659);
 

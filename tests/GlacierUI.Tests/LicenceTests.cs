@@ -1,0 +1,105 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+/// <summary>
+/// The licence window from the Help menu, and the free mode's notice under the transfers list.
+/// </summary>
+public class LicenceTests
+{
+    private static readonly Type MessageBoxForm = typeof(Form).Assembly.GetType("System.Windows.Forms.MessageBox+MessageBoxForm");
+
+    private static T Field<T>(object owner, string name)
+    {
+        return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(owner);
+    }
+
+    private static T Find<T>(Control parent) where T : Control
+    {
+        foreach (Control child in parent.Controls)
+        {
+            T found = child as T ?? Find<T>(child);
+            if (found != null)
+            {
+                return found;
+            }
+        }
+        return null;
+    }
+
+    private static ToolStripItem MenuEntry(Form form, string text)
+    {
+        foreach (ToolStripMenuItem group in form.MainMenuStrip.Items)
+        {
+            foreach (ToolStripItem item in group.DropDownItems)
+            {
+                if (item.Text == text)
+                {
+                    return item;
+                }
+            }
+        }
+        return null;
+    }
+
+    [Fact]
+    public void AnUploadInFreeModeShowsTheLicenceBannerUnderTheTransfersList()
+    {
+        ProxyStore.Selected = Accounts.StoreWithVault("banner", "photos", "us-east-1");
+        PageModel vault = new PageModel("us-east-1");
+        vault.SecondValue = "photos";
+        FileCache.Save("banner", vault, new Catalog());
+        string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
+        File.WriteAllText(file, "upload me");
+        bool shown = false;
+        string text = null;
+        // The transfers list hears of the upload queue when the queue is made after the list, as
+        // in the program, whose main window comes first; the console tools' tests may have made
+        // it already in this process.
+        typeof(EventHub).GetField("defaultQueue", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(EventHub.Instance, null);
+
+        Ui.Run(delegate
+        {
+            Ui.Show(new MainForm(), delegate(Form form)
+            {
+                VaultTreeView tree = Find<VaultTreeView>(form);
+                tree.RefreshItems(tree.Nodes[0].Name, new PageModel[] { vault }, null);
+                tree.SelectedNode = tree.Nodes[0].Nodes[0];
+                // A file dropped on the archive list is uploaded to the selected vault.
+                DataObject data = new DataObject(DataFormats.FileDrop, new string[] { file });
+                typeof(FileListView).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Find<FileListView>(form), new object[] { new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy) });
+                // The upload's request fails and its error shows: the timer closes such boxes until
+                // the window has closed.
+                Timer wait = new Timer();
+                wait.Interval = 300;
+                int ticks = 0;
+                form.FormClosed += delegate { wait.Stop(); };
+                wait.Tick += delegate
+                {
+                    foreach (Form box in new System.Collections.ArrayList(Application.OpenForms))
+                    {
+                        if (MessageBoxForm.IsInstanceOfType(box))
+                        {
+                            box.Close();
+                            return;
+                        }
+                    }
+                    StatusBanner banner = Find<StatusBanner>(Find<TaskListPage>(form));
+                    // The window closes from its own loop, not from a box's.
+                    if (text == null && Application.OpenForms.Count == 1 && (banner.Visible || ++ticks > 30))
+                    {
+                        shown = banner.Visible;
+                        text = Find<Label>(banner).Text;
+                        form.Close();
+                    }
+                };
+                wait.Start();
+            });
+        });
+
+        Assert.True(shown);
+        Assert.Equal(StringTable.Get(41448), text);
+    }
+}
