@@ -120,7 +120,9 @@ public class MainForm : PersistentForm
             MenuItem("Invert selection", delegate { this.archiveList.InvertSelection(); })));
         menu.Items.Add(MenuGroup("Help",
             MenuItem("About...", delegate { new AboutDialog(MessageTexts.ChannelSuffix).ShowDialog(this); }),
-            MenuItem("Licence...", delegate { new ActivationForm().ShowDialog(this); })));
+            // Disposed at once: under Mono a licence window left to the finalizer, with the manual
+            // dialog it owns, throws on the finalizer thread and ends the process.
+            MenuItem("Licence...", delegate { using (ActivationForm licence = new ActivationForm()) { licence.ShowDialog(this); } })));
         return menu;
     }
 

@@ -45,6 +45,50 @@ public class LicenceTests
     }
 
     [Fact]
+    public void TheHelpMenusLicenceWindowRefusesATypedKeyAndOpensTheManualDialogAndTheProgramStaysFree()
+    {
+        Accounts.StoreWithVault("licence", "vault1", "us-east-1");
+        string refusal = null, status = null;
+        bool manualOpened = false;
+
+        Ui.Run(delegate
+        {
+            Ui.Show(new MainForm(), delegate(Form form)
+            {
+                ActivationForm licence = null;
+                Ui.Answer(typeof(ImportDialog), delegate(Form manual) { manualOpened = true; manual.DialogResult = DialogResult.Cancel; });
+                Ui.Answer(MessageBoxForm, delegate(Form box)
+                {
+                    refusal = Field<string>(box, "msgbox_text");
+                    status = Field<ToolStripStatusLabel>(licence, "toolStripStatusLabelPrint").Text;
+                    box.Close();
+                    // The manual dialog opens from a double click on the window's icon.
+                    MethodInfo doubleClick = typeof(Control).GetMethod("OnMouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance);
+                    doubleClick.Invoke(Field<PictureBox>(licence, "pictureBox1"), new object[] { new MouseEventArgs(MouseButtons.Left, 2, 5, 5, 0) });
+                    licence.Close();
+                });
+                Ui.Answer(typeof(ActivationForm), delegate(Form shown)
+                {
+                    licence = (ActivationForm)shown;
+                    // A key of the shape the window asks for: 24 characters after its prefix.
+                    Field<TextBox>(licence, "keyTextBox").Text = StringTable.a(31206).PadRight(24, '7');
+                    Field<Button>(licence, "buttonregistersubmit").PerformClick();
+                });
+                MenuEntry(form, "Licence...").PerformClick();
+                form.Close();
+            });
+        });
+
+        // The activation job fails at the hidden server address: the window shows the job's error.
+        Assert.NotNull(refusal);
+        Assert.StartsWith(StringTable.a(31775), refusal);
+        Assert.Equal(refusal.Replace('\r', ' ').Replace('\n', ' '), status);
+        Assert.True(manualOpened);
+        Assert.True(ActivationCheck.IsDefault);
+        Assert.False(ActivationCheck.IsValid);
+    }
+
+    [Fact]
     public void AnUploadInFreeModeShowsTheLicenceBannerUnderTheTransfersList()
     {
         ProxyStore.Selected = Accounts.StoreWithVault("banner", "photos", "us-east-1");
