@@ -5,7 +5,8 @@ using System.Windows.Forms;
 using Xunit;
 
 /// <summary>
-/// The licence window from the Help menu, and the free mode's notice under the transfers list.
+/// The licence window from the Help menu, the free mode's notice under the transfers list, and
+/// the licence's tie to the machine's network cards.
 /// </summary>
 public class LicenceTests
 {
@@ -145,5 +146,19 @@ public class LicenceTests
 
         Assert.True(shown);
         Assert.Equal(StringTable.Get(41448), text);
+    }
+
+    [Fact]
+    public void OpeningTheWindowWhereNoCardHasAStoredAddressResetsTheLicenceAndItsAddresses()
+    {
+        Accounts.StoreWithVault("macs", "vault1", "us-east-1");
+        AppConfig.DefaultEntry.MacAddresses = new string[] { "another machine" };
+        AppConfig.DefaultEntry.s.a = "before";
+
+        Ui.Run(delegate { Ui.Show(new MainForm(), delegate(Form form) { form.Close(); }); });
+
+        Assert.NotEqual("before", AppConfig.DefaultEntry.s.a);
+        Assert.Null(AppConfig.DefaultEntry.MacAddresses);
+        Assert.True(ActivationCheck.IsDefault);
     }
 }
