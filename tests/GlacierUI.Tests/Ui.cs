@@ -10,6 +10,8 @@ public static class Ui
 {
     private static readonly object runLock = new object();
 
+    private static readonly System.Collections.Generic.List<Form> answered = new System.Collections.Generic.List<Form>();
+
     public static void Run(Action action)
     {
         lock (runLock)
@@ -56,6 +58,16 @@ public static class Ui
             timer.Start();
         };
         Application.Run(form);
+        // Closed dialogs are hidden, not disposed; left to the finalizer, a window that owns
+        // another one lays itself out again off the window thread, and Mono's window code fails.
+        lock (answered)
+        {
+            foreach (Form dialog in answered)
+            {
+                dialog.Dispose();
+            }
+            answered.Clear();
+        }
         // The program ends with its window; the tests go on in the same process, so the transfer
         // list lets go of the closed window's list (it attaches to the first one only) and of its
         // page's handlers.
@@ -83,6 +95,10 @@ public static class Ui
                     {
                         Action<Form> answer = answers[next++];
                         form.Invoke(new MethodInvoker(delegate { answer(form); }));
+                        lock (answered)
+                        {
+                            answered.Add(form);
+                        }
                         // The same window may be shown again: the next answer waits until it hides.
                         for (int j = 0; j < 100 && form.Visible; j++)
                         {
