@@ -99,6 +99,26 @@ public class AppConfig : PersistentSettings
     // Window sizes, positions, column widths and splitters, one child per window.
     public SavedSetting aa = new SavedSetting("Layout", (string)null);
 
+    // The options dialog's other settings, under the names of its fields; only the dialog reads
+    // them. The disk cache limit and the free space are in bytes.
+    public SavedSetting runAtBoot = new SavedSetting("RunAtBoot", false);
+    public SavedSetting accountOption = new SavedSetting("AccountOption", false);
+    public SavedSetting accountOption2 = new SavedSetting("AccountOption2", false);
+    public SavedSetting filePriority = new SavedSetting("FilePriority", 0);
+    public SavedSetting dbMirror = new SavedSetting("DBMirror", false);
+    public SavedSetting accountUploadLimit = new SavedSetting("AccountUploadLimit", 1);
+    public SavedSetting idleWaitTime = new SavedSetting("IdleWaitTime", 1);
+    public SavedSetting maxCpu = new SavedSetting("MaxCPU", 1);
+    public SavedSetting leaveCpuFree = new SavedSetting("LeaveCPUFree", 1);
+    public SavedSetting lanOnly = new SavedSetting("LanOnly", false);
+    public SavedSetting limitDiskSize = new SavedSetting("LimitDiskSize", false);
+    public SavedSetting diskSizeLimit = new SavedSetting("DiskSizeLimit", "8388608");
+    public SavedSetting trayIconForFilesLeft = new SavedSetting("TrayIconForFilesLeft", false);
+    public SavedSetting minFreeSpace = new SavedSetting("MinFreeSpace", "8388608");
+    public SavedSetting minUploadSize = new SavedSetting("MinUploadSize", 10);
+    public SavedSetting resumeAfterTime = new SavedSetting("ResumeAfterTime", false);
+    public SavedSetting backupJobPath = new SavedSetting("BackupJobPath", "");
+
     // Where the instance-role account asks for its role and credentials.
     public SavedSetting instanceMetadataUrl = new SavedSetting("InstanceMetadataUrl", "http://169.254.169.254/latest/meta-data/iam/security-credentials/");
 

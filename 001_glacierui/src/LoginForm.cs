@@ -50,7 +50,7 @@ public class LoginForm : PersistentForm
             this.buttonOk.Text = StringTable.a(9692);
             this.textBoxAccessKey.ReadOnly = false;
             this.pictureBoxIcon.Image = (Image)glacier_ui.Properties.Resources.Image027;
-            this.linkHelp.Click += (sender, e) => HelpLauncher.ShowHelpTopic(UiText.af);
+            this.linkHelp.Click += (sender, e) => HelpLauncher.ShowHelpTopic(UiText.Link25);
         }
         else
         {
@@ -65,7 +65,7 @@ public class LoginForm : PersistentForm
             this.textBoxAccessKey.TabIndex = 99;
             this.textBoxSecretKey.TabIndex = 0;
             this.pictureBoxIcon.Image = (Image)glacier_ui.Properties.Resources.Image028;
-            this.linkHelp.Click += (sender, e) => HelpLauncher.ShowHelpTopic(UiText.ah);
+            this.linkHelp.Click += (sender, e) => HelpLauncher.ShowHelpTopic(UiText.Link26);
         }
         // These handlers are attached after Credentials is set, so the prefill raises no
         // TextChanged and the OK state has to be set explicitly below.

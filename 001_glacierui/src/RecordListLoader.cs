@@ -37,7 +37,7 @@ public class RecordListLoader : DownloadJob
 					using (var reader = new System.IO.StreamReader(stream))
 					{
 						// The parsed pairs replace the whole array.
-						this.Records = JsonSerializer.ParsePairs(reader.ReadToEnd());
+						this.Records = PairJson.FromJson(reader.ReadToEnd());
 						reader.Close();
 						reader.Dispose();
 					}

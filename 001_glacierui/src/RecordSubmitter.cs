@@ -35,7 +35,7 @@ public class RecordSubmitter : DownloadJob
 			return true;
 		}
 		x();
-		body = JsonSerializer.ToJsonArray(items);
+		body = PairJson.ToJsonArray(items);
 		fo_ = this.h(body);
 		request = GetRequest(StringTable.a(49866), StringTable.a(49828));
 		// This must precede GetRequestStream, because HttpWebRequest rejects ContentLength once

@@ -33,7 +33,7 @@ public class RecordUploader : DownloadJob
 			return true;
 		}
 		x();
-		body = JsonSerializer.ToJsonObject(items);
+		body = PairJson.ToJsonObject(items);
 		fo_ = this.h(body);
 		request = GetRequest(StringTable.a(49866), StringTable.a(49828));
 		// ContentLength must be set before GetRequestStream opens the body stream, because

@@ -113,7 +113,7 @@ public class TextEntryForm :
     }
 
 	/// <summary>
-	/// A ResultCode of "NoStatus" leaves the current status text in place.
+	/// An ErrorCode of "NoStatus" leaves the current status text in place.
 	/// </summary>
 	private void OnJobFinished(DownloadJob job)
 	{
@@ -121,7 +121,7 @@ public class TextEntryForm :
         {
             this.BeginInvoke(new WorkerPool.TaskHandler(this.OnJobFinished), new object[] { job });
         }
-        else if ("NoStatus" != job.ResultCode)
+        else if ("NoStatus" != job.ErrorCode)
         {
             this.LogStatus(job.Status);
         }
@@ -158,7 +158,7 @@ public class TextEntryForm :
         // Must be set before any paste, because a paste swaps the fragment after Marker for this
         // value.
         this.descriptionTextBox.ReplacementText = this.record.Tag;
-        this.vaultLabel.Text = string.Format("{0} {1}", this.record.SecondValue, ProxyStore.Selected.GetDisplayName(this.record.FirstValue));
+        this.vaultLabel.Text = string.Format("{0} {1}", this.record.SecondValue, ProxyStore.Selected.GetRegionName(this.record.FirstValue));
 
 		// Save stays disabled until the load result arrives, since the box is empty and
 		// hadDescription is still false.
@@ -183,13 +183,13 @@ public class TextEntryForm :
 		else
 		{
 			// When Stage is Aborted, the result code is not checked and the text is loaded. For
-			// any other stage, a ResultCode other than "NoStatus" shows a report and leaves the
+			// any other stage, an ErrorCode other than "NoStatus" shows a report and leaves the
 			// box as it is.
 			if (job.Stage != UploadStage.Aborted)
 			{
-				if ("NoStatus" != job.ResultCode)
+				if ("NoStatus" != job.ErrorCode)
 				{
-					StatusReport.ShowStatusReport(job, this.statusLabel);
+					ErrorReporter.ShowErrorReport(job, this.statusLabel);
 					return;
 				}
 				this.LogStatus(null);
@@ -223,7 +223,7 @@ public class TextEntryForm :
             // report and leaves the dialog open for another try.
             if (UploadStage.Aborted != job.Stage)
             {
-                StatusReport.ShowStatusReport(job, this.statusLabel);
+                ErrorReporter.ShowErrorReport(job, this.statusLabel);
                 return;
             }
             DialogResult = DialogResult.OK;
@@ -249,7 +249,7 @@ public class TextEntryForm :
 			// Same rule as OnSaveFinished.
 			if (UploadStage.Aborted != job.Stage)
             {
-				StatusReport.ShowStatusReport(job, this.statusLabel);
+				ErrorReporter.ShowErrorReport(job, this.statusLabel);
 				return;
 			} 
 			DialogResult = DialogResult.OK;
@@ -262,7 +262,7 @@ public class TextEntryForm :
         this.whatsThisLink.Click += 
 			new EventHandler(
 				delegate(Object sender, EventArgs e) { 
-					HelpLauncher.ShowHelpTopic(UiText.DescriptionHelpTopic); });
+					HelpLauncher.ShowHelpTopic(UiText.Link23); });
 		
         this.descriptionTextBox.TextChanged += new EventHandler(this.OnDescriptionChanged);
         this.clearLink.Click += new EventHandler(this.OnClearClicked);

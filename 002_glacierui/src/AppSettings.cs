@@ -49,6 +49,37 @@ public class AppSettings
     public SettingNode Compress { get { return Store.logToFile; } }
     public int WorkerCount { get { return Store.logLevel.IntValue; } }
 
+    // The names the options dialog reads and writes the settings by.
+    public static AppSettings Current { get { return instance; } }
+    public SettingNode RunAtBoot { get { return Store.runAtBoot; } }
+    public SettingNode AccountOption { get { return Store.accountOption; } }
+    public SettingNode AccountOption2 { get { return Store.accountOption2; } }
+    public int FilePriority { get { return Store.filePriority.IntValue; } set { Store.filePriority.IntValue = value; } }
+    public SettingNode DBMirror { get { return Store.dbMirror; } }
+    public SettingNode AccountLimitInternetUpload { get { return Store.accountUploadLimit; } }
+    public int IdleWaitTime { get { return Store.idleWaitTime.IntValue; } set { Store.idleWaitTime.IntValue = value; } }
+    public int MaxCPU { get { return Store.maxCpu.IntValue; } set { Store.maxCpu.IntValue = value; } }
+    public int LeaveCPUFree { get { return Store.leaveCpuFree.IntValue; } set { Store.leaveCpuFree.IntValue = value; } }
+    public SettingNode LanOnly { get { return Store.lanOnly; } }
+    public SettingNode LimitInternetBandwidth { get { return Store.djm; } }
+    public SettingNode BandwidthLimit { get { return Store.djn; } }
+    public int ProxyMode { get { return Store.proxyMode.IntValue; } set { Store.proxyMode.IntValue = value; } }
+    public SettingNode ProxyHost { get { return Store.m; } }
+    public SettingNode ProxyPort { get { return Store.n; } }
+    public SettingNode ProxyAuthentication { get { return Store.o; } }
+    public SettingNode ProxyUser { get { return Store.p; } }
+    public SettingNode ProxyPassword { get { return Store.q; } }
+    public SettingNode ProxyDomain { get { return Store.r; } }
+    public SettingNode LimitDiskSize { get { return Store.limitDiskSize; } }
+    public SettingNode DiskSizeLimit { get { return Store.diskSizeLimit; } }
+    public SettingNode TrayIconForFilesLeft { get { return Store.trayIconForFilesLeft; } }
+    public SettingNode MinFreeSpace { get { return Store.minFreeSpace; } }
+    public SettingNode MinUploadSize { get { return Store.minUploadSize; } }
+    public SettingNode ResumeAfterTime { get { return Store.resumeAfterTime; } }
+    public SettingNode MaxNumRetriesUpload { get { return Store.retryCount; } }
+    public SettingNode RetryDelay { get { return Store.retryDelay; } }
+    public string BackupJobPath { get { return Store.backupJobPath.Value; } set { Store.backupJobPath.Value = value; } }
+
     public void WriteToDisk()
     {
         Store.WriteToDisk();

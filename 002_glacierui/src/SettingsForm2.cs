@@ -104,7 +104,7 @@ public class SettingsForm2 : SettingsForm
         // comes back unchanged. A caption with any other index throws FormatException.
         this.Text = string.Format(this.Text, ReportStrings.ProductName);
 
-        tb_LimitNotice.Visible = AppState.ShowLimitNotice;
+        tb_LimitNotice.Visible = ActivationCheck.IsRestricted;
         label3.Text = string.Format(label3.Text, ReportStrings.ProductName);
         label8.Text = string.Format(label8.Text, ReportStrings.ProductName);
         label20.Text = string.Format(label20.Text, ReportStrings.ProductName);
@@ -138,7 +138,7 @@ public class SettingsForm2 : SettingsForm
                 this.rb_1.Checked = true;
                 break;
             default:
-                Diagnostics2.ErrorLogger.Log(StringTable2.Get(6038));
+                Diagnostics2.ErrorLogger.Error(StringTable2.Get(6038));
                 break;
         }
 
@@ -198,7 +198,7 @@ public class SettingsForm2 : SettingsForm
         else if (this.rb_1.Checked)
             AppSettings.Current.FilePriority = 2;
         else
-            Diagnostics2.ErrorLogger.Log(StringTable2.Get(6111));
+            Diagnostics2.ErrorLogger.Error(StringTable2.Get(6111));
 
         AppSettings.Current.DBMirror.BoolValue = this.cb_DBMirror.Checked;
         AppSettings.Current.AccountLimitInternetUpload.IntValue = (int)this.nmb_AccountLimitInternetUpload.Value;
@@ -315,7 +315,7 @@ public class SettingsForm2 : SettingsForm
     {
         // The cap applies only in the limited edition. Otherwise the full designer ranges (1..50)
         // are allowed.
-        if (!AppState.IsLimited)
+        if (!ActivationCheck.IsRestricted)
             return;
 
         // One prompt covers all three fields. Clamping each field to 2 raises ValueChanged again,
@@ -325,7 +325,7 @@ public class SettingsForm2 : SettingsForm
             DialogResult result = MessageBox.Show(glacier_ui.Properties.Resources.ca + StringTable2.Get(20260) + glacier_ui.Properties.Resources.bx, this.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
             // Yes opens a mail link; either answer still clamps the values below.
             if (result == DialogResult.Yes)
-                HelpLauncher.ShowHelpFile(ReportStrings.Mailto(StringTable2.Get(5144)));
+                HelpLauncher.ShowHelpFile(ReportStrings.BuildLinkMessage(StringTable2.Get(5144)));
 
             if (nmb_IdleWaitTime.Value > 2)
                 nmb_IdleWaitTime.Value = 2;
@@ -348,7 +348,7 @@ public class SettingsForm2 : SettingsForm
 
     private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
     {
-        Diagnostics2.ShowErrorLog();
+        Diagnostics2.OpenLogFile();
     }
 
     private void cb_ResumeAfterTime_Click(object sender, EventArgs e)
@@ -385,8 +385,8 @@ public class SettingsForm2 : SettingsForm
     {
         FilePicker picker = new FilePicker();
         picker.InitialDirectory = tb_BackupJobPath.Text;
-        if (picker.ShowFileDialog(Handle))
-            tb_BackupJobPath.Text = picker.SelectedFiles[0];
+        if (picker.Show(Handle))
+            tb_BackupJobPath.Text = picker.SelectedPaths[0];
     }
 
   #region Designer generated

@@ -94,6 +94,8 @@ public class MainForm : PersistentForm
             MenuItem("Delete vault...", delegate { if (AppSelection.Context != null) AppController.ConfirmRemove(AppSelection.Context); }),
             MenuItem("Request inventory...", delegate { if (AppSelection.Context != null) AppController.ConfirmRemoveItem(AppSelection.Context); }),
             MenuItem("New folder...", delegate { if (AppSelection.Context != null) new PageCacheForm(AppSelection.Context, AppSelection.CurrentPath, AppSelection.activeHandler).ShowDialog(this); }),
+            MenuItem("Tags...", delegate { if (AppSelection.Context != null) new PageManagerForm(AppSelection.Context).ShowDialog(this); }),
+            MenuItem("Description...", delegate { if (AppSelection.Context != null) new TextEntryForm(AppSelection.Context).ShowDialog(this); }),
             MenuItem("Refresh", delegate { AppController.RaiseStatus(null); }),
         };
     }
@@ -118,6 +120,8 @@ public class MainForm : PersistentForm
             MenuItem("Delete...", delegate { AppController.ConfirmDelete(); }),
             MenuItem("Select all", delegate { this.archiveList.SelectAll(); }),
             MenuItem("Invert selection", delegate { this.archiveList.InvertSelection(); })));
+        menu.Items.Add(MenuGroup("Tools",
+            MenuItem("Options...", delegate { new SettingsForm2().ShowDialog(this); })));
         menu.Items.Add(MenuGroup("Help",
             MenuItem("About...", delegate { new AboutDialog(MessageTexts.ChannelSuffix).ShowDialog(this); }),
             MenuItem("Licence...", delegate { new ActivationForm().ShowDialog(this); })));

@@ -5,7 +5,8 @@ using System.Windows.Forms;
 
 public partial class PageManagerForm : StatusForm {
     private TaskContext context;
-    private TextPair[] pages;
+    // Empty until a load succeeds, so that a save after a failed load sends the rows shown.
+    private TextPair[] pages = new TextPair[0];
 
     public PageManagerForm(TaskContext a) : base(new Size(700, 525))
     {
@@ -24,8 +25,8 @@ public partial class PageManagerForm : StatusForm {
     private void LoadPages()
     {
         LoadPagesTask task = new LoadPagesTask(context);
-        ((RequestTask)task).Items += new RequestTask.ItemEventHandler(OnPagesLoaded);
-        TaskRunner.g(task);
+        ((RequestTask)task).Finished += new RequestTask.ItemEventHandler(OnPagesLoaded);
+        TaskProcessor.g(task);
     }
 
     private void OnPagesLoaded(RequestTask task)
@@ -43,7 +44,7 @@ public partial class PageManagerForm : StatusForm {
             ErrorReporter.ShowErrorReport(task, statusLabel);
             return;
         }
-        pages = (task as LoadPagesTask).a;
+        pages = (task as LoadPagesTask).Records;
         // Clearing first keeps a repeated load from duplicating rows.
         pagesListView.Items.Clear();
         UpdateButtons();
@@ -56,8 +57,8 @@ public partial class PageManagerForm : StatusForm {
     private void SavePages()
     {
         SavePagesTask task = new SavePagesTask(context, pages);
-        task.Items += new RequestTask.ItemEventHandler(OnPagesSaved);
-        TaskRunner.g(task);
+        task.Finished += new RequestTask.ItemEventHandler(OnPagesSaved);
+        TaskProcessor.g(task);
     }
 
     private void OnPagesSaved(RequestTask task)
@@ -85,8 +86,8 @@ public partial class PageManagerForm : StatusForm {
             list.Add(item.Tag as TextPair);
         }
         ReloadPagesTask task = new ReloadPagesTask(context, list.ToArray());
-        task.Items += new RequestTask.ItemEventHandler(OnPagesReloaded);
-        TaskRunner.g(task);
+        task.Finished += new RequestTask.ItemEventHandler(OnPagesReloaded);
+        TaskProcessor.g(task);
     }
 
     private void OnPagesReloaded(RequestTask task)
@@ -115,12 +116,12 @@ public partial class PageManagerForm : StatusForm {
         {
             return;
         }
-        AddPageItem(dialog.ac_);
+        AddPageItem(dialog.Credentials);
     }
 
     private void DeleteSelectedPages()
     {
-        if (!pagesListView.Scrolled)
+        if (!pagesListView.HasSelection)
         {
             return;
         }
@@ -140,7 +141,7 @@ public partial class PageManagerForm : StatusForm {
     private void EditSelectedPage()
     {
         // Guards the SelectedItems[0] access below; only the first selected row is edited.
-        if (!pagesListView.ItemsAdded)
+        if (!pagesListView.HasSingleSelection)
         {
             return;
         }
@@ -149,7 +150,7 @@ public partial class PageManagerForm : StatusForm {
         {
             return;
         }
-        UpdatePageItem(dialog.ac_);
+        UpdatePageItem(dialog.Credentials);
     }
 
     protected override void InitGuiControls()
@@ -193,8 +194,8 @@ public partial class PageManagerForm : StatusForm {
 
     private void UpdateButtons()
     {
-        editButton.Enabled = pagesListView.ItemsAdded;
-        deleteButton.Enabled = pagesListView.Scrolled;
+        editButton.Enabled = pagesListView.HasSingleSelection;
+        deleteButton.Enabled = pagesListView.HasSelection;
     }
 
     private void AddPageItem(TextPair page)
@@ -282,6 +283,6 @@ public partial class PageManagerForm : StatusForm {
 
     private static void OnHelpClick(object sender, EventArgs e)
     {
-        HelpLauncher.ShowHelpTopic(MessageTexts.UpdateAvailable);
+        HelpLauncher.ShowHelpTopic(MessageTexts.Link24);
     }
 }

@@ -1,0 +1,40 @@
+using System.IO;
+using System.Net;
+
+/// <summary>
+/// Reads the description the service keeps for a vault; it comes back as the response's body. A
+/// vault without one ends the job with the service's error code.
+/// </summary>
+public class CodeResolver : DownloadJob
+{
+	public string Description;
+
+	public CodeResolver(TextPair vault) : base(vault)
+	{
+		AssignStatus();
+	}
+
+	protected override void AssignStatus()
+	{
+		Status = this.cj.b;
+	}
+
+	public override bool Do()
+	{
+		if (!base.Do())
+		{
+			return false;
+		}
+		if (this.cv)
+		{
+			return true;
+		}
+		this.x();
+		using (WebResponse response = GetRequest(StringTable.a(23508), SaveRequest.Path).GetResponse())
+		using (StreamReader reader = new StreamReader(response.GetResponseStream()))
+		{
+			this.Description = reader.ReadToEnd();
+		}
+		return true;
+	}
+}

@@ -1,0 +1,234 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+/// <summary>
+/// The tools' screens, opened from the main window's menu: vault tags, vault description, program
+/// options.
+/// </summary>
+public class ToolsTests
+{
+    private static readonly Type MessageBox = typeof(Form).Assembly.GetType("System.Windows.Forms.MessageBox+MessageBoxForm");
+
+    [Fact]
+    public void TheTagsEditorOpensOnTheSelectedVaultRefusesAnEmptyKeyAndShowsTheErrorOfItsSaveRequest()
+    {
+        ProxyStore.Selected = Accounts.StoreWithVault("tags", "photos", "us-east-1");
+        PageModel vault = Vault("photos");
+        List<string> errors = new List<string>();
+        List<RequestTask> ended = new List<RequestTask>();
+        TaskContext opened = null;
+        bool emptyKeyRefused = false;
+
+        Ui.Run(delegate
+        {
+            Ui.Show(new MainForm(), delegate(Form form)
+            {
+                Select(form, vault);
+                Ui.Answer(MessageBox, Close(errors), Close(errors));
+                Ui.Answer(typeof(LoginForm), delegate(Form dialog)
+                {
+                    Field<TextBox>(dialog, "textBoxAccessKey").Text = string.Empty;
+                    emptyKeyRefused = !Field<Button>(dialog, "buttonOk").Enabled;
+                    Field<TextBox>(dialog, "textBoxAccessKey").Text = "owner";
+                    Field<Button>(dialog, "buttonOk").PerformClick();
+                });
+                Ui.Answer(typeof(PageManagerForm), delegate(Form tags)
+                {
+                    opened = Field<TaskContext>(tags, "context");
+                    Field<Display>(tags, "workerPool").JobCompleted += delegate(RequestTask task) { ended.Add(task); };
+                    // The load's error first, then a tag added and saved, then the save's error.
+                    When(() => errors.Count == 1, Field<Button>(tags, "addButton").PerformClick);
+                    When(() => Field<ListView>(tags, "pagesListView").Items.Count == 1, Field<Button>(tags, "saveButton").PerformClick);
+                    When(() => errors.Count == 2, tags.Close);
+                });
+                Entry(form, "Vault", "Tags...").PerformClick();
+                form.Close();
+            });
+        });
+
+        Assert.Same(vault, opened);
+        Assert.True(emptyKeyRefused);
+        // The loaded tags (none) are removed without a request; the added one goes out and fails
+        // at the hidden address.
+        RecordUploader save = ended.OfType<RecordUploader>().Single();
+        Assert.Equal(6, save.State);
+        Assert.Equal(typeof(UriFormatException).FullName, save.Label);
+        Assert.Contains(save.Status, errors[1]);
+    }
+
+    [Fact]
+    public void TheDescriptionEditorOpensOnTheSelectedVaultAndShowsTheErrorOfItsSaveRequest()
+    {
+        ProxyStore.Selected = Accounts.StoreWithVault("description", "photos", "us-east-1");
+        PageModel vault = Vault("photos");
+        List<string> errors = new List<string>();
+        List<RequestTask> ended = new List<RequestTask>();
+        string shown = null;
+
+        Ui.Run(delegate
+        {
+            Ui.Show(new MainForm(), delegate(Form form)
+            {
+                Select(form, vault);
+                Ui.Answer(MessageBox, Close(errors), Close(errors));
+                Ui.Answer(typeof(TextEntryForm), delegate(Form editor)
+                {
+                    shown = Field<Label>(editor, "vaultLabel").Text;
+                    Field<Display>(editor, "pool").JobCompleted += delegate(RequestTask task) { ended.Add(task); };
+                    When(() => errors.Count == 1, delegate
+                    {
+                        Field<TextBox>(editor, "descriptionTextBox").Text = "{ }";
+                        Field<Button>(editor, "saveButton").PerformClick();
+                    });
+                    When(() => errors.Count == 2, editor.Close);
+                });
+                Entry(form, "Vault", "Description...").PerformClick();
+                form.Close();
+            });
+        });
+
+        Assert.StartsWith("photos ", shown);
+        SaveRequest save = ended.OfType<SaveRequest>().Single();
+        Assert.Same(vault, save.Target);
+        Assert.Equal(typeof(UriFormatException).FullName, save.Label);
+        Assert.Contains(save.Status, errors[1]);
+    }
+
+    [Fact]
+    public void TheOptionsSaveTheRetryCountAndProxyWhichTheNextStartReadsAndItsRequestsUse()
+    {
+        ProxyStore.Selected = Accounts.StoreWithVault("options", "photos", "us-east-1");
+        // In the dialog's range (the other tests wait for no retry).
+        AppConfig.DefaultEntry.retryDelay.IntValue = 1;
+        AppConfig.DefaultEntry.instanceMetadataUrl.StringValue = "http://192.0.2.1/latest/meta-data/iam/security-credentials/";
+        TcpListener proxy = new TcpListener(IPAddress.Loopback, 0);
+        proxy.Start();
+        try
+        {
+            Ui.Run(delegate
+            {
+                Ui.Show(new MainForm(), delegate(Form form)
+                {
+                    Ui.Answer(typeof(SettingsForm2), delegate(Form options)
+                    {
+                        // From the window's own loop, once the window is up.
+                        When(() => true, delegate
+                        {
+                            Field<NumericUpDown>(options, "nmb_MaxNumRetriesUpload").Value = 1;
+                            Field<ComboBox>(options, "cmb_ProxyMode").SelectedIndex = 2;
+                            Field<TextBox>(options, "tb_ProxyHost").Text = "127.0.0.1";
+                            Field<NumericUpDown>(options, "nmb_ProxyPort").Value = ((IPEndPoint)proxy.LocalEndpoint).Port;
+                            Field<Button>(options, "btn_Ok").PerformClick();
+                        });
+                    });
+                    Entry(form, "Tools", "Options...").PerformClick();
+                    form.Close();
+                });
+            });
+            // As at the next start: the settings are read from their file again.
+            typeof(AppConfig).GetField("defaultEntry", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Activator.CreateInstance(typeof(AppConfig), true));
+
+            VaultLookupJob lookup = new VaultLookupJob(Vault("photos"));
+            Display.ExecuteTask(lookup);
+            string asked = null;
+            Thread serving = new Thread(delegate()
+            {
+                using (TcpClient client = proxy.AcceptTcpClient())
+                {
+                    asked = new StreamReader(client.GetStream()).ReadLine();
+                }
+            });
+            serving.Start();
+            // The storage requests end at their hidden address before the proxy is handed to them;
+            // the instance-role account's request to the metadata service goes through it.
+            Assert.Null(GlacierAccount.Create(glacier_ui.AccountType.GlacierViaIAMRole).AccessKey);
+            serving.Join(5000);
+
+            Assert.Equal(1, lookup.RetryCount);
+            Assert.Equal(2, lookup.Attempt);
+            Assert.Equal("GET " + AppConfig.DefaultEntry.instanceMetadataUrl.StringValue + " HTTP/1.1", asked);
+        }
+        finally
+        {
+            proxy.Stop();
+            AppConfig.DefaultEntry.proxyMode.IntValue = 0;
+            AppConfig.DefaultEntry.retryCount.IntValue = 3;
+            AppConfig.DefaultEntry.retryDelay.IntValue = 0;
+            AppConfig.DefaultEntry.WriteToDisk();
+        }
+    }
+
+    private static PageModel Vault(string name)
+    {
+        PageModel vault = new PageModel("us-east-1");
+        vault.SecondValue = name;
+        return vault;
+    }
+
+    /// <summary>
+    /// Selects the vault in the main window's tree, which makes it the current selection.
+    /// </summary>
+    private static void Select(Form main, PageModel vault)
+    {
+        VaultTreeView tree = Field<VaultTreeView>(main, "vaultTree");
+        tree.RefreshItems(tree.Nodes[0].Name, new PageModel[] { vault }, null);
+        tree.SelectedNode = tree.Nodes[0].Nodes[0];
+    }
+
+    private static ToolStripMenuItem Entry(Form main, string group, string text)
+    {
+        ToolStripMenuItem items = main.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(item => item.Text == group);
+        return items.DropDownItems.OfType<ToolStripMenuItem>().Single(item => item.Text == text);
+    }
+
+    /// <summary>
+    /// Answers a message box: keeps its text and closes it.
+    /// </summary>
+    private static Action<Form> Close(List<string> texts)
+    {
+        return delegate(Form box)
+        {
+            texts.Add((string)MessageBox.GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+            box.DialogResult = DialogResult.OK;
+        };
+    }
+
+    /// <summary>
+    /// Runs the step on the window thread once the condition holds.
+    /// </summary>
+    private static void When(Func<bool> ready, Action step)
+    {
+        System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+        timer.Interval = 100;
+        timer.Tick += delegate
+        {
+            if (ready())
+            {
+                timer.Stop();
+                step();
+            }
+        };
+        timer.Start();
+    }
+
+    private static T Field<T>(object owner, string name)
+    {
+        for (Type type = owner.GetType(); type != null; type = type.BaseType)
+        {
+            FieldInfo field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+            if (field != null)
+            {
+                return (T)field.GetValue(owner);
+            }
+        }
+        throw new MissingFieldException(owner.GetType().Name, name);
+    }
+}
