@@ -95,6 +95,8 @@ public class MainForm : PersistentForm
             MenuItem("Request inventory...", delegate { if (AppSelection.Context != null) this.RequestInventory(AppSelection.Context); }),
             MenuItem("Delete all archives...", delegate { if (AppSelection.Context != null) AppController.ConfirmRemoveItem(AppSelection.Context); }),
             MenuItem("New folder...", delegate { if (AppSelection.Context != null) this.ShowOwned(new PageCacheForm(AppSelection.Context, AppSelection.CurrentPath, AppSelection.activeHandler)); }),
+            MenuItem("Tags...", delegate { if (AppSelection.Context != null) this.ShowOwned(new PageManagerForm(AppSelection.Context)); }),
+            MenuItem("Description...", delegate { if (AppSelection.Context != null) this.ShowOwned(new TextEntryForm(AppSelection.Context)); }),
             MenuItem("Refresh", delegate { AppController.RaiseStatus(null); }),
         };
     }
@@ -121,7 +123,8 @@ public class MainForm : PersistentForm
             MenuItem("Invert selection", delegate { this.archiveList.InvertSelection(); })));
         menu.Items.Add(MenuGroup("Tools",
             MenuItem("File filters...", delegate { this.ShowOwned(new ListEditorForm()); }),
-            MenuItem("Sync profiles...", delegate { this.ShowOwned(new ItemListForm()); })));
+            MenuItem("Sync profiles...", delegate { this.ShowOwned(new ItemListForm()); }),
+            MenuItem("Options...", delegate { this.ShowOwned(new SettingsForm2()); })));
         menu.Items.Add(MenuGroup("Help",
             MenuItem("About...", delegate { this.ShowOwned(new AboutDialog(MessageTexts.ChannelSuffix)); }),
             MenuItem("Licence...", delegate { this.ShowOwned(new ActivationForm()); })));

@@ -74,9 +74,12 @@ public class FiltersTests
                 });
                 foreach (ToolStripMenuItem group in form.MainMenuStrip.Items)
                 {
-                    if (group.Text == "Tools")
+                    foreach (ToolStripItem item in group.DropDownItems)
                     {
-                        group.DropDownItems[0].PerformClick();
+                        if (item.Text == "File filters...")
+                        {
+                            item.PerformClick();
+                        }
                     }
                 }
                 form.Close();
