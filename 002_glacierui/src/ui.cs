@@ -195,4 +195,7 @@ public static class ProxyProvider
         Diagnostics2.ErrorLogger.j(StringTable2.a(17398));
         return null;
     }
+
+    // The name the 001 part calls this by (its copy of this class, ProxyFactory, is out of the build).
+    public static IWebProxy CreateWebProxy() { return GetProxy(); }
 }
