@@ -193,4 +193,7 @@ public class UiText {
     get { return new DateTime(ReleaseYear, ReleaseMonth, 28); }
   }
 
+  // The help topic 003 EntryDialog asks for (002's twin of the dialog calls it ErrorLogger).
+  public static string QuotaExceeded { get { return Link22; } }
+
 }

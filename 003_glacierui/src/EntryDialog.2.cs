@@ -62,11 +62,11 @@ public partial class EntryDialog : PersistentForm
 
     private void ValidateAndClose()
     {
-        int status = HostNameValidator.ValidateHostName(textHost.Text);
+        int status = NameValidator.ValidateUnreservedName(textHost.Text);
         // Any nonzero status keeps the dialog open and shows the message beside the host box.
         if (status != 0)
         {
-            this.labelError.Text = HostNameValidator.GetStatusMessage(status);
+            this.labelError.Text = NameValidator.DescribeCode(status);
             this.labelError.Visible = true;
             return;
         }
