@@ -83,6 +83,7 @@ public class ActivationCheck : NullTargetOperation
     // The names the other parts read the free mode by.
     public static bool IsRestricted { get { return ActivationCheck.IsDefault; } }
     public static bool ge_ { get { return ActivationCheck.IsDefault; } }
+    public static bool gr_ { get { return ActivationCheck.IsDefault; } }
 
     public static readonly string verifyKey = StringTable.a(61659);
 

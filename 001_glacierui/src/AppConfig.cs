@@ -76,6 +76,10 @@ public class AppConfig : PersistentSettings
     public SavedSetting djm = new SavedSetting("LimitBandwidth", false);
     public SavedSetting djn = new SavedSetting("BandwidthLimit", 16);
 
+    // The compare form's sync options: which files it compares, whether it deletes what is gone
+    // from the folder, and how it compares them.
+    public SavedSetting syncOptions = new SavedSetting("SyncOptions", (string)null);
+
     // The region shown by default; the last folders files were picked from and saved to.
     public SavedSetting aj = new SavedSetting("Region", "");
     public SavedSetting uploadFolder = new SavedSetting("UploadFolder", "");

@@ -517,4 +517,8 @@ public class ColumnCollection : IList<ColumnHeader2>, System.Collections.IList, 
         _layout_suspended = false;
         RefreshLayout();
     }
+
+    // The names another part calls AddColumns and RefreshLayout by.
+    public void h(ColumnHeader2[] list) { AddColumns(list); }
+    public void Recreate() { RefreshLayout(); }
 }

@@ -199,4 +199,8 @@ public class ColumnHeader2 {
       spacing = value;
     }
   }
+
+  // The names another part calls Width and Order by.
+  public int j { set { Width = value; } }
+  public int SlotNumber { get { return Order; } }
 }

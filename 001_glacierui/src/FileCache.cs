@@ -65,4 +65,5 @@ public static class FileCache
     public static void SaveCatalog(string accountLabel, TextPair vault, Catalog catalog) { Save(accountLabel, vault, catalog); }
     public static void DeleteCatalog(string accountLabel, TextPair vault) { Delete(accountLabel, vault); }
     public static string GetPath(string accountLabel, TextPair vault) { return GetFilePath(accountLabel, vault); }
+    public static Catalog LoadInventory(string accountLabel, TextPair vault) { return Load(accountLabel, vault); }
 }

@@ -335,6 +335,8 @@ public abstract class GlacierAccount
 	public string DisplayRegionNameFromRegionName(string region_code) { return GetRegionName(region_code); }
 	public float GetRetrievalPricePerGb(string region_code) { return GetCostOfDownload(ResultCode.Warning, region_code); }
 	public string lg { get { return label; } }
+	public string li { get { return label; } }
+	public string cmh { get { return label; } }
 	public float g(string region_code) { return GetCostOfDownload(ResultCode.Warning, region_code) / 1073741824f; }
 	public long l { get { return BytesUploadedInLifetime; } }
 	#endregion

@@ -36,6 +36,9 @@ public static class IconCache
     /// Returns an index of an icon suitable for a small-size list for the given path. Icons are cached
     /// by extension; once more than 256 icons have been cached, the default index is returned.
     /// </summary>
+    // The name another part calls GetIconIndex by.
+    public static int GetImageIndex(string filename) { return GetIconIndex(filename); }
+
     public static int GetIconIndex(string filename)
     {
         int defaultIndex = 1;

@@ -168,6 +168,7 @@ public class UiText {
   public static string av { get { return Link32; } }
   public static string ap { get { return Link29; } }
   public static string bb { get { return Link35; } }
+  public static string m { get { return Link09; } }
   public static string AccessDenied { get { return Link15; } }
   public static string Label { get { return Link16; } }
   public static string Warning { get { return Link06; } }
@@ -184,6 +185,8 @@ public class UiText {
   public static string edition { get { return ProductName; } }
   public static string productName { get { return Publisher; } }
   public static string Prefixed(string suffix) { return BuildLinkMessage(suffix); }
+  public static string Mailto(string address) { return BuildLinkMessage(address); }
+  public static string Tip { get { return Link08; } }
   public static string Compose(string topic, string extra) { return BuildMessage(topic, extra); }
   public static DateTime Timestamp { get { return ReleaseDate; } }
   #endregion

@@ -42,6 +42,9 @@ public class AppSettings
     public SettingNode Offset { get { return Store.retrievalLimit; } }
     public SettingNode PageSize { get { return Store.retrievalLimitSize; } }
 
+    // The compare form's sync options.
+    public Options Culture { get { return Options.Load(Store.syncOptions); } set { value.Save(Store.syncOptions); } }
+
     // The region shown by default.
     public SettingNode Theme { get { return Store.aj; } }
 

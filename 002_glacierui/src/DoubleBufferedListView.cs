@@ -134,6 +134,11 @@ public class LayoutSettings
 	{
 		this.lv = lv;
 	}
+
+	// The names another part calls these by: the header's height and the columns' left edge.
+	public int Height { get { return Spacing; } set { Spacing = value; } }
+	public int b { get { return Spacing; } set { Spacing = value; } }
+	public int Left { get { return Offset; } }
 }
 
 public class DisplayOptions
@@ -200,6 +205,10 @@ public class DisplayOptions
 	{
 		this.lv = lv;
 	}
+
+	// The names another part calls these by: the header cell before each row, and its width.
+	public bool HasStickyLeft { get { return IsVisible; } }
+	public int LeftStickyWidth { get { return Weight; } }
 }
 
 internal sealed class ControlPalette
@@ -216,4 +225,7 @@ internal sealed class ControlPalette
 	/// This pen belongs to SystemPens and is shared, so callers must not dispose it.
 	/// </summary>
 	private static Pen _ControlPen = SystemPens.Control;
+
+	// The name another part calls ControlPen by.
+	public static Pen LinePen { get { return ControlPen; } }
 }

@@ -34,6 +34,8 @@ public class FileRecord
 	public DateTime CreatedDate { get { return this.Expiry; } }
 	public ExpiryOptions aeb { get { return this.Options; } set { this.Options = value; } }
 	public DateTime ana { get { return this.Expiry; } set { this.Expiry = value; } }
+	public string cm_ { get { return this.Content; } set { this.Content = value; } }
+	public DateTime cyt { get { return this.Expiry; } set { this.Expiry = value; } }
 	public ExpiryOptions anb { get { return this.Options; } set { this.Options = value; } }
 	public string a() { return this.Serialize(); }
 

@@ -43,8 +43,8 @@ public partial class ProfileEditForm : SettingsForm  {
             if (taskQueue == null)
             {
                 taskQueue = new Display(1);
-                taskQueue.QueuedCount += new Display.TaskHandler(this.OnTaskStarted);
-                taskQueue.IsAccepting += new Display.IdleHandler(this.OnQueueIdle);
+                taskQueue.TaskQueued += new Display.TaskHandler(this.OnTaskStarted);
+                taskQueue.AllDone += new Display.IdleHandler(this.OnQueueIdle);
                 this.Disposed += new EventHandler(this.OnDisposed);
             }
             return taskQueue;
@@ -64,7 +64,7 @@ public partial class ProfileEditForm : SettingsForm  {
         {
             // Subscribing here lets later status changes of this task reach the label through
             // OnTaskStatus.
-            task.ConfigFilePath += new AppInfo.ItemEventHandler(this.OnTaskStatus);
+            task.Finished += new AppInfo.ItemEventHandler(this.OnTaskStatus);
             this.SetStatus(task.Status);
             this.SetBusy(true);
         }
@@ -169,7 +169,7 @@ public partial class ProfileEditForm : SettingsForm  {
 
     private void MoveToRemoved(TreeNode2 node)
     {
-        if (node.HasChildren)
+        if (!node.HasChildren)
         {
             node.Target = new TreeNode2(node);
             removedNodes.Rebase(node);
@@ -257,7 +257,7 @@ public partial class ProfileEditForm : SettingsForm  {
 
     private void ShowOptions()
     {
-        SettingsDialog uploadForm = new SettingsDialog(options);
+        OptionsDialog uploadForm = new OptionsDialog(options);
         if (DialogResult.OK == uploadForm.ShowDialog())
         {
             // Settings are replaced and stored only when the dialog returns OK. Cancel keeps the
@@ -726,8 +726,8 @@ public partial class ProfileEditForm : SettingsForm  {
 			this.sourceLabel = new global::System.Windows.Forms.Label();
 			this.statusStrip = new global::System.Windows.Forms.StatusStrip();
 			this.statusLabel = new global::System.Windows.Forms.ToolStripStatusLabel();
-			this.divider = new global::DividerLine();
-			this.helpLink = new global::ActionHost();
+			this.divider = new DividerLine();
+			this.helpLink = new ActionHost();
 			this.headerPanel = new global::System.Windows.Forms.Panel();
 			this.descriptionTextBox = new global::System.Windows.Forms.TextBox();
 			this.arrowPictureBox = new global::System.Windows.Forms.PictureBox();

@@ -10,4 +10,7 @@ public class RecordTreeNode : TreeNode3
     {
         Record = record;
     }
+
+    // The name another part calls Record by.
+    public TreeNode2 Node { get { return Record; } }
 }

@@ -1,4 +1,4 @@
-partial class SettingsDialog
+partial class OptionsDialog
 {
     /// <summary>
     /// Required designer variable.

@@ -1,4 +1,4 @@
-public partial class SettingsDialog : SettingsForm
+public partial class OptionsDialog : SettingsForm
 {
     public Options Settings
     {
@@ -57,7 +57,7 @@ public partial class SettingsDialog : SettingsForm
         }
     }
 
-    public SettingsDialog(Options value) : base(new System.Drawing.Size(660, 455))
+    public OptionsDialog(Options value) : base(new System.Drawing.Size(660, 455))
     {
         this.InitializeComponent();
         this.WireEvents();

@@ -37,6 +37,10 @@ public class TreeNode2
 	public string au_ { get { return this.FullPath; } }
 	public void b(TreeNode2 child) { this.AddChild(child); }
 	public void c(TreeNode2 child) { this.Rebase(child); }
+	// The names the grid's state column reads these by.
+	public bool IsMarked { get { return this.IsReadOnly; } }
+	public bool IsHidden { get { return this.IsDirectory; } }
+	public bool IsComplete { get { return this.IsIncluded; } }
 	public long TotalSize;
 	public long ItemCount;
 	public long Size {

@@ -245,6 +245,15 @@ public class TreeNode3
     }
 
     /// <summary>
+    /// Sets or retrieves the column value by the column number (the name the compare form uses).
+    /// </summary>
+    public object this[int index]
+    {
+        get { return GetValue(index); }
+        set { SetValue(index, value); }
+    }
+
+    /// <summary>
     /// Retrieves the column value by the column number.
     /// </summary>
     public object GetValue(int index)

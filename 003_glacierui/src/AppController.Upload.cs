@@ -118,6 +118,19 @@ public static partial class AppController
 		ConfirmDelete();
 	}
 
+	// The names the compare form and the duplicate finder call these by.
+	public static void ProcessEntries(TaskContext context, string prefix, TreeNode2[] nodes, string root, Catalog catalog, SyncOptions options) {
+		ResolvePaths(context, prefix, nodes, root, catalog, options);
+	}
+
+	public static void EnqueueItems(TaskContext context, CatalogItem[] items, Catalog catalog) {
+		DeleteItems(context, items, catalog);
+	}
+
+	public static void k(TaskContext context, CatalogItem[] items, Catalog catalog) {
+		DeleteItems(context, items, catalog);
+	}
+
 	private static void Queue(RequestTask task, Display channel, StorageProvider provider, Record record, bool start) {
 		task.Credentials = provider;
 		task.ResponseHandler = record;

@@ -118,6 +118,9 @@ public class MainForm : PersistentForm
             MenuItem("Delete...", delegate { AppController.ConfirmDelete(); }),
             MenuItem("Select all", delegate { this.archiveList.SelectAll(); }),
             MenuItem("Invert selection", delegate { this.archiveList.InvertSelection(); })));
+        menu.Items.Add(MenuGroup("Tools",
+            MenuItem("Compare with a folder...", delegate { this.CompareWithFolder(); }),
+            MenuItem("Find duplicates...", delegate { this.FindDuplicates(); })));
         menu.Items.Add(MenuGroup("Help",
             MenuItem("About...", delegate { new AboutDialog(MessageTexts.ChannelSuffix).ShowDialog(this); }),
             MenuItem("Licence...", delegate { new ActivationForm().ShowDialog(this); })));
@@ -176,6 +179,44 @@ public class MainForm : PersistentForm
         }
         Catalog3.ReplaceProfiles(profiles);
         this.ReloadRegions();
+    }
+
+    /// <summary>
+    /// Compares a folder picked with the folder picker with the selected vault's folder.
+    /// </summary>
+    private void CompareWithFolder()
+    {
+        if (AppSelection.Context == null)
+        {
+            return;
+        }
+        PathPickerDialog picker = new PathPickerDialog();
+        picker.InitialDirectory = AppSettings2.AppContext.UploadFolder.Value;
+        if (!picker.Show(this.Handle))
+        {
+            return;
+        }
+        using (ProfileEditForm form = new ProfileEditForm(AppSelection.Context, AppSelection.CurrentPath, picker.SelectedPaths[0]))
+        {
+            form.ShowDialog(this);
+        }
+    }
+
+    /// <summary>
+    /// Looks for duplicates among the selected vault's archives in the folder shown, or in the
+    /// whole vault at its top.
+    /// </summary>
+    private void FindDuplicates()
+    {
+        if (AppSelection.Context == null)
+        {
+            return;
+        }
+        string[] paths = string.IsNullOrEmpty(AppSelection.CurrentPath) ? null : new string[] { AppSelection.CurrentPath };
+        using (DuplicateFinderForm form = new DuplicateFinderForm(AppSelection.Context, paths))
+        {
+            form.ShowDialog(this);
+        }
     }
 
     private void ReloadRegions()
