@@ -124,7 +124,9 @@ public class MainForm : PersistentForm
         menu.Items.Add(MenuGroup("Tools",
             MenuItem("File filters...", delegate { this.ShowOwned(new ListEditorForm()); }),
             MenuItem("Sync profiles...", delegate { this.ShowOwned(new ItemListForm()); }),
-            MenuItem("Options...", delegate { this.ShowOwned(new SettingsForm2()); })));
+            MenuItem("Options...", delegate { this.ShowOwned(new SettingsForm2()); }),
+            MenuItem("Compare with a folder...", delegate { this.CompareWithFolder(); }),
+            MenuItem("Find duplicates...", delegate { this.FindDuplicates(); })));
         menu.Items.Add(MenuGroup("Help",
             MenuItem("About...", delegate { this.ShowOwned(new AboutDialog(MessageTexts.ChannelSuffix)); }),
             MenuItem("Licence...", delegate { this.ShowOwned(new ActivationForm()); })));
@@ -187,6 +189,38 @@ public class MainForm : PersistentForm
         }
         Catalog3.ReplaceProfiles(profiles);
         this.ReloadRegions();
+    }
+
+    /// <summary>
+    /// Compares a folder picked with the folder picker with the selected vault's folder.
+    /// </summary>
+    private void CompareWithFolder()
+    {
+        if (AppSelection.Context == null)
+        {
+            return;
+        }
+        PathPickerDialog picker = new PathPickerDialog();
+        picker.InitialDirectory = AppSettings2.AppContext.UploadFolder.Value;
+        if (!picker.Show(this.Handle))
+        {
+            return;
+        }
+        this.ShowOwned(new ProfileEditForm(AppSelection.Context, AppSelection.CurrentPath, picker.SelectedPaths[0]));
+    }
+
+    /// <summary>
+    /// Looks for duplicates among the selected vault's archives in the folder shown, or in the
+    /// whole vault at its top.
+    /// </summary>
+    private void FindDuplicates()
+    {
+        if (AppSelection.Context == null)
+        {
+            return;
+        }
+        string[] paths = string.IsNullOrEmpty(AppSelection.CurrentPath) ? null : new string[] { AppSelection.CurrentPath };
+        this.ShowOwned(new DuplicateFinderForm(AppSelection.Context, paths));
     }
 
     private void ReloadRegions()
