@@ -1,35 +1,9 @@
-using System.Net;
-
 /// <summary>
-/// Removes a vault's description.
+/// Removes a vault's description: the description's request with another method.
 /// </summary>
-public class DeleteRequest : DownloadJob
+public class DeleteRequest : CodeResolver
 {
-	public DeleteRequest(TextPair vault) : base(vault)
+	public DeleteRequest(TextPair vault) : base(vault, StringTable.a(50546))
 	{
-		AssignStatus();
-	}
-
-	protected override void AssignStatus()
-	{
-		Status = this.cj.b;
-	}
-
-	public override bool Do()
-	{
-		if (!base.Do())
-		{
-			return false;
-		}
-		if (this.cv)
-		{
-			return true;
-		}
-		this.x();
-		using (WebResponse response = GetRequest(StringTable.a(50546), SaveRequest.Path).GetResponse())
-		{
-			response.Close();
-		}
-		return true;
 	}
 }

@@ -8,11 +8,6 @@ using Xunit;
 
 public class AccountTests
 {
-    private static T Field<T>(object owner, string name)
-    {
-        return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-    }
-
     /// <summary>
     /// The store as a first start finds it: no profiles file and nothing loaded.
     /// </summary>
@@ -35,14 +30,14 @@ public class AccountTests
         {
             Ui.Answer(typeof(AccountSettingsForm), delegate(Form form)
             {
-                Field<TextBox>(form, "awsAccessKeyID").Text = "";
-                Field<TextBox>(form, "awsSecretAccessKey").Text = "AKIDFIRST";
-                Field<TextBox>(form, "secretAccessKeyDisplay").Text = "first-secret";
-                refusedWithoutName = !Field<Button>(form, "okButton").Enabled;
-                Field<TextBox>(form, "awsAccessKeyID").Text = "first-account";
-                Field<CheckBox>(form, "useProxy").Checked = true;
-                Field<TextBox>(form, "proxyPassword").Text = "first-passphrase";
-                Field<Button>(form, "okButton").PerformClick();
+                Ui.Field<TextBox>(form, "awsAccessKeyID").Text = "";
+                Ui.Field<TextBox>(form, "awsSecretAccessKey").Text = "AKIDFIRST";
+                Ui.Field<TextBox>(form, "secretAccessKeyDisplay").Text = "first-secret";
+                refusedWithoutName = !Ui.Field<Button>(form, "okButton").Enabled;
+                Ui.Field<TextBox>(form, "awsAccessKeyID").Text = "first-account";
+                Ui.Field<CheckBox>(form, "useProxy").Checked = true;
+                Ui.Field<TextBox>(form, "proxyPassword").Text = "first-passphrase";
+                Ui.Field<Button>(form, "okButton").PerformClick();
             });
             Ui.Show(new MainForm(), delegate(Form form) { form.Close(); });
         });
@@ -81,8 +76,8 @@ public class AccountTests
             return delegate(Form form)
             {
                 prompts++;
-                Field<TextBox>(form, "passwordTextBox").Text = passphrase;
-                Field<Button>(form, "okButton").PerformClick();
+                Ui.Field<TextBox>(form, "passwordTextBox").Text = passphrase;
+                Ui.Field<Button>(form, "okButton").PerformClick();
             };
         }
 

@@ -11,21 +11,6 @@ using Xunit;
 /// </summary>
 public class ArchiveJobsTests
 {
-    private static readonly Type MessageBoxForm = typeof(Form).Assembly.GetType("System.Windows.Forms.MessageBox+MessageBoxForm");
-
-    private static T Find<T>(Control parent) where T : Control
-    {
-        foreach (Control child in parent.Controls)
-        {
-            T found = child as T ?? Find<T>(child);
-            if (found != null)
-            {
-                return found;
-            }
-        }
-        return null;
-    }
-
     /// <summary>
     /// Stores the account's vault with a cached inventory of the given archive ids, opens the main
     /// window on it, selects every archive through the Archives menu, runs the step, and closes the
@@ -46,7 +31,7 @@ public class ArchiveJobsTests
         {
             Ui.Show(new MainForm(), delegate(Form form)
             {
-                VaultTreeView tree = Find<VaultTreeView>(form);
+                VaultTreeView tree = Ui.Find<VaultTreeView>(form);
                 tree.RefreshItems(tree.Nodes[0].Name, new PageModel[] { vault }, null);
                 tree.SelectedNode = tree.Nodes[0].Nodes[0];
                 ToolStripMenuItem archives = (ToolStripMenuItem)form.MainMenuStrip.Items[2];
@@ -103,13 +88,13 @@ public class ArchiveJobsTests
 
         RunOnSelectedArchives("download", ids, delegate(Form form)
         {
-            logLength = Find<LogTabPage>(form).GetAllText().Length;
+            logLength = Ui.Find<LogTabPage>(form).GetAllText().Length;
             Ui.Answer(typeof(SettingsForm4), delegate(Form dialog) { limit = ((SettingsForm4)dialog).LimitBytes; dialog.DialogResult = DialogResult.OK; });
             // The folder picker can't open on this system (it reaches into types named by hidden
             // strings), so the job goes on from the controller's call after the picker.
             try
             {
-                Find<BottomToolStrip>(form).Items[1].PerformClick();
+                Ui.Find<BottomToolStrip>(form).Items[1].PerformClick();
             }
             catch (NullReferenceException)
             {
@@ -117,7 +102,7 @@ public class ArchiveJobsTests
             AppController.ProcessBatch(AppSelection.Context, AppSelection.SelectedItems, folder, limit);
         }, delegate(Form form)
         {
-            return 2 == CountFailed(typeof(ThrottledUpload), "System.UriFormatException", ids) && Find<LogTabPage>(form).GetAllText().Length > logLength;
+            return 2 == CountFailed(typeof(ThrottledUpload), "System.UriFormatException", ids) && Ui.Find<LogTabPage>(form).GetAllText().Length > logLength;
         });
 
         foreach (RequestTask task in TransferListController.GetItemsOfType(typeof(ThrottledUpload)))
@@ -133,7 +118,7 @@ public class ArchiveJobsTests
     [Fact]
     public void DeleteAsksThenTheFailedDeleteIsShownAndTheCachedInventoryIsSavedWithTheArchiveKept()
     {
-        FieldInfo boxText = MessageBoxForm.GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+        FieldInfo boxText = Ui.MessageBoxForm.GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
         List<string> boxes = new List<string>();
         string cache = null;
 
@@ -143,8 +128,8 @@ public class ArchiveJobsTests
             cache = FileCache.GetFilePath("delete", AppSelection.Context);
             File.Delete(cache);
             Action<Form> answer = delegate(Form box) { boxes.Add((string)boxText.GetValue(box)); box.DialogResult = DialogResult.Yes; };
-            Ui.Answer(MessageBoxForm, answer, answer);
-            Find<BottomToolStrip>(form).Items[2].PerformClick();
+            Ui.Answer(Ui.MessageBoxForm, answer, answer);
+            Ui.Find<BottomToolStrip>(form).Items[2].PerformClick();
         }, delegate(Form form)
         {
             return 2 == boxes.Count && File.Exists(cache);

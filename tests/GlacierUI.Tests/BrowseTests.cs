@@ -13,20 +13,13 @@ using Xunit;
 /// </summary>
 public class BrowseTests
 {
-    private static readonly Type MessageBoxForm = typeof(Form).Assembly.GetType("System.Windows.Forms.MessageBox+MessageBoxForm");
-
-    private static T Field<T>(object owner, string name)
-    {
-        return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-    }
-
     /// <summary>
     /// Clicks a button of the form once it is enabled (the lists enable theirs a moment after the
     /// selection changes).
     /// </summary>
     private static void Click(Form form, string button)
     {
-        Button target = Field<Button>(form, button);
+        Button target = Ui.Field<Button>(form, button);
         for (int i = 0; i < 100 && !target.Enabled; i++)
         {
             Application.DoEvents();
@@ -52,16 +45,16 @@ public class BrowseTests
             {
                 Ui.Answer(typeof(EntryBrowserForm), delegate(Form browser)
                 {
-                    TreeView tree = Field<TreeView>(browser, "treeView");
+                    TreeView tree = Ui.Field<TreeView>(browser, "treeView");
                     System.Windows.Forms.Timer poll = new System.Windows.Forms.Timer();
                     poll.Interval = 100;
                     poll.Tick += delegate
                     {
                         foreach (Form open in Application.OpenForms)
                         {
-                            if (MessageBoxForm.IsInstanceOfType(open) && error == null)
+                            if (Ui.MessageBoxForm.IsInstanceOfType(open) && error == null)
                             {
-                                error = (string)MessageBoxForm.GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(open);
+                                error = (string)Ui.MessageBoxForm.GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(open);
                                 open.DialogResult = DialogResult.OK;
                                 return;
                             }
@@ -125,7 +118,7 @@ public class BrowseTests
                     Ui.Answer(typeof(SettingsForm3), add, add, change);
                     Ui.Answer(typeof(ItemListForm), delegate(Form list)
                     {
-                        ListView rows = Field<ListView>(list, "listView_");
+                        ListView rows = Ui.Field<ListView>(list, "listView_");
                         Click(list, "addButton_");
                         Click(list, "addButton_");
                         rows.Items[0].Selected = true;

@@ -12,26 +12,6 @@ using Xunit;
 /// </summary>
 public class CompareTests
 {
-    private static readonly Type MessageBoxForm = typeof(Form).Assembly.GetType("System.Windows.Forms.MessageBox+MessageBoxForm");
-
-    private static T Field<T>(object owner, string name)
-    {
-        return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-    }
-
-    private static T Find<T>(Control parent) where T : Control
-    {
-        foreach (Control child in parent.Controls)
-        {
-            T found = child as T ?? Find<T>(child);
-            if (found != null)
-            {
-                return found;
-            }
-        }
-        return null;
-    }
-
     /// <summary>
     /// Runs the step on the window's thread once the condition holds.
     /// </summary>
@@ -87,29 +67,29 @@ public class CompareTests
         {
             Ui.Show(new ProfileEditForm(vault, string.Empty, folder), delegate(Form form)
             {
-                ObjectTree grid = Find<ObjectTree>(form);
-                ToolStripButton upload = Field<ToolStripButton>(form, "uploadButton");
+                ObjectTree grid = Ui.Find<ObjectTree>(form);
+                ToolStripButton upload = Ui.Field<ToolStripButton>(form, "uploadButton");
                 When(() => upload.Enabled, delegate
                 {
                     first = Rows(grid);
-                    removedBefore = Field<ToolStripButton>(form, "removedButton").Enabled && Field<TreeNode2>(form, "removedNodes").HasChildren;
+                    removedBefore = Ui.Field<ToolStripButton>(form, "removedButton").Enabled && Ui.Field<TreeNode2>(form, "removedNodes").HasChildren;
                     // The options, from the form's link: gone files too.
                     Ui.Answer(typeof(OptionsDialog), delegate(Form dialog)
                     {
-                        Field<CheckBox>(dialog, "visibleCheckBox").Checked = true;
-                        Field<Button>(dialog, "okButton").PerformClick();
+                        Ui.Field<CheckBox>(dialog, "visibleCheckBox").Checked = true;
+                        Ui.Field<Button>(dialog, "okButton").PerformClick();
                     });
-                    Field<LinkLabelHost>(form, "optionsLink").PerformClick();
-                    Field<ToolStripButton>(form, "scanButton").PerformClick();
+                    Ui.Field<LinkLabelHost>(form, "optionsLink").PerformClick();
+                    Ui.Field<ToolStripButton>(form, "scanButton").PerformClick();
                     When(() => upload.Enabled, delegate
                     {
-                        Field<ToolStripButton>(form, "changedButton").PerformClick();
+                        Ui.Field<ToolStripButton>(form, "changedButton").PerformClick();
                         changed = Rows(grid);
-                        Field<ToolStripButton>(form, "removedButton").PerformClick();
+                        Ui.Field<ToolStripButton>(form, "removedButton").PerformClick();
                         removed = Rows(grid);
-                        Ui.Answer(MessageBoxForm, delegate(Form box)
+                        Ui.Answer(Ui.MessageBoxForm, delegate(Form box)
                         {
-                            refusal = Field<string>(box, "msgbox_text");
+                            refusal = Ui.Field<string>(box, "msgbox_text");
                             box.DialogResult = DialogResult.No;
                         });
                         upload.PerformClick();
@@ -158,17 +138,17 @@ public class CompareTests
             {
                 Ui.Show(new MainForm(), delegate(Form form)
                 {
-                    VaultTreeView tree = Find<VaultTreeView>(form);
+                    VaultTreeView tree = Ui.Find<VaultTreeView>(form);
                     tree.RefreshItems(tree.Nodes[0].Name, new PageModel[] { vault }, null);
                     tree.SelectedNode = tree.Nodes[0].Nodes[0];
                     // With no group left after the delete, the finder says so and closes; the main
                     // window shows the delete's failure.
                     Action<Form> ok = box => box.DialogResult = DialogResult.OK;
-                    Ui.Answer(MessageBoxForm, ok, ok);
+                    Ui.Answer(Ui.MessageBoxForm, ok, ok);
                     Ui.Answer(typeof(DuplicateFinderForm), delegate(Form finder)
                     {
-                        listed = Find<ListView>(finder).Items.Cast<ListViewItem>().Select(item => item.Text + (item.Tag == null ? "" : " " + item.SubItems[1].Text + (item.Selected ? " chosen" : ""))).ToArray();
-                        Field<ToolStripButton>(finder, "hideButton").PerformClick();
+                        listed = Ui.Find<ListView>(finder).Items.Cast<ListViewItem>().Select(item => item.Text + (item.Tag == null ? "" : " " + item.SubItems[1].Text + (item.Selected ? " chosen" : ""))).ToArray();
+                        Ui.Field<ToolStripButton>(finder, "hideButton").PerformClick();
                     });
                     ToolStripMenuItem tools = form.MainMenuStrip.Items.Cast<ToolStripMenuItem>().Single(group => group.Text == "Tools");
                     tools.DropDownItems.Cast<ToolStripItem>().Single(item => item.Text == "Find duplicates...").PerformClick();

@@ -12,14 +12,9 @@ using Xunit;
 /// </summary>
 public class FiltersTests
 {
-    private static T Field<T>(object owner, string name)
-    {
-        return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-    }
-
     private static void Click(object owner, string button)
     {
-        Field<Button>(owner, button).PerformClick();
+        Ui.Field<Button>(owner, button).PerformClick();
     }
 
     /// <summary>
@@ -53,13 +48,13 @@ public class FiltersTests
                 // The editor is answered twice: a name rule, then a size rule (more than 1 KB).
                 Ui.Answer(typeof(FileFilterDialog), delegate(Form editor)
                 {
-                    Field<TextFilter>(editor, "fileFilterTypeName").Control.Text = "*.tmp";
+                    Ui.Field<TextFilter>(editor, "fileFilterTypeName").Control.Text = "*.tmp";
                     Click(editor, "btnAction");
                 }, delegate(Form editor)
                 {
-                    Field<ComboBox>(editor, "cbFilterType").Text = FileFilter.FormatFilterType(FileFilterType.Size);
-                    Field<ComboBox>(editor, "cbComparison").Text = FileFilter.FormatComparisonType(FileFilterComparisonType.GreaterThan);
-                    Control size = Field<SizeFilter>(editor, "fileFilterTypeSize").Control;
+                    Ui.Field<ComboBox>(editor, "cbFilterType").Text = FileFilter.FormatFilterType(FileFilterType.Size);
+                    Ui.Field<ComboBox>(editor, "cbComparison").Text = FileFilter.FormatComparisonType(FileFilterComparisonType.GreaterThan);
+                    Control size = Ui.Field<SizeFilter>(editor, "fileFilterTypeSize").Control;
                     ((NumericUpDown)size.Controls[0]).Value = 1;
                     ((ComboBox)size.Controls[1]).SelectedIndex = 1;
                     Click(editor, "btnAction");
@@ -67,7 +62,7 @@ public class FiltersTests
                 // The second tab holds the rules that leave files out.
                 Ui.Answer(typeof(ListEditorForm), delegate(Form list)
                 {
-                    Field<TabControl>(list, "tabs").SelectedIndex = 1;
+                    Ui.Field<TabControl>(list, "tabs").SelectedIndex = 1;
                     Click(list, "addButton");
                     Click(list, "addButton");
                     Click(list, "okButton");
@@ -116,11 +111,11 @@ public class FiltersTests
                 {
                     Ui.Answer(typeof(FileFilterDialog), delegate(Form editor)
                     {
-                        Field<ComboBox>(editor, "cbComparison").Text = FileFilter.FormatComparisonType(FileFilterComparisonType.NotEquals);
+                        Ui.Field<ComboBox>(editor, "cbComparison").Text = FileFilter.FormatComparisonType(FileFilterComparisonType.NotEquals);
                         Click(editor, "btnAction");
                     });
-                    Field<TabControl>(list, "tabs").SelectedIndex = 1;
-                    ListView rules = Field<ListView>(list, "secondaryList");
+                    Ui.Field<TabControl>(list, "tabs").SelectedIndex = 1;
+                    ListView rules = Ui.Field<ListView>(list, "secondaryList");
                     rules.Items[0].Selected = true;
                     // The list raises its selection change (which enables Edit) a moment later.
                     Timer wait = new Timer();

@@ -10,26 +10,6 @@ using Xunit;
 /// </summary>
 public class LicenceTests
 {
-    private static readonly Type MessageBoxForm = typeof(Form).Assembly.GetType("System.Windows.Forms.MessageBox+MessageBoxForm");
-
-    private static T Field<T>(object owner, string name)
-    {
-        return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(owner);
-    }
-
-    private static T Find<T>(Control parent) where T : Control
-    {
-        foreach (Control child in parent.Controls)
-        {
-            T found = child as T ?? Find<T>(child);
-            if (found != null)
-            {
-                return found;
-            }
-        }
-        return null;
-    }
-
     private static ToolStripItem MenuEntry(Form form, string text)
     {
         foreach (ToolStripMenuItem group in form.MainMenuStrip.Items)
@@ -58,22 +38,22 @@ public class LicenceTests
             {
                 ActivationForm licence = null;
                 Ui.Answer(typeof(ImportDialog), delegate(Form manual) { manualOpened = true; manual.DialogResult = DialogResult.Cancel; });
-                Ui.Answer(MessageBoxForm, delegate(Form box)
+                Ui.Answer(Ui.MessageBoxForm, delegate(Form box)
                 {
-                    refusal = Field<string>(box, "msgbox_text");
-                    status = Field<ToolStripStatusLabel>(licence, "toolStripStatusLabelPrint").Text;
+                    refusal = Ui.Field<string>(box, "msgbox_text");
+                    status = Ui.Field<ToolStripStatusLabel>(licence, "toolStripStatusLabelPrint").Text;
                     box.Close();
                     // The manual dialog opens from a double click on the window's icon.
                     MethodInfo doubleClick = typeof(Control).GetMethod("OnMouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance);
-                    doubleClick.Invoke(Field<PictureBox>(licence, "pictureBox1"), new object[] { new MouseEventArgs(MouseButtons.Left, 2, 5, 5, 0) });
+                    doubleClick.Invoke(Ui.Field<PictureBox>(licence, "pictureBox1"), new object[] { new MouseEventArgs(MouseButtons.Left, 2, 5, 5, 0) });
                     licence.Close();
                 });
                 Ui.Answer(typeof(ActivationForm), delegate(Form shown)
                 {
                     licence = (ActivationForm)shown;
                     // A key of the shape the window asks for: 24 characters after its prefix.
-                    Field<TextBox>(licence, "keyTextBox").Text = StringTable.a(31206).PadRight(24, '7');
-                    Field<Button>(licence, "buttonregistersubmit").PerformClick();
+                    Ui.Field<TextBox>(licence, "keyTextBox").Text = StringTable.a(31206).PadRight(24, '7');
+                    Ui.Field<Button>(licence, "buttonregistersubmit").PerformClick();
                 });
                 MenuEntry(form, "Licence...").PerformClick();
                 form.Close();
@@ -109,12 +89,12 @@ public class LicenceTests
         {
             Ui.Show(new MainForm(), delegate(Form form)
             {
-                VaultTreeView tree = Find<VaultTreeView>(form);
+                VaultTreeView tree = Ui.Find<VaultTreeView>(form);
                 tree.RefreshItems(tree.Nodes[0].Name, new PageModel[] { vault }, null);
                 tree.SelectedNode = tree.Nodes[0].Nodes[0];
                 // A file dropped on the archive list is uploaded to the selected vault.
                 DataObject data = new DataObject(DataFormats.FileDrop, new string[] { file });
-                typeof(FileListView).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Find<FileListView>(form), new object[] { new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy) });
+                typeof(FileListView).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Ui.Find<FileListView>(form), new object[] { new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy) });
                 // The upload's request fails and its error shows: the timer closes such boxes until
                 // the window has closed.
                 Timer wait = new Timer();
@@ -125,18 +105,18 @@ public class LicenceTests
                 {
                     foreach (Form box in new System.Collections.ArrayList(Application.OpenForms))
                     {
-                        if (MessageBoxForm.IsInstanceOfType(box))
+                        if (Ui.MessageBoxForm.IsInstanceOfType(box))
                         {
                             box.Close();
                             return;
                         }
                     }
-                    StatusBanner banner = Find<StatusBanner>(Find<TaskListPage>(form));
+                    StatusBanner banner = Ui.Find<StatusBanner>(Ui.Find<TaskListPage>(form));
                     // The window closes from its own loop, not from a box's.
                     if (text == null && Application.OpenForms.Count == 1 && (banner.Visible || ++ticks > 30))
                     {
                         shown = banner.Visible;
-                        text = Find<Label>(banner).Text;
+                        text = Ui.Find<Label>(banner).Text;
                         form.Close();
                     }
                 };

@@ -5,19 +5,6 @@ using Xunit;
 
 public class MainFormPartsTests
 {
-    private static T Find<T>(Control parent) where T : Control
-    {
-        foreach (Control child in parent.Controls)
-        {
-            T found = child as T ?? Find<T>(child);
-            if (found != null)
-            {
-                return found;
-            }
-        }
-        return null;
-    }
-
     [Fact]
     public void SelectingAVaultSelectsItAndListsItsCachedInventoryWhichTheFilterNarrows()
     {
@@ -37,14 +24,14 @@ public class MainFormPartsTests
         {
             Ui.Show(new MainForm(), delegate(Form form)
             {
-                VaultTreeView tree = Find<VaultTreeView>(form);
+                VaultTreeView tree = Ui.Find<VaultTreeView>(form);
                 tree.RefreshItems(tree.Nodes[0].Name, new PageModel[] { vault }, null);
                 // The tree raises the selection through MainForm's handlers.
                 tree.SelectedNode = tree.Nodes[0].Nodes[0];
-                FileListView list = Find<FileListView>(form);
+                FileListView list = Ui.Find<FileListView>(form);
                 listed = list.Items.Count;
-                uploadEnabled = Find<BottomToolStrip>(form).Items[0].Enabled;
-                Find<MainToolStrip>(form).FilterRequested("A*");
+                uploadEnabled = Ui.Find<BottomToolStrip>(form).Items[0].Enabled;
+                Ui.Find<MainToolStrip>(form).FilterRequested("A*");
                 filtered = list.Items.Count;
                 list.SelectAll();
                 form.Close();
@@ -70,7 +57,7 @@ public class MainFormPartsTests
         {
             Ui.Show(new MainForm(), delegate(Form form)
             {
-                int before = Find<LogTabPage>(form).GetAllText().Length;
+                int before = Ui.Find<LogTabPage>(form).GetAllText().Length;
                 Log.ErrorLog.Write("log tab line");
                 // The logger hands its lines on about every second; the tab takes them on its timer.
                 Timer wait = new Timer();
@@ -78,7 +65,7 @@ public class MainFormPartsTests
                 wait.Tick += delegate
                 {
                     wait.Stop();
-                    shown = Find<LogTabPage>(form).GetAllText().Substring(before);
+                    shown = Ui.Find<LogTabPage>(form).GetAllText().Substring(before);
                     form.Close();
                 };
                 wait.Start();

@@ -8,19 +8,6 @@ using Xunit;
 /// </summary>
 public class TabsTests
 {
-    private static T Find<T>(Control parent) where T : Control
-    {
-        foreach (Control child in parent.Controls)
-        {
-            T found = child as T ?? Find<T>(child);
-            if (found != null)
-            {
-                return found;
-            }
-        }
-        return null;
-    }
-
     /// <summary>
     /// Clicks the entry of the list's context menu after opening it, as the menu's items are
     /// enabled when it opens.
@@ -53,8 +40,8 @@ public class TabsTests
         {
             Ui.Show(new MainForm(), delegate(Form form)
             {
-                LogTabPage tab = Find<LogTabPage>(form);
-                ListView list = Find<ListView>(tab);
+                LogTabPage tab = Ui.Find<LogTabPage>(form);
+                ListView list = Ui.Find<ListView>(tab);
                 Log.ErrorLog.Write("first");
                 Log.ErrorLog.Write("second");
                 After(3000, delegate
@@ -111,10 +98,10 @@ public class TabsTests
         {
             Ui.Show(new MainForm(), delegate(Form form)
             {
-                CacheTabPage tab = Find<CacheTabPage>(form);
-                ListView rows = Find<ListView>(tab);
+                CacheTabPage tab = Ui.Find<CacheTabPage>(form);
+                ListView rows = Ui.Find<ListView>(tab);
                 ((TabControl)tab.Parent).SelectedTab = tab;
-                VaultTreeView tree = Find<VaultTreeView>(form);
+                VaultTreeView tree = Ui.Find<VaultTreeView>(form);
                 tree.RefreshItems(tree.Nodes[0].Name, new PageModel[] { vault }, null);
                 tree.SelectedNode = tree.Nodes[0].Nodes[0];
                 vaultName = rows.Items[0].SubItems[1].Text;
@@ -124,18 +111,18 @@ public class TabsTests
                 {
                     // The job count the tab's fetch task asks the service for.
                     fetched = rows.Items[rows.Items.Count - 1].SubItems[1].Text;
-                    Find<FileListView>(form).SelectAll();
+                    Ui.Find<FileListView>(form).SelectAll();
                     archive = rows.Items[1].SubItems[1].Text;
                     rows.Items[0].Selected = true;
                     rows.Items[1].Selected = true;
                     Click(rows, 0);
                     copied = Clipboard.GetText();
 
-                    TaskListPage transfers = Find<TaskListPage>(form);
-                    ListView tasks = Find<BufferedListView>(transfers);
+                    TaskListPage transfers = Ui.Find<TaskListPage>(form);
+                    ListView tasks = Ui.Find<BufferedListView>(transfers);
                     ((TabControl)tab.Parent).SelectedTab = transfers;
                     // The failed-tasks button: the job's task has failed on its request.
-                    Find<ToolStrip>(transfers).Items[4].PerformClick();
+                    Ui.Find<ToolStrip>(transfers).Items[4].PerformClick();
                     foreach (DownloadListItem item in tasks.Items)
                     {
                         item.Selected = item.Download is SyncTask;

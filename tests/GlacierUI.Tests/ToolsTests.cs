@@ -15,8 +15,6 @@ using Xunit;
 /// </summary>
 public class ToolsTests
 {
-    private static readonly Type MessageBox = typeof(Form).Assembly.GetType("System.Windows.Forms.MessageBox+MessageBoxForm");
-
     [Fact]
     public void TheTagsEditorOpensOnTheSelectedVaultRefusesAnEmptyKeyAndShowsTheErrorOfItsSaveRequest()
     {
@@ -32,21 +30,21 @@ public class ToolsTests
             Ui.Show(new MainForm(), delegate(Form form)
             {
                 Select(form, vault);
-                Ui.Answer(MessageBox, Close(errors), Close(errors));
+                Ui.Answer(Ui.MessageBoxForm, Close(errors), Close(errors));
                 Ui.Answer(typeof(LoginForm), delegate(Form dialog)
                 {
-                    Field<TextBox>(dialog, "textBoxAccessKey").Text = string.Empty;
-                    emptyKeyRefused = !Field<Button>(dialog, "buttonOk").Enabled;
-                    Field<TextBox>(dialog, "textBoxAccessKey").Text = "owner";
-                    Field<Button>(dialog, "buttonOk").PerformClick();
+                    Ui.Field<TextBox>(dialog, "textBoxAccessKey").Text = string.Empty;
+                    emptyKeyRefused = !Ui.Field<Button>(dialog, "buttonOk").Enabled;
+                    Ui.Field<TextBox>(dialog, "textBoxAccessKey").Text = "owner";
+                    Ui.Field<Button>(dialog, "buttonOk").PerformClick();
                 });
                 Ui.Answer(typeof(PageManagerForm), delegate(Form tags)
                 {
-                    opened = Field<TaskContext>(tags, "context");
-                    Field<Display>(tags, "workerPool").JobCompleted += delegate(RequestTask task) { ended.Add(task); };
+                    opened = Ui.Field<TaskContext>(tags, "context");
+                    Ui.Field<Display>(tags, "workerPool").JobCompleted += delegate(RequestTask task) { ended.Add(task); };
                     // The load's error first, then a tag added and saved, then the save's error.
-                    When(() => errors.Count == 1, Field<Button>(tags, "addButton").PerformClick);
-                    When(() => Field<ListView>(tags, "pagesListView").Items.Count == 1, Field<Button>(tags, "saveButton").PerformClick);
+                    When(() => errors.Count == 1, Ui.Field<Button>(tags, "addButton").PerformClick);
+                    When(() => Ui.Field<ListView>(tags, "pagesListView").Items.Count == 1, Ui.Field<Button>(tags, "saveButton").PerformClick);
                     When(() => errors.Count == 2, tags.Close);
                 });
                 Entry(form, "Vault", "Tags...").PerformClick();
@@ -78,15 +76,15 @@ public class ToolsTests
             Ui.Show(new MainForm(), delegate(Form form)
             {
                 Select(form, vault);
-                Ui.Answer(MessageBox, Close(errors), Close(errors));
+                Ui.Answer(Ui.MessageBoxForm, Close(errors), Close(errors));
                 Ui.Answer(typeof(TextEntryForm), delegate(Form editor)
                 {
-                    shown = Field<Label>(editor, "vaultLabel").Text;
-                    Field<Display>(editor, "pool").JobCompleted += delegate(RequestTask task) { ended.Add(task); };
+                    shown = Ui.Field<Label>(editor, "vaultLabel").Text;
+                    Ui.Field<Display>(editor, "pool").JobCompleted += delegate(RequestTask task) { ended.Add(task); };
                     When(() => errors.Count == 1, delegate
                     {
-                        Field<TextBox>(editor, "descriptionTextBox").Text = "{ }";
-                        Field<Button>(editor, "saveButton").PerformClick();
+                        Ui.Field<TextBox>(editor, "descriptionTextBox").Text = "{ }";
+                        Ui.Field<Button>(editor, "saveButton").PerformClick();
                     });
                     When(() => errors.Count == 2, editor.Close);
                 });
@@ -122,11 +120,11 @@ public class ToolsTests
                         // From the window's own loop, once the window is up.
                         When(() => true, delegate
                         {
-                            Field<NumericUpDown>(options, "nmb_MaxNumRetriesUpload").Value = 1;
-                            Field<ComboBox>(options, "cmb_ProxyMode").SelectedIndex = 2;
-                            Field<TextBox>(options, "tb_ProxyHost").Text = "127.0.0.1";
-                            Field<NumericUpDown>(options, "nmb_ProxyPort").Value = ((IPEndPoint)proxy.LocalEndpoint).Port;
-                            Field<Button>(options, "btn_Ok").PerformClick();
+                            Ui.Field<NumericUpDown>(options, "nmb_MaxNumRetriesUpload").Value = 1;
+                            Ui.Field<ComboBox>(options, "cmb_ProxyMode").SelectedIndex = 2;
+                            Ui.Field<TextBox>(options, "tb_ProxyHost").Text = "127.0.0.1";
+                            Ui.Field<NumericUpDown>(options, "nmb_ProxyPort").Value = ((IPEndPoint)proxy.LocalEndpoint).Port;
+                            Ui.Field<Button>(options, "btn_Ok").PerformClick();
                         });
                     });
                     Entry(form, "Tools", "Options...").PerformClick();
@@ -178,7 +176,7 @@ public class ToolsTests
     /// </summary>
     private static void Select(Form main, PageModel vault)
     {
-        VaultTreeView tree = Field<VaultTreeView>(main, "vaultTree");
+        VaultTreeView tree = Ui.Field<VaultTreeView>(main, "vaultTree");
         tree.RefreshItems(tree.Nodes[0].Name, new PageModel[] { vault }, null);
         tree.SelectedNode = tree.Nodes[0].Nodes[0];
     }
@@ -196,7 +194,7 @@ public class ToolsTests
     {
         return delegate(Form box)
         {
-            texts.Add((string)MessageBox.GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+            texts.Add((string)Ui.MessageBoxForm.GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
             box.DialogResult = DialogResult.OK;
         };
     }
@@ -219,16 +217,4 @@ public class ToolsTests
         timer.Start();
     }
 
-    private static T Field<T>(object owner, string name)
-    {
-        for (Type type = owner.GetType(); type != null; type = type.BaseType)
-        {
-            FieldInfo field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
-            if (field != null)
-            {
-                return (T)field.GetValue(owner);
-            }
-        }
-        throw new MissingFieldException(owner.GetType().Name, name);
-    }
 }

@@ -8,21 +8,6 @@ using Xunit;
 
 public class TransfersTabTests
 {
-    private static readonly Type MessageBoxType = typeof(Form).Assembly.GetType("System.Windows.Forms.MessageBox+MessageBoxForm");
-
-    private static T Find<T>(Control parent) where T : Control
-    {
-        foreach (Control child in parent.Controls)
-        {
-            T found = child as T ?? Find<T>(child);
-            if (found != null)
-            {
-                return found;
-            }
-        }
-        return null;
-    }
-
     /// <summary>
     /// What a new process starts without: the transfer list's tasks, rows, view, menu, refresh
     /// timer (a window timer ticks on the thread that started it) and the tabs it reports to, and
@@ -83,7 +68,7 @@ public class TransfersTabTests
         {
             foreach (Form form in Application.OpenForms)
             {
-                if (MessageBoxType.IsInstanceOfType(form))
+                if (Ui.MessageBoxForm.IsInstanceOfType(form))
                 {
                     form.Close();
                     answered = true;
@@ -136,9 +121,9 @@ public class TransfersTabTests
         {
             Ui.Show(new MainForm(), delegate(Form form)
             {
-                TaskListPage page = Find<TaskListPage>(form);
-                ListView list = Find<BufferedListView>(page);
-                ToolStrip bar = Find<ToolStrip>(page);
+                TaskListPage page = Ui.Find<TaskListPage>(form);
+                ListView list = Ui.Find<BufferedListView>(page);
+                ToolStrip bar = Ui.Find<ToolStrip>(page);
                 PageModel vault = QueueUploadAndRetrieval(file);
                 // A started retrieval job is waited for by a task whose job the menu can show.
                 ItemInfo job = new ItemInfo();

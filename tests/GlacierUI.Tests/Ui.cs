@@ -121,4 +121,41 @@ public static class Ui
     {
         Answer(formType, delegate(Form form) { form.DialogResult = DialogResult.Cancel; });
     }
+
+    /// <summary>
+    /// The form a message box is under Mono's Windows Forms; its text is in its field msgbox_text.
+    /// </summary>
+    public static readonly Type MessageBoxForm = typeof(Form).Assembly.GetType("System.Windows.Forms.MessageBox+MessageBoxForm");
+
+    /// <summary>
+    /// The first control of the type in the parent's tree.
+    /// </summary>
+    public static T Find<T>(Control parent) where T : Control
+    {
+        foreach (Control child in parent.Controls)
+        {
+            T found = child as T ?? Find<T>(child);
+            if (found != null)
+            {
+                return found;
+            }
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// The value of an instance field of the object (or of its base classes), by name.
+    /// </summary>
+    public static T Field<T>(object owner, string name)
+    {
+        for (Type type = owner.GetType(); type != null; type = type.BaseType)
+        {
+            System.Reflection.FieldInfo field = type.GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
+            if (field != null)
+            {
+                return (T)field.GetValue(owner);
+            }
+        }
+        throw new MissingFieldException(owner.GetType().Name, name);
+    }
 }

@@ -12,11 +12,9 @@ using Xunit;
 /// </summary>
 public class VaultAndUploadJobsTests
 {
-    private static readonly Type MessageBoxForm = typeof(Form).Assembly.GetType("System.Windows.Forms.MessageBox+MessageBoxForm");
-
     private static string BoxText(Form box)
     {
-        return (string)MessageBoxForm.GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
+        return (string)Ui.MessageBoxForm.GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
     }
 
     /// <summary>
@@ -30,26 +28,8 @@ public class VaultAndUploadJobsTests
         {
             answers[i] = delegate(Form box) { lock (texts) texts.Add(BoxText(box)); box.DialogResult = answer; };
         }
-        Ui.Answer(MessageBoxForm, answers);
+        Ui.Answer(Ui.MessageBoxForm, answers);
         return texts;
-    }
-
-    private static T Find<T>(Control parent) where T : Control
-    {
-        foreach (Control child in parent.Controls)
-        {
-            T found = child as T ?? Find<T>(child);
-            if (found != null)
-            {
-                return found;
-            }
-        }
-        return null;
-    }
-
-    private static T Field<T>(object owner, string name)
-    {
-        return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
     }
 
     /// <summary>
@@ -105,7 +85,7 @@ public class VaultAndUploadJobsTests
             Ui.Show(new MainForm(), delegate(Form form)
             {
                 HandChannelsToTheTransfersList();
-                VaultTreeView tree = Find<VaultTreeView>(form);
+                VaultTreeView tree = Ui.Find<VaultTreeView>(form);
                 // The start's reload of the current region ends first.
                 WaitFor(delegate { return !HasPlaceholder(tree.Nodes); });
                 tree.RefreshItems(tree.Nodes[0].Name, new PageModel[] { vault }, null);
@@ -202,17 +182,17 @@ public class VaultAndUploadJobsTests
 
         WithVault("create-vault", new string[0], delegate(Form form, PageModel vault)
         {
-            Ui.Answer(typeof(ProfileForm), delegate(Form dialog) { dialogs.Add(dialog); Field<Button>(dialog, "createButton").PerformClick(); });
-            Ui.Answer(MessageBoxForm, delegate(Form box)
+            Ui.Answer(typeof(ProfileForm), delegate(Form dialog) { dialogs.Add(dialog); Ui.Field<Button>(dialog, "createButton").PerformClick(); });
+            Ui.Answer(Ui.MessageBoxForm, delegate(Form box)
             {
                 Form dialog = FindOpen(typeof(ProfileForm));
                 shown = BoxText(box);
-                status = Field<ToolStripStatusLabel>(dialog, "statusLabel").Text;
+                status = Ui.Field<ToolStripStatusLabel>(dialog, "statusLabel").Text;
                 stillOpen = dialog.Visible;
                 box.DialogResult = DialogResult.OK;
                 dialog.DialogResult = DialogResult.Cancel;
             });
-            Find<ToolbarPanel>(form).Items[0].PerformClick();
+            Ui.Find<ToolbarPanel>(form).Items[0].PerformClick();
             Dispose(typeof(ProfileForm));
         });
 
@@ -231,7 +211,7 @@ public class VaultAndUploadJobsTests
         WithVault("delete-vault", new string[] { "a.txt" }, delegate(Form form, PageModel vault)
         {
             boxes = AnswerBoxes(2, DialogResult.Yes);
-            Find<ToolbarPanel>(form).Items[1].PerformClick();
+            Ui.Find<ToolbarPanel>(form).Items[1].PerformClick();
             WaitFor(delegate { return boxes.Count == 2; });
             deletes = Transfers<RemoveTask>("delete-vault");
         });
@@ -293,12 +273,12 @@ public class VaultAndUploadJobsTests
                 dialogs.Add(dialog);
                 ((PageCacheForm)dialog).FolderName = "reports";
                 dialog.AcceptButton.PerformClick();
-                WaitFor(delegate { probes = Transfers<UploadProbe>("new-folder"); return AllFailed(probes, 1) && Field<Button>(dialog, "okButton").Enabled; });
-                status = Field<Label>(dialog, "statusLabel").Text;
+                WaitFor(delegate { probes = Transfers<UploadProbe>("new-folder"); return AllFailed(probes, 1) && Ui.Field<Button>(dialog, "okButton").Enabled; });
+                status = Ui.Field<Label>(dialog, "statusLabel").Text;
                 stillOpen = dialog.Visible;
                 dialog.DialogResult = DialogResult.Cancel;
             });
-            Find<BottomToolStrip>(form).Items[3].PerformClick();
+            Ui.Find<BottomToolStrip>(form).Items[3].PerformClick();
             Dispose(typeof(PageCacheForm));
             cachedArchives = FileCache.Load("jobs", vault).Items.Length;
         });
@@ -320,9 +300,9 @@ public class VaultAndUploadJobsTests
 
         WithVault("refresh", new string[0], delegate(Form form, PageModel vault)
         {
-            TreeNode region = Find<VaultTreeView>(form).Nodes[0];
+            TreeNode region = Ui.Find<VaultTreeView>(form).Nodes[0];
             regionName = region.Name;
-            Find<ToolbarPanel>(form).Items[2].PerformClick();
+            Ui.Find<ToolbarPanel>(form).Items[2].PerformClick();
             loading = region.Nodes.Count == 1 && region.Nodes[0].Tag is PlaceholderTag;
             WaitFor(delegate { return region.Nodes.Count == 0; });
             vaultsAfter = region.Nodes.Count;
@@ -379,12 +359,12 @@ public class VaultAndUploadJobsTests
                     ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(picker)).PerformClick();
                 });
                 boxes = AnswerBoxes(2, DialogResult.OK);
-                int logLength = Find<LogTabPage>(form).GetAllText().Length;
-                ToolStripDropDownButton uploadMenu = (ToolStripDropDownButton)Find<BottomToolStrip>(form).Items[0];
+                int logLength = Ui.Find<LogTabPage>(form).GetAllText().Length;
+                ToolStripDropDownButton uploadMenu = (ToolStripDropDownButton)Ui.Find<BottomToolStrip>(form).Items[0];
                 uploadMenu.DropDown.Items[0].PerformClick();
                 WaitFor(delegate { uploads = Transfers<FileUploadTask>("upload-files"); return AllFailed(uploads, 2) && boxes.Count == 2; });
-                WaitFor(delegate { return Find<LogTabPage>(form).GetAllText().Length > logLength; });
-                logged = Find<LogTabPage>(form).GetAllText().Length > logLength;
+                WaitFor(delegate { return Ui.Find<LogTabPage>(form).GetAllText().Length > logLength; });
+                logged = Ui.Find<LogTabPage>(form).GetAllText().Length > logLength;
             }, "notes.txt", "secret.doc");
         });
 
@@ -419,7 +399,7 @@ public class VaultAndUploadJobsTests
                 {
                     boxes = AnswerBoxes(2, DialogResult.OK);
                     DataObject data = new DataObject(DataFormats.FileDrop, new string[] { Path.Combine(folder, "album") });
-                    typeof(FileListView).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Find<FileListView>(form), new object[] { new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy) });
+                    typeof(FileListView).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Ui.Find<FileListView>(form), new object[] { new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy) });
                     WaitFor(delegate
                     {
                         folders = Transfers<UploadProbe>("drop-folder");
