@@ -117,8 +117,8 @@ public class MainForm : PersistentForm
         menu.Items.Add(MenuGroup("Archives",
             MenuItem("Upload files...", delegate { AppController.SelectFiles(); }),
             MenuItem("Upload files and folders...", delegate { AppController.ImportDialog(this.Handle); }),
-            MenuItem("Download...", delegate { AppController.ChooseAndAddItems(this.Handle); }),
-            MenuItem("Delete...", delegate { AppController.ConfirmDelete(); }),
+            MenuItem("Download...", delegate { if (AppSelection.HasSelection) AppController.ChooseAndAddItems(this.Handle); }),
+            MenuItem("Delete...", delegate { if (AppSelection.HasSelection) AppController.ConfirmDelete(); }),
             MenuItem("Select all", delegate { this.archiveList.SelectAll(); }),
             MenuItem("Invert selection", delegate { this.archiveList.InvertSelection(); })));
         menu.Items.Add(MenuGroup("Tools",
