@@ -92,6 +92,8 @@ public class LicenceTests
                 VaultTreeView tree = Ui.Find<VaultTreeView>(form);
                 tree.RefreshItems(tree.Nodes[0].Name, new PageModel[] { vault }, null);
                 tree.SelectedNode = tree.Nodes[0].Nodes[0];
+                // As on a machine up for longer than the bar's interval: it was last shown before that.
+                typeof(StatusBanner).GetField("lastShownTick", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Ui.Find<StatusBanner>(Ui.Find<TaskListPage>(form)), Environment.TickCount - 120000);
                 // A file dropped on the archive list is uploaded to the selected vault.
                 DataObject data = new DataObject(DataFormats.FileDrop, new string[] { file });
                 typeof(FileListView).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Ui.Find<FileListView>(form), new object[] { new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy) });
