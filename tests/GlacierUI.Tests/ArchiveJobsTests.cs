@@ -118,7 +118,6 @@ public class ArchiveJobsTests
     [Fact]
     public void DeleteAsksThenTheFailedDeleteIsShownAndTheCachedInventoryIsSavedWithTheArchiveKept()
     {
-        FieldInfo boxText = Ui.MessageBoxForm.GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
         List<string> boxes = new List<string>();
         string cache = null;
 
@@ -127,7 +126,7 @@ public class ArchiveJobsTests
             // The batch's end saves the inventory again; the copy read at selection goes first.
             cache = FileCache.GetFilePath("delete", AppSelection.Context);
             File.Delete(cache);
-            Action<Form> answer = delegate(Form box) { boxes.Add((string)boxText.GetValue(box)); box.DialogResult = DialogResult.Yes; };
+            Action<Form> answer = delegate(Form box) { boxes.Add(Ui.Field<string>(box, "msgbox_text")); box.DialogResult = DialogResult.Yes; };
             Ui.Answer(Ui.MessageBoxForm, answer, answer);
             Ui.Find<BottomToolStrip>(form).Items[2].PerformClick();
         }, delegate(Form form)

@@ -1,4 +1,3 @@
-using System.Linq;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -54,7 +53,7 @@ public class BrowseTests
                         {
                             if (Ui.MessageBoxForm.IsInstanceOfType(open) && error == null)
                             {
-                                error = (string)Ui.MessageBoxForm.GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(open);
+                                error = Ui.Field<string>(open, "msgbox_text");
                                 open.DialogResult = DialogResult.OK;
                                 return;
                             }
@@ -128,9 +127,7 @@ public class BrowseTests
                         Click(list, "deleteButton_");
                         Click(list, "okButton_");
                     });
-                    ToolStripMenuItem tools = (ToolStripMenuItem)form.MainMenuStrip.Items[3];
-                    Assert.Equal("Tools", tools.Text);
-                    tools.DropDownItems.Cast<ToolStripItem>().Single(item => item.Text == "Sync profiles...").PerformClick();
+                    Ui.MenuEntry(form, "Sync profiles...").PerformClick();
                     form.Close();
                 });
             });

@@ -12,23 +12,6 @@ using Xunit;
 /// </summary>
 public class CompareTests
 {
-    /// <summary>
-    /// Runs the step on the window's thread once the condition holds.
-    /// </summary>
-    private static void When(Func<bool> condition, MethodInvoker step)
-    {
-        System.Windows.Forms.Timer wait = new System.Windows.Forms.Timer();
-        wait.Interval = 200;
-        wait.Tick += delegate
-        {
-            if (condition())
-            {
-                wait.Stop();
-                step();
-            }
-        };
-        wait.Start();
-    }
 
     /// <summary>
     /// The rows the grid shows below its top row: name, and the state flags the state column paints.
@@ -69,7 +52,7 @@ public class CompareTests
             {
                 ObjectTree grid = Ui.Find<ObjectTree>(form);
                 ToolStripButton upload = Ui.Field<ToolStripButton>(form, "uploadButton");
-                When(() => upload.Enabled, delegate
+                Ui.When(() => upload.Enabled, delegate
                 {
                     first = Rows(grid);
                     removedBefore = Ui.Field<ToolStripButton>(form, "removedButton").Enabled && Ui.Field<TreeNode2>(form, "removedNodes").HasChildren;
@@ -81,7 +64,7 @@ public class CompareTests
                     });
                     Ui.Field<LinkLabelHost>(form, "optionsLink").PerformClick();
                     Ui.Field<ToolStripButton>(form, "scanButton").PerformClick();
-                    When(() => upload.Enabled, delegate
+                    Ui.When(() => upload.Enabled, delegate
                     {
                         Ui.Field<ToolStripButton>(form, "changedButton").PerformClick();
                         changed = Rows(grid);

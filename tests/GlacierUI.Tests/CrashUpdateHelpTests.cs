@@ -10,23 +10,6 @@ using Xunit;
 /// </summary>
 public class CrashUpdateHelpTests
 {
-    /// <summary>
-    /// Runs the step on the window's thread once the test says it may (polled every 100 ms).
-    /// </summary>
-    private static void When(Func<bool> ready, MethodInvoker step)
-    {
-        Timer wait = new Timer();
-        wait.Interval = 100;
-        wait.Tick += delegate
-        {
-            if (ready())
-            {
-                wait.Stop();
-                step();
-            }
-        };
-        wait.Start();
-    }
 
     [Fact]
     public void AnUnhandledErrorIsLoggedAndWrittenAsAReportWhoseWindowShowsItAndWhoseSendEndsInTheAddressError()
@@ -60,7 +43,7 @@ public class CrashUpdateHelpTests
                     });
                     // The logger hands its entries on about once a second.
                     DateTime logged = DateTime.Now.AddSeconds(2);
-                    When(() => DateTime.Now > logged, form.Close);
+                    Ui.When(() => DateTime.Now > logged, form.Close);
                 });
             });
         });
@@ -90,7 +73,7 @@ public class CrashUpdateHelpTests
                 {
                     // The check's end is waited for at most 20 s, then the logger's next hand-on.
                     DateTime logged = DateTime.Now.AddSeconds(20);
-                    When(delegate
+                    Ui.When(delegate
                     {
                         if (check != null && logged > DateTime.Now.AddSeconds(2))
                         {
@@ -115,16 +98,15 @@ public class CrashUpdateHelpTests
     public void AHelpLinkHandsItsAddressToTheSystemsHelpViewer()
     {
         Accounts.StoreWithVault("help", "vault1", "us-east-1");
-        Type messageBox = typeof(Form).Assembly.GetType("System.Windows.Forms.MessageBox+MessageBoxForm");
         string message = null;
 
         Ui.Run(delegate
         {
             Ui.Show(new MainForm(), delegate(Form form)
             {
-                Ui.Answer(messageBox, delegate(Form box)
+                Ui.Answer(Ui.MessageBoxForm, delegate(Form box)
                 {
-                    message = (string)messageBox.GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
+                    message = Ui.Field<string>(box, "msgbox_text");
                     box.DialogResult = DialogResult.OK;
                 });
                 Ui.Answer(typeof(AboutDialog), delegate(Form about)

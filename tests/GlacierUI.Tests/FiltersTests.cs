@@ -67,16 +67,7 @@ public class FiltersTests
                     Click(list, "addButton");
                     Click(list, "okButton");
                 });
-                foreach (ToolStripMenuItem group in form.MainMenuStrip.Items)
-                {
-                    foreach (ToolStripItem item in group.DropDownItems)
-                    {
-                        if (item.Text == "File filters...")
-                        {
-                            item.PerformClick();
-                        }
-                    }
-                }
+                Ui.MenuEntry(form, "File filters...").PerformClick();
                 form.Close();
             });
         });

@@ -10,20 +10,6 @@ using Xunit;
 /// </summary>
 public class LicenceTests
 {
-    private static ToolStripItem MenuEntry(Form form, string text)
-    {
-        foreach (ToolStripMenuItem group in form.MainMenuStrip.Items)
-        {
-            foreach (ToolStripItem item in group.DropDownItems)
-            {
-                if (item.Text == text)
-                {
-                    return item;
-                }
-            }
-        }
-        return null;
-    }
 
     [Fact]
     public void TheHelpMenusLicenceWindowRefusesATypedKeyAndOpensTheManualDialogAndTheProgramStaysFree()
@@ -55,7 +41,7 @@ public class LicenceTests
                     Ui.Field<TextBox>(licence, "keyTextBox").Text = StringTable.a(31206).PadRight(24, '7');
                     Ui.Field<Button>(licence, "buttonregistersubmit").PerformClick();
                 });
-                MenuEntry(form, "Licence...").PerformClick();
+                Ui.MenuEntry(form, "Licence...").PerformClick();
                 form.Close();
             });
         });

@@ -43,11 +43,11 @@ public class ToolsTests
                     opened = Ui.Field<TaskContext>(tags, "context");
                     Ui.Field<Display>(tags, "workerPool").JobCompleted += delegate(RequestTask task) { ended.Add(task); };
                     // The load's error first, then a tag added and saved, then the save's error.
-                    When(() => errors.Count == 1, Ui.Field<Button>(tags, "addButton").PerformClick);
-                    When(() => Ui.Field<ListView>(tags, "pagesListView").Items.Count == 1, Ui.Field<Button>(tags, "saveButton").PerformClick);
-                    When(() => errors.Count == 2, tags.Close);
+                    Ui.When(() => errors.Count == 1, Ui.Field<Button>(tags, "addButton").PerformClick);
+                    Ui.When(() => Ui.Field<ListView>(tags, "pagesListView").Items.Count == 1, Ui.Field<Button>(tags, "saveButton").PerformClick);
+                    Ui.When(() => errors.Count == 2, tags.Close);
                 });
-                Entry(form, "Vault", "Tags...").PerformClick();
+                Ui.MenuEntry(form, "Tags...").PerformClick();
                 form.Close();
             });
         });
@@ -81,14 +81,14 @@ public class ToolsTests
                 {
                     shown = Ui.Field<Label>(editor, "vaultLabel").Text;
                     Ui.Field<Display>(editor, "pool").JobCompleted += delegate(RequestTask task) { ended.Add(task); };
-                    When(() => errors.Count == 1, delegate
+                    Ui.When(() => errors.Count == 1, delegate
                     {
                         Ui.Field<TextBox>(editor, "descriptionTextBox").Text = "{ }";
                         Ui.Field<Button>(editor, "saveButton").PerformClick();
                     });
-                    When(() => errors.Count == 2, editor.Close);
+                    Ui.When(() => errors.Count == 2, editor.Close);
                 });
-                Entry(form, "Vault", "Description...").PerformClick();
+                Ui.MenuEntry(form, "Description...").PerformClick();
                 form.Close();
             });
         });
@@ -118,7 +118,7 @@ public class ToolsTests
                     Ui.Answer(typeof(SettingsForm2), delegate(Form options)
                     {
                         // From the window's own loop, once the window is up.
-                        When(() => true, delegate
+                        Ui.When(() => true, delegate
                         {
                             Ui.Field<NumericUpDown>(options, "nmb_MaxNumRetriesUpload").Value = 1;
                             Ui.Field<ComboBox>(options, "cmb_ProxyMode").SelectedIndex = 2;
@@ -127,7 +127,7 @@ public class ToolsTests
                             Ui.Field<Button>(options, "btn_Ok").PerformClick();
                         });
                     });
-                    Entry(form, "Tools", "Options...").PerformClick();
+                    Ui.MenuEntry(form, "Options...").PerformClick();
                     form.Close();
                 });
             });
@@ -181,11 +181,6 @@ public class ToolsTests
         tree.SelectedNode = tree.Nodes[0].Nodes[0];
     }
 
-    private static ToolStripMenuItem Entry(Form main, string group, string text)
-    {
-        ToolStripMenuItem items = main.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(item => item.Text == group);
-        return items.DropDownItems.OfType<ToolStripMenuItem>().Single(item => item.Text == text);
-    }
 
     /// <summary>
     /// Answers a message box: keeps its text and closes it.
@@ -194,27 +189,10 @@ public class ToolsTests
     {
         return delegate(Form box)
         {
-            texts.Add((string)Ui.MessageBoxForm.GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+            texts.Add(Ui.Field<string>(box, "msgbox_text"));
             box.DialogResult = DialogResult.OK;
         };
     }
 
-    /// <summary>
-    /// Runs the step on the window thread once the condition holds.
-    /// </summary>
-    private static void When(Func<bool> ready, Action step)
-    {
-        System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
-        timer.Interval = 100;
-        timer.Tick += delegate
-        {
-            if (ready())
-            {
-                timer.Stop();
-                step();
-            }
-        };
-        timer.Start();
-    }
 
 }

@@ -158,4 +158,40 @@ public static class Ui
         }
         throw new MissingFieldException(owner.GetType().Name, name);
     }
+
+    /// <summary>
+    /// The entry of the window's menu with the given text, in whichever group it stands.
+    /// </summary>
+    public static ToolStripItem MenuEntry(Form form, string text)
+    {
+        foreach (ToolStripMenuItem group in form.MainMenuStrip.Items)
+        {
+            foreach (ToolStripItem item in group.DropDownItems)
+            {
+                if (item.Text == text)
+                {
+                    return item;
+                }
+            }
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// Runs the step on the window's thread once the condition holds.
+    /// </summary>
+    public static void When(Func<bool> ready, Action step)
+    {
+        System.Windows.Forms.Timer wait = new System.Windows.Forms.Timer();
+        wait.Interval = 100;
+        wait.Tick += delegate
+        {
+            if (ready())
+            {
+                wait.Stop();
+                step();
+            }
+        };
+        wait.Start();
+    }
 }

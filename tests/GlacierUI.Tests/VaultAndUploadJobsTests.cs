@@ -12,10 +12,6 @@ using Xunit;
 /// </summary>
 public class VaultAndUploadJobsTests
 {
-    private static string BoxText(Form box)
-    {
-        return (string)Ui.MessageBoxForm.GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
-    }
 
     /// <summary>
     /// Answers the given number of message boxes with the answer, keeping their texts.
@@ -26,7 +22,7 @@ public class VaultAndUploadJobsTests
         Action<Form>[] answers = new Action<Form>[count];
         for (int i = 0; i < count; i++)
         {
-            answers[i] = delegate(Form box) { lock (texts) texts.Add(BoxText(box)); box.DialogResult = answer; };
+            answers[i] = delegate(Form box) { lock (texts) texts.Add(Ui.Field<string>(box, "msgbox_text")); box.DialogResult = answer; };
         }
         Ui.Answer(Ui.MessageBoxForm, answers);
         return texts;
@@ -129,20 +125,6 @@ public class VaultAndUploadJobsTests
         return false;
     }
 
-    private static ToolStripItem MenuEntry(Form form, string text)
-    {
-        foreach (ToolStripMenuItem group in form.MainMenuStrip.Items)
-        {
-            foreach (ToolStripItem item in group.DropDownItems)
-            {
-                if (item.Text == text)
-                {
-                    return item;
-                }
-            }
-        }
-        return null;
-    }
 
     /// <summary>
     /// The tool strips leave their closed dialogs to the finalizer, which under Mono lets go of
@@ -186,7 +168,7 @@ public class VaultAndUploadJobsTests
             Ui.Answer(Ui.MessageBoxForm, delegate(Form box)
             {
                 Form dialog = FindOpen(typeof(ProfileForm));
-                shown = BoxText(box);
+                shown = Ui.Field<string>(box, "msgbox_text");
                 status = Ui.Field<ToolStripStatusLabel>(dialog, "statusLabel").Text;
                 stillOpen = dialog.Visible;
                 box.DialogResult = DialogResult.OK;
@@ -232,7 +214,7 @@ public class VaultAndUploadJobsTests
         WithVault("empty-vault", new string[] { "a.txt", "b.txt" }, delegate(Form form, PageModel vault)
         {
             boxes = AnswerBoxes(1, DialogResult.Yes);
-            MenuEntry(form, "Delete all archives...").PerformClick();
+            Ui.MenuEntry(form, "Delete all archives...").PerformClick();
             WaitFor(delegate { deletes = Transfers<AccountInfoFetch>("empty-vault"); return AllFailed(deletes, 2) && FileCache.Load("jobs", vault).IsEmpty; });
             cached = FileCache.Load("jobs", vault);
         });
@@ -250,7 +232,7 @@ public class VaultAndUploadJobsTests
 
         WithVault("inventory", new string[0], delegate(Form form, PageModel vault)
         {
-            MenuEntry(form, "Request inventory...").PerformClick();
+            Ui.MenuEntry(form, "Request inventory...").PerformClick();
             WaitFor(delegate { jobs = Transfers<UploadStart>("inventory"); return AllFailed(jobs, 1); });
         });
 
