@@ -3,8 +3,9 @@ using System.Net;
 
 /// <summary>
 /// Reads the description the service keeps for a vault; it comes back as the response's body. A
-/// vault without one ends the job with the service's error code. Removing it (DeleteRequest) is
-/// the same request with another method.
+/// vault without one ends the job with the service's error code. Storing it (SaveRequest) and
+/// removing it (DeleteRequest) are the same request with another method, storing with the text as
+/// its body.
 /// </summary>
 public class CodeResolver : DownloadJob
 {
@@ -12,13 +13,16 @@ public class CodeResolver : DownloadJob
 
 	private readonly string method;
 
-	public CodeResolver(TextPair vault) : this(vault, StringTable.a(23508))
+	private readonly string body;
+
+	public CodeResolver(TextPair vault) : this(vault, StringTable.a(23508), null)
 	{
 	}
 
-	protected CodeResolver(TextPair vault, string method) : base(vault)
+	protected CodeResolver(TextPair vault, string method, string body) : base(vault)
 	{
 		this.method = method;
+		this.body = body;
 		AssignStatus();
 	}
 
@@ -38,7 +42,21 @@ public class CodeResolver : DownloadJob
 			return true;
 		}
 		this.x();
-		using (WebResponse response = GetRequest(this.method, SaveRequest.Path).GetResponse())
+		if (this.body != null)
+		{
+			fo_ = this.h(this.body);
+		}
+		HttpWebRequest request = GetRequest(this.method, SaveRequest.Path);
+		if (this.body != null)
+		{
+			// Set before the body stream opens, which refuses it afterwards.
+			request.ContentLength = this.body.Length;
+			using (StreamWriter writer = new StreamWriter(request.GetRequestStream()))
+			{
+				writer.Write(this.body);
+			}
+		}
+		using (WebResponse response = request.GetResponse())
 		using (StreamReader reader = new StreamReader(response.GetResponseStream()))
 		{
 			this.Description = reader.ReadToEnd();

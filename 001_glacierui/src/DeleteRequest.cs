@@ -3,7 +3,7 @@
 /// </summary>
 public class DeleteRequest : CodeResolver
 {
-	public DeleteRequest(TextPair vault) : base(vault, StringTable.a(50546))
+	public DeleteRequest(TextPair vault) : base(vault, StringTable.a(50546), null)
 	{
 	}
 }
