@@ -40,18 +40,18 @@ public class VaultListTask : RequestTask
 		{
 			if (!string.IsNullOrEmpty(marker))
 			{
-				AddFormValue("marker", marker);
+				AddFormValue(Locale.CommonProgress_0C, marker);
 			}
-			using (WebResponse response = GetRequest(StringTable.Get(23508), string.Empty).GetResponse())
+			using (WebResponse response = GetRequest(StringTable.Get(23508), Locale.Glacier_VaultList_0C).GetResponse())
 			using (StreamReader reader = new StreamReader(response.GetResponseStream()))
 			{
 				Dictionary<string, object> page = new JavaScriptSerializer().DeserializeObject(reader.ReadToEnd()) as Dictionary<string, object>;
-				object[] list = page.ContainsKey("VaultList") ? page["VaultList"] as object[] : null;
+				object[] list = page.ContainsKey(Locale.VaultDownloader_RVC3_0C) ? page[Locale.VaultDownloader_RVC3_0C] as object[] : null;
 				foreach (object vault in list ?? new object[0])
 				{
 					vaults.Add(PageModel.FromDictionary(config.a, vault));
 				}
-				marker = page.ContainsKey("Marker") && page["Marker"] != null ? page["Marker"].ToString() : null;
+				marker = page.ContainsKey(Locale.VaultDownloader_RVC3_1C) && page[Locale.VaultDownloader_RVC3_1C] != null ? page[Locale.VaultDownloader_RVC3_1C].ToString() : null;
 			}
 		}
 		while (!string.IsNullOrEmpty(marker) && !isStopping);
