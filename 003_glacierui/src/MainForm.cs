@@ -145,7 +145,7 @@ public class MainForm : PersistentForm
         foreach (GlacierAccount account in Catalog3.Profiles)
         {
             GlacierAccount picked = account;
-            ToolStripMenuItem item = MenuItem(account.label, delegate { this.SelectAccount(picked); });
+            ToolStripMenuItem item = MenuItem(account.profilePath, delegate { this.SelectAccount(picked); });
             item.Checked = Catalog3.HasSelected && Catalog3.Selected.label == account.label;
             accounts.DropDownItems.Add(item);
         }

@@ -21,10 +21,11 @@ public class AccountTests
     }
 
     [Fact]
-    public void AFirstStartAsksForAnAccountWhichTheDialogTakesOnlyWithANameAndTheStoreSavesAndSelects()
+    public void AFirstStartAsksForAnAccountWhichTheDialogTakesOnlyWithANameAndTheStoreSavesSelectsAndTheMenuListsByThatName()
     {
         ForgetAccounts();
         bool refusedWithoutName = false;
+        ToolStripMenuItem listed = null;
 
         Ui.Run(delegate
         {
@@ -39,10 +40,19 @@ public class AccountTests
                 Ui.Field<TextBox>(form, "proxyPassword").Text = "first-passphrase";
                 Ui.Field<Button>(form, "okButton").PerformClick();
             });
-            Ui.Show(new MainForm(), delegate(Form form) { form.Close(); });
+            Ui.Show(new MainForm(), delegate(Form form)
+            {
+                ToolStripMenuItem accounts = (ToolStripMenuItem)form.MainMenuStrip.Items[0];
+                accounts.ShowDropDown();
+                listed = accounts.DropDownItems[accounts.DropDownItems.Count - 1] as ToolStripMenuItem;
+                accounts.HideDropDown();
+                form.Close();
+            });
         });
 
         Assert.True(refusedWithoutName);
+        Assert.Equal("first-account", listed.Text);
+        Assert.True(listed.Checked);
         Assert.True(File.Exists(Path.Combine(PersistentSettings.SettingsFolder, StringTable.a(22646))));
         Assert.Equal("first-account", ProxyStore.Selected.profilePath);
         Assert.Contains(ProxyStore.Selected, ProxyStore.Profiles);
