@@ -134,7 +134,7 @@ public class ArchiveExtractJob : DownloadJobBase
         catch (ArgumentOutOfRangeException ex)
         {
             DateTime created = State.Payload.Created;
-            Logger.Instance.Error(string.Concat(StringTable.Get(51618), created.ToString(), StringTable.Get(22486), ex.Message));
+            Logger.Instance.Warning(string.Concat(StringTable.Get(51618), created.ToString(), StringTable.Get(22486), ex.Message));
         }
         return true;
     }

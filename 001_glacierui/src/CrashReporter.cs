@@ -61,7 +61,7 @@ public class CrashReporter {
     // When the logger itself fails, the event log is used so the failure is still recorded
     // somewhere.
     try { 
-      Logger.Instance.Fatal(report.ToString()); 
+      Logger.Instance.Error(report.ToString()); 
     } catch(Exception ex) { 
       EventLogWriter.WriteEvent(ex.ToString()); 
     }

@@ -61,7 +61,7 @@ public class DataRecord
             }
             else
             {
-                Logger.Instance.Error(String.Format(StringTable.a(9024), record.TypeName));
+                Logger.Instance.Warning(String.Format(StringTable.a(9024), record.TypeName));
             }
         }
 
@@ -106,7 +106,7 @@ public class DataRecord
             }
             catch (Exception ex)
             {
-                Logger.Instance.Error(String.Format(StringTable.a(8910), text, ex.ToString()));
+                Logger.Instance.Warning(String.Format(StringTable.a(8910), text, ex.ToString()));
             }
         }
 
@@ -208,7 +208,7 @@ public class DataRecord
         }
 
         // Unknown states are logged and give null rather than throwing.
-        Logger.Instance.Error(StringTable.a(8592));
+        Logger.Instance.Warning(StringTable.a(8592));
         return null;
     }
 
@@ -225,7 +225,7 @@ public class DataRecord
             return TransferState.Active;
         }
 
-        Logger.Instance.Error(StringTable.a(8694));
+        Logger.Instance.Warning(StringTable.a(8694));
         // Unknown text maps to Finished, not to the field default Active.
         return TransferState.Finished;
     }

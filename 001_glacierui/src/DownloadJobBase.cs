@@ -100,7 +100,7 @@ public abstract class DownloadJobBase : HttpTransfer
         }
         catch (Exception ex)
         {
-            Logger.Instance.Error(string.Format(StringTable.Get(52689), path, ex));
+            Logger.Instance.Warning(string.Format(StringTable.Get(52689), path, ex));
             return true;
         }
     }

@@ -42,8 +42,8 @@ public class EntryBrowserForm : PersistentForm {
       if (this.workerPool == null)
       {
         this.workerPool = new WorkerPool(1);
-        this.workerPool.JobCompleted += new WorkerPool.TaskHandler(this.OnPoolJob);
-        this.workerPool.Idle += new WorkerPool.IdleHandler(this.OnPoolIdle);
+        this.workerPool.JobCompleted += new WorkerPool.JobCallback(this.OnPoolJob);
+        this.workerPool.Idle += new WorkerPool.IdleCallback(this.OnPoolIdle);
         base.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.HandleFormClosing);
       }
       return this.workerPool;
@@ -55,11 +55,11 @@ public class EntryBrowserForm : PersistentForm {
     // before any control is touched.
     if (this.InvokeRequired)
     {
-      this.BeginInvoke((System.Delegate)(new WorkerPool.TaskHandler(this.OnPoolJob)), new object[] {job});
+      this.BeginInvoke((System.Delegate)(new WorkerPool.JobCallback(this.OnPoolJob)), new object[] {job});
       return;
     }
     // Each job is subscribed to when it starts, so its later status changes reach the status bar.
-    job.a += new DownloadJob.ItemEventHandler(this.OnJobUpdated);
+    job.a += new DownloadJob.CompletionCallback(this.OnJobUpdated);
     this.SetStatus(job.Status);
     this.SetBusy(true);
   }
@@ -68,7 +68,7 @@ public class EntryBrowserForm : PersistentForm {
   {
     if (this.InvokeRequired)
     {
-      this.BeginInvoke((System.Delegate)(new WorkerPool.TaskHandler(this.OnJobUpdated)), new object[] {job});
+      this.BeginInvoke((System.Delegate)(new WorkerPool.JobCallback(this.OnJobUpdated)), new object[] {job});
       return;
     }
     this.SetStatus(job.Status);
@@ -81,7 +81,7 @@ public class EntryBrowserForm : PersistentForm {
   {
     if (this.InvokeRequired)
     {
-      this.BeginInvoke((System.Delegate)(new WorkerPool.IdleHandler(this.OnPoolIdle)));
+      this.BeginInvoke((System.Delegate)(new WorkerPool.IdleCallback(this.OnPoolIdle)));
       return;
     }
     this.SetBusy(false);
@@ -101,7 +101,7 @@ public class EntryBrowserForm : PersistentForm {
   {
     TaskItem item = new TaskItem(ProxyStore.Selected.d(node.Text));
     item.cp = node;
-    ((DownloadJob)item).a += new DownloadJob.ItemEventHandler(this.OnGroupLoaded);
+    ((DownloadJob)item).a += new DownloadJob.CompletionCallback(this.OnGroupLoaded);
     this.Pool.g(item);
   }
   /// <summary>
@@ -114,7 +114,7 @@ public class EntryBrowserForm : PersistentForm {
     XmlEntry[] pending;
     if (this.InvokeRequired)
     {
-      this.BeginInvoke((System.Delegate)(new DownloadJob.ItemEventHandler(this.OnGroupLoaded)), new object[] {job});
+      this.BeginInvoke((System.Delegate)(new DownloadJob.CompletionCallback(this.OnGroupLoaded)), new object[] {job});
       return;
     }
     TreeNode node = job.cp as TreeNode;

@@ -53,7 +53,7 @@ public class FileCache2 {
                 this.LoadMetadata();
             }
         } catch (Exception ex) {
-            Logger.Instance.Error(StringTable.a(51657) + ex.ToString());
+            Logger.Instance.Warning(StringTable.a(51657) + ex.ToString());
         }
     }
     public static string FormatRequest(DataRecord record) {
@@ -108,7 +108,7 @@ public class FileCache2 {
     public void MarkCommitted(long offset, long count) {
         Segment segment = this.FindSegment(offset, count);
         if (segment == null) {
-            Logger.Instance.Error(string.Format(StringTable.a(51472), offset, count));
+            Logger.Instance.Warning(string.Format(StringTable.a(51472), offset, count));
             return;
         }
         segment.Committed = true;

@@ -16,7 +16,7 @@ public static class FileCacheRegistry {
     public static void Remove(string path) {
         lock (FileCacheRegistry.caches) {
             if (!FileCacheRegistry.caches.ContainsKey(path)) {
-                Logger.Instance.Error(StringTable.a(51360) + path);
+                Logger.Instance.Warning(StringTable.a(51360) + path);
             }
             else {
                 FileCacheRegistry.caches.Remove(path);

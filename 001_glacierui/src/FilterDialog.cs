@@ -77,7 +77,7 @@ public class FilterDialog : PersistentForm
 					return this.cModificationTimeFilter;
 
 				default:	
-					Logger.Instance.Error("未知的筛选器类型。");
+					Logger.Instance.Warning("未知的筛选器类型。");
 					
 					return null;
 			}
@@ -116,7 +116,7 @@ public class FilterDialog : PersistentForm
 					break;
 
 				default:
-					Logger.Instance.Error("无法创建筛选条件。");
+					Logger.Instance.Warning("无法创建筛选条件。");
 					filter = null;
 					break;
 			}

@@ -56,7 +56,7 @@ using System.Collections.Generic;
                     // Throttles progress callbacks to at most one per 500 ms of TickCount.
                     if ((System.Environment.TickCount - LastReportTick) > 500)
                     {
-                        DownloadJob.ItemEventHandler callback = this.ProgressChanged;
+                        DownloadJob.CompletionCallback callback = this.ProgressChanged;
                         if (callback != null)
                             callback(this);
 

@@ -97,7 +97,7 @@ public class ItemDetailsPage : TabPage
 		bool nothingSelected = this.listView.SelectedItems == null || this.listView.SelectedItems.Count == 0;
 		if (nothingSelected)
 		{
-			Logger.Instance.Error(StringTable.Get(11336));
+			Logger.Instance.Warning(StringTable.Get(11336));
 		}
 		else
 		{
@@ -107,7 +107,7 @@ public class ItemDetailsPage : TabPage
 				bool incomplete = listViewItem.SubItems.Count < 2;
 				if (incomplete)
 				{
-					Logger.Instance.Error(StringTable.Get(11154));
+					Logger.Instance.Warning(StringTable.Get(11154));
 				}
 				stringBuilder.AppendFormat(StringTable.Get(20169), listViewItem.SubItems[0].Text, listViewItem.SubItems[1].Text);
 			}
@@ -368,7 +368,7 @@ public class ItemDetailsPage : TabPage
 		dictionary.Add(StringTable.Get(10763), StringTable.Get(10778));
 		this.UpdateRows(dictionary);
 		EntryFetcher fetcher = new EntryFetcher(record);
-		fetcher.Finished += new DownloadJob.ItemEventHandler(this.OnJobFinished);
+		fetcher.Finished += new DownloadJob.CompletionCallback(this.OnJobFinished);
 		this.Workers.Enqueue(fetcher);
 	}
 
@@ -382,7 +382,7 @@ public class ItemDetailsPage : TabPage
 		bool invokeRequired = this.listView.InvokeRequired;
 		if (invokeRequired)
 		{
-			this.listView.BeginInvoke(new DownloadJob.ItemEventHandler(this.OnJobFinished), new object[]
+			this.listView.BeginInvoke(new DownloadJob.CompletionCallback(this.OnJobFinished), new object[]
 			{
 				job
 			});

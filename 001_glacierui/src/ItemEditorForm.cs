@@ -48,8 +48,8 @@ public partial class ItemEditorForm : PersistentForm {
         get {
             if (workerPool == null) {
                 workerPool = new WorkerPool(1);
-                workerPool.JobCompleted += new WorkerPool.TaskHandler(OnJobCompleted);
-                workerPool.Idle += new WorkerPool.IdleHandler(OnIdle);
+                workerPool.JobCompleted += new WorkerPool.JobCallback(OnJobCompleted);
+                workerPool.Idle += new WorkerPool.IdleCallback(OnIdle);
                 // The Disposed handler is hooked only when the pool is first created, so
                 // OnDisposed never runs without a pool to stop.
                 Disposed += new EventHandler(OnDisposed);
@@ -82,17 +82,17 @@ public partial class ItemEditorForm : PersistentForm {
         if (InvokeRequired) {
             // Pool callbacks can arrive on a worker thread. Controls must be touched only on the
             // UI thread, so the call is re-posted there.
-            BeginInvoke(new WorkerPool.TaskHandler(OnJobCompleted), new object[] { job });
+            BeginInvoke(new WorkerPool.JobCallback(OnJobCompleted), new object[] { job });
             return;
         }
-        job.StatusChanged += new DownloadJob.ItemEventHandler(OnJobStatus);
+        job.StatusChanged += new DownloadJob.CompletionCallback(OnJobStatus);
         ShowStatus(job.Status);
         SetRunning(true);
     }
 
     private void OnJobStatus(DownloadJob job) {
         if (InvokeRequired) {
-            BeginInvoke(new WorkerPool.TaskHandler(OnJobStatus), new object[] { job });
+            BeginInvoke(new WorkerPool.JobCallback(OnJobStatus), new object[] { job });
             return;
         }
         ShowStatus(job.Status);
@@ -100,7 +100,7 @@ public partial class ItemEditorForm : PersistentForm {
 
     private void OnIdle() {
         if (InvokeRequired) {
-            BeginInvoke(new WorkerPool.IdleHandler(OnIdle));
+            BeginInvoke(new WorkerPool.IdleCallback(OnIdle));
             return;
         }
         SetRunning(false);
@@ -108,7 +108,7 @@ public partial class ItemEditorForm : PersistentForm {
 
     private void OnJobStatusChanged(DownloadJob job) {
         if (InvokeRequired) {
-            BeginInvoke(new DownloadJob.ItemEventHandler(OnJobStatusChanged), new object[] { job });
+            BeginInvoke(new DownloadJob.CompletionCallback(OnJobStatusChanged), new object[] { job });
             return;
         }
         statusLabel.Text = job.Status;
@@ -152,7 +152,7 @@ public partial class ItemEditorForm : PersistentForm {
             return;
         }
         if (InvokeRequired) {
-            BeginInvoke(new DownloadJob.ItemEventHandler(OnJobFinished), new object[] { job });
+            BeginInvoke(new DownloadJob.CompletionCallback(OnJobFinished), new object[] { job });
             return;
         }
         RefreshGroups();

@@ -3,7 +3,7 @@ using System;
   public abstract class JobBase : ChecksumJobBase
   {
     public ErrorCallback OnError;
-    public DownloadJob.ItemEventHandler ProgressChanged;
+    public DownloadJob.CompletionCallback ProgressChanged;
 
     protected long LastReportTick;
 

@@ -264,7 +264,7 @@ public class LogListPage : System.Windows.Forms.TabPage
                             default:
                                 // An unrecognised level is logged and shown with the normal icon
                                 // rather than skipped.
-                                Logger.Instance.Error("不可能的类型?!");
+                                Logger.Instance.Warning("不可能的类型?!");
                                 imageIndex = normalImageIndex;
                                 break;
                         }

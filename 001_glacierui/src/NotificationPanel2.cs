@@ -56,7 +56,7 @@ public class NotificationPanel2 : Panel
 		}
 		catch(Exception e)
 		{
-			Logger.Instance.Error("Utils.calcSHA256Hash(): " + e.ToString());
+			Logger.Instance.Warning("Utils.calcSHA256Hash(): " + e.ToString());
 		}
 	}
 	

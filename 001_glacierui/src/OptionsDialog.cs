@@ -38,7 +38,7 @@ public class OptionsDialog : PersistentForm {
             else if (this.thirdModeRadioButton.Checked)
                 w.Mode = SelectionMode.c;
             else
-                Logger.Instance.Error(StringTable.a(28145));
+                Logger.Instance.Warning(StringTable.a(28145));
 
             w.OptionC = this.optionCCheckBox.Checked;
 			w.OptionD = this.optionDCheckBox.Checked;
@@ -57,7 +57,7 @@ public class OptionsDialog : PersistentForm {
             else if (v == SelectionMode.c)
                 this.thirdModeRadioButton.Checked = true;
             else
-                Logger.Instance.Error(StringTable.a(27945));
+                Logger.Instance.Warning(StringTable.a(27945));
 
             this.optionCCheckBox.Checked = value.OptionC;
 			this.optionDCheckBox.Checked = value.OptionD;

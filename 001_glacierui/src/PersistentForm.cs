@@ -286,7 +286,7 @@ public partial class PersistentForm : Form
                     }
                     catch (System.InvalidOperationException exception)
                     {
-                        Logger.Instance.Error(exception.ToString());
+                        Logger.Instance.Warning(exception.ToString());
                     }
                 }
             }
@@ -324,7 +324,7 @@ public partial class PersistentForm : Form
         }
         catch (System.Exception exception)
         {
-            Logger.Instance.Fatal(exception.ToString());
+            Logger.Instance.Error(exception.ToString());
         }
         AppConfig.DefaultEntry.aa.b(rootElement);
     }

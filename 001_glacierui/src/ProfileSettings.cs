@@ -24,7 +24,7 @@ public class ProfileSettings {
 			default:
 				// An unknown Mode is stored with the same value as c, so it reads back as c.
 				pf.b(new SavedSetting(StringTable.a(27380), StringTable.a(27340)));
-				Logger.Instance.Error(StringTable.a(27345));
+				Logger.Instance.Warning(StringTable.a(27345));
 				break;
 		}
 
@@ -52,7 +52,7 @@ public class ProfileSettings {
                 else if (v == StringTable.a(27340))
                     w.Mode = SelectionMode.c;
                 else
-                    Logger.Instance.Error(StringTable.a(27255));
+                    Logger.Instance.Warning(StringTable.a(27255));
             }
 
 
@@ -69,7 +69,7 @@ public class ProfileSettings {
                 w.OptionE = aa.fl_;
 
         } catch (Exception ab) {
-            Logger.Instance.Error(StringTable.a(27054) + ab.ToString());
+            Logger.Instance.Warning(StringTable.a(27054) + ab.ToString());
         }
         return w;
     }

@@ -17,7 +17,7 @@ public static class ProxyFactory
           systemProxy.Credentials = CredentialCache.DefaultNetworkCredentials;
           return systemProxy;
         } else {
-          Logger.Instance.Error(StringTable.a(16858));
+          Logger.Instance.Warning(StringTable.a(16858));
           return null;
         }
       case ChunkState.Uploaded:
@@ -35,7 +35,7 @@ public static class ProxyFactory
         return manualProxy;
       default:
         // An unrecognised mode is logged and treated as no proxy.
-        Logger.Instance.Error(StringTable.a(16706));
+        Logger.Instance.Warning(StringTable.a(16706));
         return null;
     }
   }

@@ -451,7 +451,7 @@ public class QueueTab : TabPage
                 count = TransferManager.TotalCount;
                 break;
             default:
-                Logger.Instance.Error(StringTable.Get(10449));
+                Logger.Instance.Warning(StringTable.Get(10449));
                 break;
         }
 

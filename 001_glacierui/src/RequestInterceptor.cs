@@ -88,7 +88,7 @@ public class RequestInterceptor {
                 return true;
             }
             // With no handlers registered, a warning is logged and false is returned.
-            Logger.Instance.Error(string.Format(StringTable.a(53015), target));
+            Logger.Instance.Warning(string.Format(StringTable.a(53015), target));
             return false;
         }
     }

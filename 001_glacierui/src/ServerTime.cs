@@ -23,7 +23,7 @@ public static class ServerTime {
             ServerTime.minuteOffset = serverTime.Minute - now.Minute;
         }
         catch (System.Exception ex) {
-            Logger.Instance.Error(StringTable.Get(19865) + ex.ToString());
+            Logger.Instance.Warning(StringTable.Get(19865) + ex.ToString());
         }
     }
     public static System.DateTime ApplyServerOffset(System.DateTime time) {

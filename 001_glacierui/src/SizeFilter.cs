@@ -50,7 +50,7 @@ public class SizeFilter : FilterBase
 				break;
 			default:
 				// With no unit selected, Pattern returns "0".
-				Logger.Instance.Fatal( "Missing choice" );
+				Logger.Instance.Error( "Missing choice" );
 				break;
 			}
 			return z.ToString();

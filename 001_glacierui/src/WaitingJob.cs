@@ -103,7 +103,7 @@ public class WaitingJob : DownloadJob
 						break;
 					case ResultCode.Cancelled:
 					default:
-						Logger.Instance.Error(StringTable.a(49317));
+						Logger.Instance.Warning(StringTable.a(49317));
 						minimumDelay = 0;
 						break;
 				}

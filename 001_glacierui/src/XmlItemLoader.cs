@@ -5,29 +5,29 @@ using System;
 /// job that is not handed straight to FileOperations.
 /// </summary>
 internal sealed class XmlItemLoader : MarkupBase {
-  private DownloadJob.ItemEventHandler loadedHandlers;
+  private DownloadJob.CompletionCallback loadedHandlers;
   /// <summary>
   /// Handlers are added and removed with a compare-and-swap retry, so concurrent subscribers never
   /// overwrite each other's change and no lock is taken.
   /// </summary>
-  public event DownloadJob.ItemEventHandler ConfigFilePath {
+  public event DownloadJob.CompletionCallback ConfigFilePath {
     add {
-      DownloadJob.ItemEventHandler current = loadedHandlers;
-      DownloadJob.ItemEventHandler previous;
+      DownloadJob.CompletionCallback current = loadedHandlers;
+      DownloadJob.CompletionCallback previous;
       do {
         previous = current;
-        DownloadJob.ItemEventHandler combined =
-            (DownloadJob.ItemEventHandler)System.Delegate.Combine(previous, value);
+        DownloadJob.CompletionCallback combined =
+            (DownloadJob.CompletionCallback)System.Delegate.Combine(previous, value);
         current = System.Threading.Interlocked.CompareExchange(ref loadedHandlers, combined, previous);
       } while (!ReferenceEquals(current, previous));
     }
     remove {
-      DownloadJob.ItemEventHandler current = loadedHandlers;
-      DownloadJob.ItemEventHandler previous;
+      DownloadJob.CompletionCallback current = loadedHandlers;
+      DownloadJob.CompletionCallback previous;
       do {
         previous = current;
-        DownloadJob.ItemEventHandler reduced =
-            (DownloadJob.ItemEventHandler)System.Delegate.Remove(previous, value);
+        DownloadJob.CompletionCallback reduced =
+            (DownloadJob.CompletionCallback)System.Delegate.Remove(previous, value);
         current = System.Threading.Interlocked.CompareExchange(ref loadedHandlers, reduced, previous);
       } while (!ReferenceEquals(current, previous));
     }
@@ -201,7 +201,7 @@ internal sealed class XmlItemLoader : MarkupBase {
                 // the listener call below.
                 if (!(AppConfig.DefaultEntry.djo.fl_ && fileSize > AppConfig.DefaultEntry.djp.fk_) && String.IsNullOrEmpty(remoteId)) {
                   job = new LocalFileTask(key, storedValue, description, localPath);
-                  job.a += new DownloadJob.ItemEventHandler(FileOperations.ad);
+                  job.a += new DownloadJob.CompletionCallback(FileOperations.ad);
                   if (resumeZip) {
                     ((ZipSaveJob)job).SourceFileName = sourceFileName;
                     ((ZipSaveJob)job).Password = password;
@@ -224,24 +224,24 @@ internal sealed class XmlItemLoader : MarkupBase {
                   continue;
                 }
               } catch (System.Exception ex) {
-                Logger.Instance.Error(System.String.Format(StringTable.a(54053), localPath, ex.Message));
+                Logger.Instance.Warning(System.String.Format(StringTable.a(54053), localPath, ex.Message));
                 // A failure in one upload is logged and skips only that job.
                 continue;
               }
             } else if (StringTable.a(19825) == jobType) {
               job = record.HasRange ? (DownloadJob)new ArchiveExtractJob(key, record) : (DownloadJob)new ReferenceItem(key, record);
               job.ga_ = jobOffset;
-              job.a += new DownloadJob.ItemEventHandler(MessageRouter.Deliver);
+              job.a += new DownloadJob.CompletionCallback(MessageRouter.Deliver);
               job.ci = StateHub.Instance.Tertiary;
             } else if (StringTable.a(54042) == jobType) {
               job = new ManifestDownload(key, record);
               job.ga_ = jobOffset;
-              job.a += new DownloadJob.ItemEventHandler(MessageRouter.Deliver);
+              job.a += new DownloadJob.CompletionCallback(MessageRouter.Deliver);
               job.ci = StateHub.Instance.Tertiary;
             } else if (StringTable.a(19831) == jobType) {
               job = new AccountInfoFetch(key, new CatalogEntry(catalogTag, storedValue));
               StampedEntry infoEntry = GetOrLoadEntry(accountName, key);
-              job.a += new DownloadJob.ItemEventHandler(FileOperations.l);
+              job.a += new DownloadJob.CompletionCallback(FileOperations.l);
               job.ci = StateHub.Instance.Quaternary;
               object syncRoot = infoEntry.SyncRoot;
               lock (syncRoot) {
@@ -250,7 +250,7 @@ internal sealed class XmlItemLoader : MarkupBase {
               job.fs_ = infoEntry;
             } else if (StringTable.a(19829) == jobType) {
               job = new FileDownload(key, record);
-              job.a += new DownloadJob.ItemEventHandler(FileOperations.s);
+              job.a += new DownloadJob.CompletionCallback(FileOperations.s);
               job.ci = StateHub.Instance.Quaternary;
               StampedEntry downloadEntry = GetOrLoadEntry(accountName, key);
               {
@@ -262,19 +262,19 @@ internal sealed class XmlItemLoader : MarkupBase {
               }
             } else {
               // Unknown job types are logged and skipped.
-              Logger.Instance.Error(StringTable.a(54040) + jobType);
+              Logger.Instance.Warning(StringTable.a(54040) + jobType);
               continue;
             }
             // A job whose account was not found is still passed on, without an account.
             if (account != null) {
               job.fw_ = account;
             } else {
-              Logger.Instance.Error(StringTable.a(54086));
+              Logger.Instance.Warning(StringTable.a(54086));
             }
             job.a = UploadStage.Verifying;
             // Copying the delegate first keeps a concurrent unsubscribe from nulling it between
             // the check and the call.
-            DownloadJob.ItemEventHandler handler = loadedHandlers;
+            DownloadJob.CompletionCallback handler = loadedHandlers;
             if (handler != null) {
               handler(job);
             }

@@ -81,7 +81,7 @@ public class ActivationForm : PersistentForm
         // before any control is touched.
         if (InvokeRequired)
         {
-            BeginInvoke(new ActivationClient.TaskHandler(OnClientConnectionOpened), task);
+            BeginInvoke(new ActivationClient.ConnectionOpenedHandler(OnClientConnectionOpened), task);
         }
         else
         {
@@ -96,7 +96,7 @@ public class ActivationForm : PersistentForm
     {
         if (InvokeRequired)
         {
-            BeginInvoke(new ActivationClient.IdleHandler(OnClientCompleted));
+            BeginInvoke(new ActivationClient.CompletedHandler(OnClientCompleted));
         }
         else
         {
@@ -127,7 +127,7 @@ public class ActivationForm : PersistentForm
         // on the UI thread.
         if (InvokeRequired)
         {
-            BeginInvoke(new RequestTask.ItemEventHandler(OnActivationReply), task);
+            BeginInvoke(new RequestTask.TaskEventHandler(OnActivationReply), task);
             return;
         }
 
@@ -202,7 +202,7 @@ public class ActivationForm : PersistentForm
     {
         if (InvokeRequired)
         {
-            BeginInvoke(new RequestTask.ItemEventHandler(OnValidationReply), task);
+            BeginInvoke(new RequestTask.TaskEventHandler(OnValidationReply), task);
             return;
         }
 

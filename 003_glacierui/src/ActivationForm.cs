@@ -62,8 +62,8 @@ public class ActivationForm : BaseForm
 				// OnFormClosing runs only once the queue exists and never sees it null.
 				queue = new TaskQueue(1);
 				base.FormClosing += new FormClosingEventHandler(OnFormClosing);
-				queue.JobStarted += new TaskQueue.TaskHandler(OnJobStarted);
-				queue.Completed += new TaskQueue.IdleHandler(OnJobsCompleted);
+				queue.JobStarted += new TaskQueue.JobStartedHandler(OnJobStarted);
+				queue.Completed += new TaskQueue.CompletionHandler(OnJobsCompleted);
 			}
 			return queue;
 		}
@@ -88,7 +88,7 @@ public class ActivationForm : BaseForm
 	{
 		if (base.InvokeRequired)
 		{
-			BeginInvoke(new TaskQueue.TaskHandler(OnJobStarted), request);
+			BeginInvoke(new TaskQueue.JobStartedHandler(OnJobStarted), request);
 		}
 		else
 		{
@@ -103,7 +103,7 @@ public class ActivationForm : BaseForm
 	{
 		if (base.InvokeRequired)
 		{
-			BeginInvoke(new TaskQueue.IdleHandler(OnJobsCompleted));
+			BeginInvoke(new TaskQueue.CompletionHandler(OnJobsCompleted));
 		}
 		else
 		{

@@ -50,8 +50,8 @@ public class InputDialog2 : BaseForm
 			if (this.queue == null)
 			{
 				this.queue = new TaskQueue(1);
-				this.queue.a += new TaskQueue.TaskHandler(this.OnJobStarted);
-				this.queue.c += new TaskQueue.IdleHandler(this.OnQueueCompleted);
+				this.queue.a += new TaskQueue.JobStartedHandler(this.OnJobStarted);
+				this.queue.c += new TaskQueue.CompletionHandler(this.OnQueueCompleted);
 				base.FormClosing += new FormClosingEventHandler(this.Dialog_FormClosing);
 			}
 			return this.queue;
@@ -72,7 +72,7 @@ public class InputDialog2 : BaseForm
 			this.SetBusy(true);
 			return;
 		}
-		this.BeginInvoke(new TaskQueue.TaskHandler(this.OnJobStarted), new object[]
+		this.BeginInvoke(new TaskQueue.JobStartedHandler(this.OnJobStarted), new object[]
 		{
 			request
 		});
@@ -90,7 +90,7 @@ public class InputDialog2 : BaseForm
 			}
 			return;
 		}
-		this.BeginInvoke(new TaskQueue.TaskHandler(this.OnJobUpdated), new object[]
+		this.BeginInvoke(new TaskQueue.JobStartedHandler(this.OnJobUpdated), new object[]
 		{
 			request
 		});
@@ -106,7 +106,7 @@ public class InputDialog2 : BaseForm
 			this.SetBusy(false);
 			return;
 		}
-		this.BeginInvoke(new TaskQueue.IdleHandler(this.OnQueueCompleted));
+		this.BeginInvoke(new TaskQueue.CompletionHandler(this.OnQueueCompleted));
 	}
 
 	public InputDialog2(SyncRecord syncRecord) : base(new Size(500, 412))

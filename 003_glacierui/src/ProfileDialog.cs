@@ -61,7 +61,7 @@ public class ProfileDialog : PersistentForm
     {
         TaskContext context = new TaskContext(Catalog3.Catalog.FromDisplayName(this.regionComboBox.Text), this.nameTextBox.Text);
         ProfileSubmission submission = new ProfileSubmission(context);
-        submission.Completed += new RequestTask.ItemEventHandler(this.OnSubmissionCompleted);
+        submission.Completed += new RequestTask.TaskEventHandler(this.OnSubmissionCompleted);
         this.Client.Submit(submission);
         this.SetBusy(true);
         this.SetStatus(submission.Status);
@@ -75,7 +75,7 @@ public class ProfileDialog : PersistentForm
     {
         if (this.InvokeRequired)
         {
-            BeginInvoke(new RequestTask.ItemEventHandler(this.OnSubmissionCompleted), task);
+            BeginInvoke(new RequestTask.TaskEventHandler(this.OnSubmissionCompleted), task);
         }
         else
         {

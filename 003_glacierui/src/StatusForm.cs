@@ -8,8 +8,8 @@ public partial class StatusForm : PersistentForm {
         get {
             if (processor == null) {
                 processor = new ActivationClient(1);
-                processor.OnEmpty += new ActivationClient.IdleHandler(TaskProcessor_OnEmpty);
-                processor.OnTask += new ActivationClient.TaskHandler(TaskProcessor_OnTask);
+                processor.OnEmpty += new ActivationClient.CompletedHandler(TaskProcessor_OnEmpty);
+                processor.OnTask += new ActivationClient.ConnectionOpenedHandler(TaskProcessor_OnTask);
                 // Subscribed only when the processor is first created, so it runs once and
                 // OnFormClosing only ever runs with a non-null field.
                 FormClosing += new FormClosingEventHandler(OnFormClosing);
@@ -23,10 +23,10 @@ public partial class StatusForm : PersistentForm {
         if (InvokeRequired) {
             // Re-posts this handler onto the UI thread without blocking the thread that raised the
             // event.
-            BeginInvoke(new ActivationClient.TaskHandler(TaskProcessor_OnTask), _task);
+            BeginInvoke(new ActivationClient.ConnectionOpenedHandler(TaskProcessor_OnTask), _task);
         }
         else {
-            _task.Items += new RequestTask.ItemEventHandler(DoTask_OnProgressHandler);
+            _task.Items += new RequestTask.TaskEventHandler(DoTask_OnProgressHandler);
             UpdateStatusBar(_task.Status);
             // Passed true while a task runs; TaskProcessor_OnEmpty passes false.
             EnableGuiControlsAndShowAnimation(true);
@@ -36,7 +36,7 @@ public partial class StatusForm : PersistentForm {
 
     private void DoTask_OnProgressHandler(RequestTask _sender) {
         if (InvokeRequired) {
-            BeginInvoke(new ActivationClient.TaskHandler(DoTask_OnProgressHandler), _sender);
+            BeginInvoke(new ActivationClient.ConnectionOpenedHandler(DoTask_OnProgressHandler), _sender);
         }
         else {
             UpdateStatusBar(_sender.Status);
@@ -46,7 +46,7 @@ public partial class StatusForm : PersistentForm {
 
     protected virtual void TaskProcessor_OnEmpty() {
         if (InvokeRequired) {
-            BeginInvoke(new ActivationClient.IdleHandler(TaskProcessor_OnEmpty));
+            BeginInvoke(new ActivationClient.CompletedHandler(TaskProcessor_OnEmpty));
         }
         else {
             EnableGuiControlsAndShowAnimation(false);

@@ -2,7 +2,7 @@ using System;
 
 public abstract class StatusTaskBase : ThrottledFileHasher
 {
-	public RequestTask.ItemEventHandler ProgressCallback;
+	public RequestTask.TaskEventHandler ProgressCallback;
 
 	public StatusTaskBase.ItemHandler OnItemFound;
 

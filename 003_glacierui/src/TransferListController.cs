@@ -125,7 +125,7 @@ public static class TransferListController
 				// The handler is attached only when the queue is first created, so it is never
 				// attached twice to this queue.
 				taskQueue = new TaskQueue(1);
-				taskQueue.b += new TaskQueue.TaskHandler(OnJobStarted);
+				taskQueue.b += new TaskQueue.JobStartedHandler(OnJobStarted);
 			}
 			
 			return taskQueue;
@@ -219,7 +219,7 @@ public static class TransferListController
 		// reach the list too.
 		ConfigHub.a.Changed += delegate(TaskQueue queue)
 		{
-			queue.b += new TaskQueue.TaskHandler(OnJobStarted);
+			queue.b += new TaskQueue.JobStartedHandler(OnJobStarted);
 		};
 
 		LoadCatalog();

@@ -4,12 +4,12 @@ using System; using System.Collections.Generic; using System.Windows.Forms; usin
  /// which does not block the raising thread. Every started request gets its status handler attached
  /// here.
  /// </summary>
- private void OnJobStarted(ApiRequest request) { if (InvokeRequired) { BeginInvoke((TaskQueue.TaskHandler)OnJobStarted, request); return; } request.Entries += OnJobStatus; SetStatus(request.Status); SetBusy(true); } 
- private void OnJobStatus(ApiRequest request) { if (InvokeRequired) { BeginInvoke((TaskQueue.TaskHandler)OnJobStatus, request); return; } SetStatus(request.Status); } 
+ private void OnJobStarted(ApiRequest request) { if (InvokeRequired) { BeginInvoke((TaskQueue.JobStartedHandler)OnJobStarted, request); return; } request.Entries += OnJobStatus; SetStatus(request.Status); SetBusy(true); } 
+ private void OnJobStatus(ApiRequest request) { if (InvokeRequired) { BeginInvoke((TaskQueue.JobStartedHandler)OnJobStatus, request); return; } SetStatus(request.Status); } 
  /// <summary>
  /// The busy state is cleared only here, when the queue raises its completion event.
  /// </summary>
- private void OnQueueCompleted() { if (InvokeRequired) { BeginInvoke((TaskQueue.IdleHandler)OnQueueCompleted); return; } SetBusy(false); } private TaskQueue taskQueue; 
+ private void OnQueueCompleted() { if (InvokeRequired) { BeginInvoke((TaskQueue.CompletionHandler)OnQueueCompleted); return; } SetBusy(false); } private TaskQueue taskQueue; 
  private System.Windows.Forms.ToolStrip toolStrip = new System.Windows.Forms.ToolStrip(); private GridControl grid; private System.Windows.Forms.ToolStripButton btnScan = new System.Windows.Forms.ToolStripButton(); private System.Windows.Forms.ToolStripButton btnApply = new System.Windows.Forms.ToolStripButton(); private System.Windows.Forms.ToolStripButton btnStop = new System.Windows.Forms.ToolStripButton(); private LinkLabelHost lnkOptions = new LinkLabelHost(); private System.Windows.Forms.ToolStripButton btnAdded = new System.Windows.Forms.ToolStripButton(); private System.Windows.Forms.ToolStripButton btnChanged = new System.Windows.Forms.ToolStripButton(); private System.Windows.Forms.ToolStripButton btnRemoved = new System.Windows.Forms.ToolStripButton(); private System.Windows.Forms.ToolStripButton btnConflicts = new System.Windows.Forms.ToolStripButton(); private System.Windows.Forms.ToolStripButton btnSource = new System.Windows.Forms.ToolStripButton();
  /// <summary>
  /// settings starts from the shared AppContext3.ey_.g, and ShowOptions writes it back there.
