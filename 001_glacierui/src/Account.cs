@@ -408,9 +408,12 @@ public class ConfigFileAccount : GlacierAccount2
         set
         {
             m_config_file = value;
-            // An empty path falls back to the USERPROFILE environment variable.
+            // An empty path falls back to the credentials file under the USERPROFILE directory.
             if (String.IsNullOrEmpty(m_config_file))
-                m_config_file = Environment.GetEnvironmentVariable("USERPROFILE");
+            {
+                string user_profile = Environment.GetEnvironmentVariable("USERPROFILE");
+                m_config_file = String.IsNullOrEmpty(user_profile) ? user_profile : Path.Combine(user_profile, Path.Combine(".aws", "credentials"));
+            }
             m_credentials = new IniFile(m_config_file);
             m_time_of_last_read_of_file = DateTime.MinValue;
         }
