@@ -48,8 +48,13 @@ public class ArchiveExtractJob : DownloadJobBase
         LogInfo(string.Format(StringTable.Get(51958), ItemLabel, Target.SecondValue, StateData.Payload.Source));
         // A range is committed only after its hash passes. Only the job that commits the last one
         // goes on to the join.
-        Extractor.MarkCommitted(State.RangeStart, State.RangeLength);
-        if (!Extractor.IsComplete)
+        bool isLast;
+        lock (Extractor)
+        {
+            Extractor.MarkCommitted(State.RangeStart, State.RangeLength);
+            isLast = Extractor.IsComplete;
+        }
+        if (!isLast)
             return true;
 
         LogInfo(string.Format(StringTable.Get(51752), Target.SecondValue, StateData.Payload.Source));
