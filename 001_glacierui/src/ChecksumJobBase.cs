@@ -113,7 +113,7 @@ abstract public class ChecksumJobBase : DownloadJob
             destination.Write(buffer, 0, read);
             ga_ += read;
         }
-        while (ga_ < gc_ && !cv);
+        while (read > 0 && ga_ < gc_ && !cv);
 
         ResetState();
         ProgressTimer.Enabled = false;
@@ -160,6 +160,10 @@ abstract public class ChecksumJobBase : DownloadJob
                         hasher.TransformBlock(buffer, 0, read, buffer, 0);
                 }
 
+                // An empty file never reaches the final block in the loop.
+                if (length < 1)
+                    hasher.TransformFinalBlock(buffer, 0, 0);
+
                 return hasher.Hash;
             }
             finally
@@ -204,6 +208,10 @@ abstract public class ChecksumJobBase : DownloadJob
                     else
                         hasher.TransformBlock(buffer, 0, read, buffer, 0);
                 }
+
+                // An empty file never reaches the final block in the loop.
+                if (length < 1)
+                    hasher.TransformFinalBlock(buffer, 0, 0);
 
                 return hasher.Hash;
             }
