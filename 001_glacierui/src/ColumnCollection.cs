@@ -91,7 +91,19 @@ public class ColumnCollection : IList<ColumnHeader2>, System.Collections.IList, 
     public ColumnHeader2 this[int index]
     {
         get { return columns[index]; }
-        set { columns[index] = value; }
+        set
+        {
+            ColumnHeader2 old = columns[index];
+            columns[index] = value;
+            int shown = ordered.IndexOf(old);
+            if (shown >= 0)
+                ordered[shown] = value;
+            RemoveFromLookup(old);
+            lock (columnsByName)
+                columnsByName[value.Name] = value;
+            value.Table = this;
+            RefreshLayout();
+        }
     }
 
     /// <summary>
@@ -401,6 +413,13 @@ public class ColumnCollection : IList<ColumnHeader2>, System.Collections.IList, 
     public void Insert(int index, ColumnHeader2 item)
     {
         columns.Insert(index, item);
+
+        item.Table = this;
+
+        lock (columnsByName)
+            columnsByName[item.Name] = item;
+
+        MoveColumn(item, index);
     }
 
     /// <summary>
@@ -408,7 +427,7 @@ public class ColumnCollection : IList<ColumnHeader2>, System.Collections.IList, 
     /// </summary>
     public void RemoveAt(int index)
     {
-        columns.RemoveAt(index);
+        Remove(columns[index]);
     }
 
     /// <summary>
@@ -424,9 +443,21 @@ public class ColumnCollection : IList<ColumnHeader2>, System.Collections.IList, 
     /// </summary>
     public bool Remove(ColumnHeader2 item)
     {
-        // This changes only the insertion-order list. The display order and the name lookup are
-        // left as they are, and no layout runs.
-        return columns.Remove(item);
+        bool removed = columns.Remove(item);
+        ordered.Remove(item);
+        RemoveFromLookup(item);
+        RefreshLayout();
+        return removed;
+    }
+
+    private void RemoveFromLookup(ColumnHeader2 item)
+    {
+        lock (columnsByName)
+        {
+            ColumnHeader2 named;
+            if (columnsByName.TryGetValue(item.Name, out named) && named == item)
+                columnsByName.Remove(item.Name);
+        }
     }
 
     /// <summary>
