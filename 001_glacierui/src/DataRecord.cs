@@ -265,7 +265,7 @@ public class DataRecord
 
         if (!String.IsNullOrEmpty(Url))
         {
-            builder.AppendFormat(StringTable.a(22554), StringTable.a(19829), Url);
+            builder.AppendFormat(StringTable.a(22554), StringTable.a(19829), SecurityElement.Escape(Url));
         }
 
         if (HasRange)
