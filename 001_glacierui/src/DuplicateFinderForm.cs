@@ -80,10 +80,17 @@ public class DuplicateFinderForm : PersistentForm {
 		// Only keys with two or more entries count as duplicates. A single entry is never listed.
 		foreach (string key in byPath.Keys)
 			if (byPath[key].Count >= 2)
-				duplicatesByPath.Add(key, byPath[key]);
+				MergeGroup(duplicatesByPath, key, byPath[key]);
 		foreach (string key in byTag.Keys)
 			if (byTag[key].Count >= 2)
-				duplicatesByTag.Add(key, byTag[key]);
+				MergeGroup(duplicatesByTag, key, byTag[key]);
+	}
+	private static void MergeGroup(Dictionary<string, List<CatalogEntry>> target, string key, List<CatalogEntry> group)
+	{
+		if (!target.ContainsKey(key)) { target.Add(key, group); return; }
+		foreach (CatalogEntry item in group)
+			if (!target[key].Contains(item))
+				target[key].Add(item);
 	}
 	private void HideSelected() {
 		List<CatalogEntry> hidden = new List<CatalogEntry>();
