@@ -532,18 +532,18 @@ internal sealed class FileListView : DoubleBufferedListView
         {
             ListViewItem listViewItem = x as ListViewItem;
             ListViewItem otherItem = y as ListViewItem;
-            if (StringTable.Get(55183) == listViewItem.Text)
+            bool xUp = StringTable.Get(55183) == listViewItem.Text;
+            bool yUp = StringTable.Get(55183) == otherItem.Text;
+            if (xUp || yUp)
             {
-                return -1;
+                return (xUp == yUp) ? 0 : (xUp ? -1 : 1);
             }
-            // A folder is placed ahead of a file only when the folder is x; every other pair falls
-            // through to the column comparison.
-            if (PathHelper.HasTrailingSlash(listViewItem.Text))
+            // A folder is placed ahead of a file whichever side it is on; pairs of the same kind
+            // fall through to the column comparison.
+            bool xFolder = PathHelper.HasTrailingSlash(listViewItem.Text);
+            if (xFolder != PathHelper.HasTrailingSlash(otherItem.Text))
             {
-                if (!PathHelper.HasTrailingSlash(otherItem.Text))
-                {
-                    return -1;
-                }
+                return xFolder ? -1 : 1;
             }
             switch (sortColumn)
             {
