@@ -57,7 +57,7 @@ public static class FileSystemHelper {
                 // The parent chain is built first, and then this path is retried now that its
                 // parent exists. The recursion ends at a path with no separator after index 0,
                 // which returns false.
-                return CreateDirectoryTree(path.Substring(0, separatorIndex)) && CreateDirectoryTree(path);
+                return CreateDirectoryTree(path.Substring(0, separatorIndex)) && EnsureDirectory(path);
             }
         } catch (IOException ex) {
             // Only IOException is caught. Other exceptions, such as UnauthorizedAccessException,
@@ -111,7 +111,7 @@ public static class FileSystemHelper {
         uint attributes = EnvironmentInfo.e(ToLongPathForm(normalized));
 
         if (uint.MaxValue != attributes) {
-            return 0x0 != attributes;
+            return 0x0 == (0x10 & attributes);
         }
 
         return false;
@@ -202,10 +202,10 @@ public static class FileSystemHelper {
         }
 
         // The result keeps the dot, so "...\name.txt" gives ".txt". With no dot past index 0 the
-        // result is empty.
+        // result is empty, as it is when the last dot comes before the last separator.
         int dotIndex = normalized.LastIndexOf('.');
 
-        if (dotIndex > 0) {
+        if (dotIndex > 0 && dotIndex > normalized.LastIndexOf(Path.DirectorySeparatorChar)) {
             return normalized.Substring(dotIndex, normalized.Length - dotIndex);
         }
 
@@ -276,8 +276,8 @@ public static class FileSystemHelper {
 
         // b is widened to long before the shift, because in C# shifting a 32-bit value by 32
         // leaves it unchanged. For b = 1 and a = 0 the count is 4294967296 units of 100 ns. The
-        // result has Kind Utc, while the short-path branch returns local time.
-        DateTime result = DateTime.FromFileTimeUtc((long)lastWriteTime.b << 32 | lastWriteTime.a);
+        // result is local time, as the short-path branch returns.
+        DateTime result = DateTime.FromFileTime((long)lastWriteTime.b << 32 | lastWriteTime.a);
 
         handle.Close();
 
@@ -333,7 +333,7 @@ public static class FileSystemHelper {
             throw new Win32Exception(StringTable.a(56864));
         }
 
-        DateTime result = DateTime.FromFileTimeUtc((long)creationTime.b << 32 | creationTime.a);
+        DateTime result = DateTime.FromFileTime((long)creationTime.b << 32 | creationTime.a);
 
         handle.Close();
 
@@ -346,9 +346,12 @@ public static class FileSystemHelper {
         if (normalized.Length < 248) {
             return File.GetAttributes(normalized);
         } else {
-            // A missing path throws nothing here. A uint.MaxValue result casts to a value with
-            // every bit set.
-            return (FileAttributes)(int)EnvironmentInfo.e(ToLongPathForm(normalized));
+            // A missing path throws, as File.GetAttributes does.
+            uint attributes = EnvironmentInfo.e(ToLongPathForm(normalized));
+            if (uint.MaxValue == attributes) {
+                throw new Win32Exception();
+            }
+            return (FileAttributes)attributes;
         }
     }
 
@@ -427,14 +430,17 @@ public static class FileSystemHelper {
             return;
         }
 
-        EnvironmentInfo.i(ToLongPathForm(normalized));
+        // Like File.Delete, a missing file (error 2) is no failure.
+        if (!EnvironmentInfo.i(ToLongPathForm(normalized)) && Marshal.GetLastWin32Error() != 2) {
+            Marshal.ThrowExceptionForHR(Marshal.GetHRForLastWin32Error());
+        }
     }
 
     public static void MoveFile(string sourcePath, string targetPath) {
         // File.Move in .NET Framework does not overwrite, so an existing target is deleted first.
         // The catch deletes once more and retries a single time. The long-path branch has no
         // retry.
-        if (FileExists(targetPath)) {
+        if (FileExists(targetPath) && FileExists(sourcePath)) {
             DeleteFile(targetPath);
         }
 
@@ -445,7 +451,7 @@ public static class FileSystemHelper {
             try {
                 File.Move(source, target);
             } catch (IOException) {
-                if (FileExists(targetPath)) {
+                if (FileExists(targetPath) && FileExists(sourcePath)) {
                     DeleteFile(targetPath);
                 }
                 File.Move(source, target);
@@ -453,7 +459,9 @@ public static class FileSystemHelper {
             return;
         }
 
-        EnvironmentInfo.k(ToLongPathForm(source), ToLongPathForm(target));
+        if (!EnvironmentInfo.k(ToLongPathForm(source), ToLongPathForm(target))) {
+            Marshal.ThrowExceptionForHR(Marshal.GetHRForLastWin32Error());
+        }
     }
 
     public static string NormalizePath(string path) {
