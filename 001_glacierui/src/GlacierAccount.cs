@@ -226,7 +226,7 @@ public abstract class GlacierAccount
 		if (Entries.Length > 0) {
 			xml.Append("<regions>\n");
 			foreach (XmlEntry entry in Entries)
-				xml.AppendFormat(entry.ToXml(), new object[0]);
+				xml.Append(entry.ToXml());
 			xml.Append("</regions>\n");
 		}
 
