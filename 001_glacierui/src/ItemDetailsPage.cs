@@ -13,6 +13,8 @@ public class ItemDetailsPage : TabPage
 
 	private CatalogEntry[] currentEntries;
 
+	private EntryFetcher currentFetcher;
+
 	private WorkerPool workerPool;
 
 	/// <summary>
@@ -368,6 +370,7 @@ public class ItemDetailsPage : TabPage
 		dictionary.Add(StringTable.Get(10763), StringTable.Get(10778));
 		this.UpdateRows(dictionary);
 		EntryFetcher fetcher = new EntryFetcher(record);
+		this.currentFetcher = fetcher;
 		fetcher.Finished += new DownloadJob.CompletionCallback(this.OnJobFinished);
 		this.Workers.Enqueue(fetcher);
 	}
@@ -389,6 +392,12 @@ public class ItemDetailsPage : TabPage
 		}
 		else
 		{
+			// Jobs whose record is no longer the one on screen leave the list untouched.
+			bool stale = job != this.currentFetcher || this.currentRecord == null || this.currentEntries != null;
+			if (stale)
+			{
+				return;
+			}
 			// The keys match the two placeholder rows added by ShowRecord, so UpdateRows
 			// overwrites those rows in place instead of appending new ones.
 			Dictionary<string, string> dictionary = new Dictionary<string, string>();
