@@ -94,7 +94,7 @@ public class LogListPage : System.Windows.Forms.TabPage
 		System.Windows.Forms.ToolStripSeparator separator2 = new System.Windows.Forms.ToolStripSeparator();
 		System.Windows.Forms.ToolStripSeparator separator3 = new System.Windows.Forms.ToolStripSeparator();
 		System.Windows.Forms.ToolStripSeparator separator4 = new System.Windows.Forms.ToolStripSeparator();
-		this.clearMenuItem = new System.Windows.Forms.ToolStripMenuItem("复制链接(&L)");
+		this.clearMenuItem = new System.Windows.Forms.ToolStripMenuItem("清空(&L)");
 		this.clearMenuItem.Click += new System.EventHandler(this.ClearMenuItem_Click);
 		this.clearMenuItem.ShortcutKeys = (System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.L);
 		this.clearMenuItem.Image = (System.Drawing.Image)glacier_ui.Properties.Resources.Image105;
