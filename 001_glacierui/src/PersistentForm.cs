@@ -184,7 +184,7 @@ public partial class PersistentForm : Form
         {
             this.Height = pleaseHeight;
         }
-        if (pleaseLeft >= absoluteScreen.Left && pleaseLeft < absoluteScreen.Width)
+        if (pleaseLeft >= absoluteScreen.Left && pleaseLeft < absoluteScreen.Right)
         {
             this.Left = pleaseLeft;
         }
@@ -193,7 +193,7 @@ public partial class PersistentForm : Form
             this.Left = defaultPosition.X;
         }
         // Allows a top edge up to 4 pixels above the virtual screen.
-        if (pleaseTop >= absoluteScreen.Top - 4 && pleaseTop < absoluteScreen.Height)
+        if (pleaseTop >= absoluteScreen.Top - 4 && pleaseTop < absoluteScreen.Bottom)
         {
             this.Top = pleaseTop;
         }
@@ -260,7 +260,7 @@ public partial class PersistentForm : Form
             }
             if (realControl is DataGridView)
             {
-                foreach (DataGridViewTextBoxColumn realColumn in (realControl as DataGridView).Columns) {
+                foreach (DataGridViewColumn realColumn in (realControl as DataGridView).Columns) {
                     if (!String.IsNullOrEmpty(realColumn.Name))
                     {
                         SavedSetting widthElement = rootElement.c(realColumn.Name);
@@ -345,7 +345,7 @@ public partial class PersistentForm : Form
             }
             if (realControl is DataGridView)
             {
-                foreach (DataGridViewTextBoxColumn realColumn in (realControl as DataGridView).Columns) {
+                foreach (DataGridViewColumn realColumn in (realControl as DataGridView).Columns) {
                     if (!String.IsNullOrEmpty(realColumn.Name))
                     {
                         rootElement.b(new SavedSetting(realColumn.Name, realColumn.Width));
