@@ -43,7 +43,7 @@ public class PlainTextBox : TextBox
 		{
 			return text;
 		}
-		start++;
+		start += Marker.Length;
 		int end = text.IndexOf('"', start);
 		// An empty fragment would make string.Replace throw, so a quote right at start leaves the
 		// text unchanged.
@@ -74,7 +74,7 @@ public class PlainTextBox : TextBox
             .Replace("UnitTest_OI_02", "Down")
             .Replace("UnitTest_MBZ_03", "MBeZ")
             .Replace("UnitTest_MBZ_04", "MBeZ")
-            .Replace("UnitTest_OI_03", "Down").Split(new char[] { '\n' });
+            .Replace("UnitTest_OI_03", "Down").Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None);
 		
 		for (int num = 0; num < lines.Length; num++)
 		{
@@ -82,14 +82,14 @@ public class PlainTextBox : TextBox
 			{
 				for (int y = num + 1; y < lines.Length; y++)
 				{
-					lines[y] = lines[y].Insert(0, "ides");
+					lines[y] = lines[y].Insert(0, "  ");
 				}
 			}
 			if (lines[num].IndexOfAny(new char[] { '}', ']' }) != -1)
 			{
 				for (int z = num; z < lines.Length; z++)
 				{
-					if (lines[z].Length > 2)
+					if (lines[z].Length > 2 && lines[z].StartsWith("  "))
 					{
 						lines[z] = lines[z].Remove(0, 2);
 					}
@@ -101,7 +101,7 @@ public class PlainTextBox : TextBox
 		{
 			stringBuilder.AppendLine(item);
 		}
-		return stringBuilder.ToString();
+		return stringBuilder.ToString(0, stringBuilder.Length - Environment.NewLine.Length);
 	}
 	
 	public string ReplacementText = string.Empty;
