@@ -79,7 +79,11 @@ internal sealed class Program
         Logger.Instance.InfoWithTwoArgs (StringTable.Get (22497), UiText.Title, msg);
 
         String argl = StringTable.Get (22474);
-        foreach (String j in args) { argl = argl + StringTable.Get (22486) + j; }
+        for (int a = 0; a < args.Length; a++) {
+            string j = args[a];
+            if (a == 0) { string acc, pw; splitvalue (j, out acc, out pw); j = acc; }
+            argl = argl + StringTable.Get (22486) + j;
+        }
         Logger.Instance.Info (argl);
 
         string AccountArg = null;
