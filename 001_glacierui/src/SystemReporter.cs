@@ -141,7 +141,7 @@ public static class SystemReporter
             sb.AppendFormat("Speed: {0} MHz\r\n",
                                       mo.Properties["Speed"].Value.ToString().Trim());
             sb.AppendFormat("Capacity: {0} Bytes\r\n",
-                                      mo.Properties["TotalPhysicalMemory"].Value.ToString().Trim());
+                                      mo.Properties["Capacity"].Value.ToString().Trim());
             mo.Dispose();
         }
 
