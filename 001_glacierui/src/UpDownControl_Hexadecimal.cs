@@ -161,7 +161,12 @@ public class TextEntryForm :
         this.vaultLabel.Text = string.Format("{0} {1}", this.record.SecondValue, ProxyStore.Selected.GetRegionName(this.record.FirstValue));
 
 		// Save stays disabled until the load result arrives, since the box is empty and
-		// hadDescription is still false.
+		// hadDescription is still false. The handle is created first so that job callbacks can
+		// marshal back to this thread.
+		if (!this.IsHandleCreated)
+		{
+			this.CreateHandle();
+		}
 		this.ResolveDescription(this.record);
 		this.UpdateButtons(true);
 		this.AttachHandlers();
