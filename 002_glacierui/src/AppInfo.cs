@@ -213,7 +213,8 @@ public abstract class AppInfo
                 case 0: return StringTable2.a(30906);
                 case 1: return StringTable2.a(30898);
                 case 2: return StringTable2.a(30889);
-                case 4: return StringTable2.a(30881);
+                case 4:
+                case 5: return StringTable2.a(30881);
                 case 3: return StringTable2.a(30937);
                 default:
                     this.SetErrorStatus(StringTable2.a(30928));
