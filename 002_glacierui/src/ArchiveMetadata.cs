@@ -91,7 +91,7 @@ public class ArchiveMetadata
         StringBuilder sb = new StringBuilder();
 
         // go ahead and throw the protocol version in right away
-        sb.AppendFormat("<{0}>{1}</{0}>", RootElement, VersionElement, Version);
+        sb.AppendFormat("<{0}><{1}>{2}</{1}>", RootElement, VersionElement, Version);
 
         // Metadata inner nested
         if (!string.IsNullOrEmpty(this.Path))
