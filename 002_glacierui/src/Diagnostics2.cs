@@ -23,6 +23,8 @@ public sealed class Diagnostics2
 
 	private List<Diagnostics2.LogEntry> entries = new List<Diagnostics2.LogEntry>(1024);
 
+	private int writtenCount = 0;
+
 	private Thread worker;
 
 	private bool handOnAtFlush;
@@ -135,25 +137,17 @@ public sealed class Diagnostics2
 				{
 					continue;
 				}
-				if (this.logEntriesAdded != null)
-				{
-					List<Diagnostics2.LogEntry> list;
-					Monitor.Enter(list = this.entries);
-					try
-					{
-						this.logEntriesAdded(this.entries.ToArray());
-					}
-					finally
-					{
-						Monitor.Exit(list);
-					}
-				}
-				this.WriteToFile();
 				List<Diagnostics2.LogEntry> list2;
 				Monitor.Enter(list2 = this.entries);
 				try
 				{
+					if (this.logEntriesAdded != null)
+					{
+						this.logEntriesAdded(this.entries.ToArray());
+					}
+					this.WriteToFile();
 					this.entries.Clear();
+					this.writtenCount = 0;
 				}
 				finally
 				{
@@ -181,10 +175,11 @@ public sealed class Diagnostics2
 			Monitor.Enter(list = this.entries);
 			try
 			{
-				foreach (Diagnostics2.LogEntry current in this.entries)
+				for (int i = this.writtenCount; i < this.entries.Count; i++)
 				{
-					stringBuilder.AppendLine(Diagnostics2.FormatEntry(current));
+					stringBuilder.AppendLine(Diagnostics2.FormatEntry(this.entries[i]));
 				}
+				this.writtenCount = this.entries.Count;
 			}
 			finally
 			{
@@ -238,7 +233,7 @@ public sealed class Diagnostics2
 		// Those who listen through EntriesFlushed are handed the queued entries at once, as the worker hands them on.
 		if (this.handOnAtFlush)
 		{
-			lock (this.entries) { this.logEntriesAdded(this.entries.ToArray()); this.WriteToFile(); this.entries.Clear(); }
+			lock (this.entries) { this.logEntriesAdded(this.entries.ToArray()); this.WriteToFile(); this.entries.Clear(); this.writtenCount = 0; }
 			return;
 		}
 		this.WriteToFile();
