@@ -134,7 +134,11 @@ public partial class Display {
 				}
 			}
 
-			this.queue = remaining;
+			this.queue.Clear ();
+
+			foreach (AppInfo task in remaining) {
+				this.queue.Enqueue (task);
+			}
 		}
 	}
 
