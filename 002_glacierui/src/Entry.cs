@@ -27,7 +27,7 @@ using System.Xml;
         {
             System.Text.StringBuilder stringBuilder = new StringBuilder();
             stringBuilder.AppendFormat(StringTable2.a(20280), StringTable2.a(20263));
-            stringBuilder.AppendFormat(StringTable2.a(20286), StringTable2.a(20307), this.Key);
+            stringBuilder.AppendFormat(StringTable2.a(20286), StringTable2.a(20307), System.Security.SecurityElement.Escape(this.Key));
             // Value and identifier go through SecurityElement.Escape so XML special characters
             // survive. FromXml reads them back through InnerText, which unescapes them.
             stringBuilder.AppendFormat(StringTable2.a(20286), StringTable2.a(20305), System.Security.SecurityElement.Escape(this.Value));
