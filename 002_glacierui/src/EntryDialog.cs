@@ -275,6 +275,8 @@ public class EntryDialog : SettingsForm
         // includePattern
         // 
         includePattern.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+        includePattern.Multiline = true;
+        includePattern.AcceptsReturn = true;
         includePattern.Location = new Point(34, 313);
         includePattern.Name = "includePattern";
         includePattern.Size = new Size(494, 22);
