@@ -38,11 +38,11 @@ public class EntryDialog2 : SettingsForm
   }
 
   /// <summary>
-  /// All three fields must be non-empty, including the description.
+  /// Owner and region must be non-empty; the description is optional.
   /// </summary>
   private bool CanCreate {
     get {
-      return !String.IsNullOrEmpty(this.ownerTextBox.Text) && !String.IsNullOrEmpty(this.regionTextBox.Text) && !String.IsNullOrEmpty(this.descriptionTextBox.Text);
+      return !String.IsNullOrEmpty(this.ownerTextBox.Text) && !String.IsNullOrEmpty(this.regionTextBox.Text);
     }
   }
 
