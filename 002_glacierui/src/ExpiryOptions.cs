@@ -54,9 +54,9 @@ public class ExpiryOptions
 
     public string Serialize()
     {
-        // Flags are written as "1" or "0", then the id and size with no separator; flags true and
-        // false, id "ab" and size 5 give "10ab5".
-        return String.Format("{0}{1}{2}{3}", (this.FirstFlag ? "1" : "0"), (this.SecondFlag ? "1" : "0"), this.Id, this.Size);
+        // Flags are written as "1" or "0", then the id and size, each separated by one character; flags true and
+        // false, id "ab" and size 5 give "1,0,ab,5".
+        return String.Format("{0},{1},{2},{3}", (this.FirstFlag ? "1" : "0"), (this.SecondFlag ? "1" : "0"), this.Id, this.Size);
     }
 
     public static ExpiryOptions ParseId(string text)
