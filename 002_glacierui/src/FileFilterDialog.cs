@@ -291,6 +291,7 @@ public class FileFilterDialog : SettingsForm
     private void cbFilterType_SelectedIndexChanged(object sender, EventArgs e)
     {
         UpdateComparisonSelector();
+        btnAction.Enabled = FilterTypeControl.FilterIsReady;
     }
 
     private void btnAction_Click(object sender, EventArgs e)
