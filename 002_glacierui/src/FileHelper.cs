@@ -91,7 +91,7 @@ public static class FileHelper
 				return false;
 
 			// make sure the parent is valid and then try again
-			return IsValidDirectoryPath( path.Substring( 0, index ) ) ? IsValidDirectoryPath( path ) : false;
+			return IsValidDirectoryPath( path.Substring( 0, index ) ) ? CreateDirectory( path ) : false;
 		}
 		catch( IOException exception )
 		{
@@ -144,7 +144,10 @@ public static class FileHelper
 	{
 		String normalized = NormalizePath( path );
 		if( normalized.Length >= 248 )
-			return Resources.e( ExtendPath( normalized ) ) != 0xFFFFFFFF;
+		{
+			var attributes = Resources.e( ExtendPath( normalized ) );
+			return attributes != 0xFFFFFFFF && ( attributes & 16 ) == 0;
+		}
 
 		return File.Exists( normalized );
 	}
@@ -160,7 +163,10 @@ public static class FileHelper
 		{
 			String normalized = NormalizePath( path );
 			if( normalized.Length >= 248 )
-				return !( ( Resources.e( ExtendPath( normalized ) ) & 16 ) == 0 );
+			{
+				var attributes = Resources.e( ExtendPath( normalized ) );
+				return attributes != 0xFFFFFFFF && !( ( attributes & 16 ) == 0 );
+			}
 
 			return !( ( File.GetAttributes( normalized ) & FileAttributes.Directory ) == 0 );
 		}
@@ -250,10 +256,9 @@ public static class FileHelper
 		if (normalized.Length < 248)
 			return Path.GetExtension(normalized);
 
-		// The last dot is searched across the whole path, so a dot in a directory name can be
-		// found when the file name has none. A dot at index 0 yields null.
+		// A dot at index 0, or one before the last separator, yields null.
 		Int32 index = normalized.LastIndexOf('.');
-		if (index > 0)
+		if (index > 0 && index > normalized.LastIndexOf(Path.DirectorySeparatorChar))
 			return normalized.Substring(index, normalized.Length - index);
 
 		Diagnostics2.ErrorLogger.j(StringTable2.a(12363));
@@ -328,8 +333,8 @@ public static class FileHelper
 
 		// The 64-bit file time is rebuilt from two 32-bit halves, with b as the high half and a as
 		// the low half. For example, b = 1 and a = 2 give 4294967298.
-		DateTime result = DateTime.FromFileTimeUtc( ( ( (long)lastWriteTime.b ) << 32 ) | lastWriteTime.a );
-		// The short branch returns local time from FileInfo. This branch returns UTC.
+		DateTime result = DateTime.FromFileTime( ( ( (long)lastWriteTime.b ) << 32 ) | lastWriteTime.a );
+		// The short branch returns local time from FileInfo. This branch returns local time too.
 		handle.Close();
 
 		return result;
@@ -356,7 +361,7 @@ public static class FileHelper
 			throw new Win32Exception( StringTable2.a( 12508 ) );
 
 		// Same rebuild as in GetLastWriteTime, but using the creation half.
-		DateTime result = DateTime.FromFileTimeUtc( ( ( (long)creationTime.b ) << 32 ) | creationTime.a );
+		DateTime result = DateTime.FromFileTime( ( ( (long)creationTime.b ) << 32 ) | creationTime.a );
 		handle.Close();
 
 		return result;
@@ -479,7 +484,7 @@ public static class FileHelper
 		Boolean exists = FileExists( destination );
 
 		// if the destination file exists then first delete it
-		if( exists )
+		if( exists && FileExists( source ) )
 			DeleteFile( destination );
 
 		String normalizedSource = NormalizePath( source );
@@ -500,7 +505,7 @@ public static class FileHelper
 			catch( IOException )
 			{
 				// check if the destination file exists then first delete it
-				if( FileExists( destination ) )
+				if( FileExists( destination ) && FileExists( source ) )
 					DeleteFile( destination );
 
 				File.Move( normalizedSource, normalizedDestination );
