@@ -232,7 +232,7 @@ public class ItemRecord
         }
         if (!string.IsNullOrEmpty(this.Source))
         {
-            stringBuilder.AppendFormat(StringTable2.a(20286), StringTable2.a(20319), this.Source);
+            stringBuilder.AppendFormat(StringTable2.a(20286), StringTable2.a(20319), System.Security.SecurityElement.Escape(this.Source));
         }
         // Range elements are written only when HasRange is true. When they are absent on read,
         // both fields keep -1.
