@@ -129,6 +129,10 @@ public static class NameFormatter
                 // Writes only the selection attribute on the root element, straight to the main
                 // file.
                 XmlDocument document = LoadDocument();
+                if (document == null)
+                {
+                    return;
+                }
 
                 if (document.DocumentElement.HasAttributes && document.DocumentElement.Attributes[StringTable2.a(18688)] != null)
                 {
@@ -273,6 +277,7 @@ public static class NameFormatter
         StringBuilder xml = new StringBuilder();
 
         bool found = false;
+        lock (selectionLock)
         lock (accountListLock)
         {
             accountList = new System.Collections.Generic.List<StorageProvider>(accounts);
