@@ -15,6 +15,7 @@ public class PasswordTextBox : TextBox
         t.Interval = 100;
         t.Tick += new EventHandler(t_Tick);
         t.Start();
+        Disposed += delegate { t.Dispose(); };
     }
 
     protected override void OnEnter(EventArgs e)
