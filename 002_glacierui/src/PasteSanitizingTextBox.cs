@@ -62,10 +62,10 @@ public class PasteSanitizingTextBox : TextBox {
     value = value.Replace(StringTable2.a(9757), StringTable2.a(9759));
     value = value.Replace(StringTable2.a(10721), StringTable2.a(10724));
 
-    string[] lines = value.Split('\n');
+    string[] lines = value.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None);
 
     // Each line with an opening bracket indents all later lines by two characters. Each line with
-    // a closing bracket drops two characters from itself and all later lines. For example,
+    // a closing bracket drops two indent spaces from itself and all later lines. For example,
     // "a{\nb\n}" becomes "a{", "  b", "}".
     for (int i = 0; i < lines.Length; i++) {
       if (-1 != lines[i].IndexOfAny(new char[] { '{', '[' }))
@@ -75,7 +75,7 @@ public class PasteSanitizingTextBox : TextBox {
       if (-1 != lines[i].IndexOfAny(new char[] { '}', ']' })) {
         for (int j = i; j < lines.Length; j++) {
           // Lines of two characters or fewer are never shortened.
-          if (lines[j].Length > 2)
+          if (lines[j].Length > 2 && lines[j].StartsWith("  "))
             lines[j] = lines[j].Remove(0, 2);
         }
       }
@@ -83,11 +83,11 @@ public class PasteSanitizingTextBox : TextBox {
 
     StringBuilder result = new StringBuilder();
 
-    // AppendLine makes the result always end with a line break.
+    // AppendLine ends every line; the break after the last one is cut off again.
     foreach (string line in lines) {
       result.AppendLine(line);
     }
 
-    return result.ToString();
+    return result.ToString(0, result.Length - Environment.NewLine.Length);
   }
 }
