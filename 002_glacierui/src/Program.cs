@@ -296,7 +296,8 @@ public static partial class FileTransfer
 
     public static void QueueWithDelay(TaskContext _context, FileEntry[] _fileinfos, string _path, long _limit)
     {
-        CacheEntry cacheEntry = new CacheEntry(_fileinfos.Length, null);
+        // Starts at one so the counter cannot reach zero before every job has been queued.
+        CacheEntry cacheEntry = new CacheEntry(1L, null);
         // A _limit of zero or less queues everything at once with no schedule.
         if (_limit > 0L)
         {
@@ -305,6 +306,17 @@ public static partial class FileTransfer
         else
         {
             QueueAll(_context, _fileinfos, _path, cacheEntry);
+        }
+        lock (cacheEntry.SyncRoot)
+        {
+            cacheEntry.Ticks = cacheEntry.Ticks - 1L;
+            if (0L == cacheEntry.Ticks)
+            {
+                if (QueueDrained != null)
+                {
+                    QueueDrained();
+                }
+            }
         }
     }
 
@@ -446,6 +458,10 @@ public static partial class FileTransfer
         _job.Credentials = NameFormatter.SelectedAccount;
         _job.Context = _cacheEntry;
         _job.StateChanged += new AppInfo.ItemEventHandler(DecrementPending);
+        lock (_cacheEntry.SyncRoot)
+        {
+            _cacheEntry.Ticks++;
+        }
         EventHub.Current.Third.Enqueue(_job);
     }
 
