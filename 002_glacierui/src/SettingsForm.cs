@@ -149,14 +149,12 @@ public class SettingsForm : System.Windows.Forms.Form
 	    // otherwise the current size stays.
 	    if (w >= this.MinimumSize.Width && w <= virtual_screen.Width) this.Width = w;
 	    if (h >= this.MinimumSize.Height && h <= virtual_screen.Height) this.Height = h;
-	    // Left is checked against the virtual screen width, not its right edge, so on a layout
-	    // whose virtual screen starts at a negative X the accepted range shifts accordingly.
-	    if (l >= virtual_screen.Left && l < virtual_screen.Width) this.Left = l;
+	    if (l >= virtual_screen.Left && l < virtual_screen.Right) this.Left = l;
 	    else this.Left = centered.X;
 
 	    // The top edge may sit up to 4 pixels above the virtual screen, so a window whose frame
 	    // pokes slightly past the top is kept where it was saved instead of being recentred.
-	    if (t >= virtual_screen.Top - 4 && t < virtual_screen.Height) this.Top = t;
+	    if (t >= virtual_screen.Top - 4 && t < virtual_screen.Bottom) this.Top = t;
 	    else this.Top = centered.Y;
 	    
 	    this.WindowState = (max?System.Windows.Forms.FormWindowState.Maximized:System.Windows.Forms.FormWindowState.Normal);
@@ -212,9 +210,9 @@ public class SettingsForm : System.Windows.Forms.Form
         
 		    if (ctrl is System.Windows.Forms.DataGridView)
 		    {
-		        // Every column is cast to DataGridViewTextBoxColumn, so a grid holding another
-		        // column type throws here.
-		        foreach (System.Windows.Forms.DataGridViewTextBoxColumn ch in ((System.Windows.Forms.DataGridView)ctrl).Columns)
+		        // Every column is read as DataGridViewColumn, so a grid holding any
+		        // column type is handled here.
+		        foreach (System.Windows.Forms.DataGridViewColumn ch in ((System.Windows.Forms.DataGridView)ctrl).Columns)
 		        {
 		            if (!string.IsNullOrEmpty(ch.Name))
 		            {
@@ -285,7 +283,7 @@ public class SettingsForm : System.Windows.Forms.Form
         
 		    if (ctrl is System.Windows.Forms.DataGridView)
 		    {
-		        foreach (System.Windows.Forms.DataGridViewTextBoxColumn ch in ((System.Windows.Forms.DataGridView)ctrl).Columns)
+		        foreach (System.Windows.Forms.DataGridViewColumn ch in ((System.Windows.Forms.DataGridView)ctrl).Columns)
 		        {
 		            if (!string.IsNullOrEmpty(ch.Name)) pos.AddChild(new SettingNode(ch.Name, ch.Width));
 		        }
@@ -312,6 +310,7 @@ public class SettingsForm : System.Windows.Forms.Form
             // Resume after the partial match; e.g. a prefix hit at index 3 restarts the search
             // from index 4.
             startIndex = mAlign.Index + 1;
+            if (startIndex >= listView1.Items.Count) return null;
         } while (mAlign != null);
 
         return null;
