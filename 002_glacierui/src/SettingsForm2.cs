@@ -698,7 +698,7 @@ public class SettingsForm2 : SettingsForm
         0,
         0});
       this.nmb_MinUploadSize.Minimum = new decimal(new int[] {
-        2,
+        0,
         0,
         0,
         0});
