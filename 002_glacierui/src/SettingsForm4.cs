@@ -101,6 +101,11 @@ public class SettingsForm4 : SettingsForm
 
     private void RecalcDataSize()
     {
+        this.RecalcDataSize(this.sizeCapBox.Value);
+    }
+
+    private void RecalcDataSize(decimal capMb)
+    {
         float price = NameFormatter.SelectedAccount.g(((TaskContext)FileWriter.CurrentFolder).a);
         DateTime now = DateTime.Now;
         // A 30-day month gives 720 hours.
@@ -118,7 +123,7 @@ public class SettingsForm4 : SettingsForm
         double fullCost = excess * price * hoursInMonth;
         this.filesLeftLabel.Text = string.Format(StringTable2.a(3428), fullCost);
         this.totalTimeLabel.Text = StringTable2.a(3457);
-        double limit = (double)this.sizeCapBox.Value * 1024d * 1024d;
+        double limit = (double)capMb * 1024d * 1024d;
         // A cap above the unlimited rate is treated as the unlimited rate, so the capped cost
         // never exceeds the full cost.
         if (limit > peakPerHour)
@@ -377,7 +382,11 @@ public class SettingsForm4 : SettingsForm
     /// </summary>
     private void SizeCapBox_TextChanged(object sender, EventArgs e)
     {
-        this.RecalcDataSize();
+        decimal typed;
+        if (decimal.TryParse(this.sizeCapBox.Text, out typed) && typed >= this.sizeCapBox.Minimum && typed <= this.sizeCapBox.Maximum)
+        {
+            this.RecalcDataSize(typed);
+        }
     }
 
     private void okButton_Click(object sender, EventArgs e)
