@@ -27,8 +27,8 @@ public abstract class StorageProvider
 		{
 			// Null and empty pass through untouched; other values are trimmed before encryption.
 			accessKey = string.IsNullOrEmpty(value) ? value : value.Trim();
-			// Always encrypts with version 2, whatever keyVersion holds.
-			encryptedAccessKey = CipherFacade.Encrypt(accessKey, RegionCode, 2);
+			// Encrypts with the key version this profile currently holds.
+			encryptedAccessKey = CipherFacade.Encrypt(accessKey, RegionCode, keyVersion);
 		}
 	}
 
@@ -38,7 +38,7 @@ public abstract class StorageProvider
 		set
 		{
 			secretKey = string.IsNullOrEmpty(value) ? value : value.Trim();
-			encryptedSecretKey = CipherFacade.Encrypt(secretKey, RegionCode, 2);
+			encryptedSecretKey = CipherFacade.Encrypt(secretKey, RegionCode, keyVersion);
 		}
 	}
 
@@ -217,7 +217,7 @@ public abstract class StorageProvider
 				op = ops[j];
 				// Each entry's text is used as a format string with no arguments, so any braces in
 				// it must be escaped or formatting throws.
-				sb.AppendFormat(op.a(), new object[]{});
+				sb.Append(op.a());
 			}
 			sb.Append(StringTable2.a(19777));
 		}
