@@ -112,6 +112,9 @@ public abstract class UploadState : AppInfo
             // Reads at most 32 KiB, which fits inside the larger buffer.
             read = source.Read(buffer, 0, 1024 * 32);
 
+            if (read < 1)
+                break;
+
             destination.Write(buffer, 0, read);
 
             Progress += read;
@@ -172,6 +175,9 @@ public abstract class UploadState : AppInfo
                         md5.TransformBlock(buffer, 0, read, buffer, 0);
                 }
 
+                if (length < 1)
+                    md5.TransformFinalBlock(buffer, 0, 0);
+
                 return md5.Hash;
             }
             finally
@@ -222,6 +228,9 @@ public abstract class UploadState : AppInfo
                     else
                         sha.TransformBlock(buffer, 0, read, buffer, 0);
                 }
+
+                if (length < 1)
+                    sha.TransformFinalBlock(buffer, 0, 0);
 
                 return sha.Hash;
             }
