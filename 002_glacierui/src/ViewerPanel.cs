@@ -228,16 +228,27 @@ public class ViewerPanel : ToolStrip
 		// give the new button its initial width
 		tsi.Width = TextRenderer.MeasureText(tsi.Text, tsi.Font).Width;
 
-		// shrink the path buttons, widest first, until the new one fits
-		while (ToolStripItemPlacement.Overflow == tsi.Placement)
+		// shrink the path buttons, widest first, until the new one fits or none can shrink
+		bool shrunk = true;
+		while (shrunk && ToolStripItemPlacement.Overflow == tsi.Placement)
 		{
+			shrunk = false;
 			foreach (var item in orderedItems)
 			{
 				item.AutoSize = false;
 				item.TextAlign = ContentAlignment.MiddleLeft;
+				if (item.Width <= 0)
+				{
+					continue;
+				}
+				int before = item.Width;
 				// Each pass cuts 10% plus 1 pixel, so a 120-pixel button goes to 107. The extra
 				// pixel keeps narrow buttons shrinking when 10% rounds down to 0.
 				item.Width -= (int)(item.Width * 0.1f) + 1;
+				if (item.Width < before)
+				{
+					shrunk = true;
+				}
 
 				if (ToolStripItemPlacement.Overflow != tsi.Placement)
 				{
