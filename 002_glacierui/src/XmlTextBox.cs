@@ -43,7 +43,13 @@ public class XmlTextBox : TextBox
 
                     using (StreamReader sr = new StreamReader(stream))
                     {
-                        Text = sr.ReadToEnd();
+                        string formatted = sr.ReadToEnd();
+                        if (formatted != Text)
+                        {
+                            int caret = SelectionStart;
+                            Text = formatted;
+                            SelectionStart = Math.Min(caret, Text.Length);
+                        }
                     }
                 }
                 catch { }
