@@ -105,10 +105,10 @@ public class GlacierIamRoleStorage : Arguments {
   }
 
   void CheckCredentials() {
-    DateTime now = DateTime.Now;
+    DateTime now = DateTime.UtcNow;
     // Expiration starts at DateTime.Now, so the first key or token read always fetches
     // credentials. After that they are refetched once less than a minute of validity is left.
-    if (now.AddMinutes(1) < expiration)
+    if (now.AddMinutes(1) < expiration.ToUniversalTime())
       return;
 
     // Get new credentials. A minute allowance is needed to ensure the
