@@ -40,7 +40,7 @@ public class ItemUploadJob : AppInfo
 			string data = JsonFormatter.BuildJsonObject (Parts);
 			RequestText = GetFormBody (data);
 			System.Net.HttpWebRequest http = GetRequest ("POST", "/multipart-parts");
-			http.ContentLength = data.Length;
+			http.ContentLength = Encoding.UTF8.GetByteCount (data);
 
 			using (System.IO.StreamWriter flush = new System.IO.StreamWriter (http.GetRequestStream ()))
 			{
@@ -94,7 +94,7 @@ public class ItemSubmitJob : AppInfo
 			string data = JsonFormatter.BuildJsonArray (Parts);
 			RequestText = GetFormBody (data);
 			System.Net.HttpWebRequest http = GetRequest ("POST", "/multipart-parts");
-			http.ContentLength = data.Length;
+			http.ContentLength = Encoding.UTF8.GetByteCount (data);
 
 			using (System.IO.StreamWriter flush = new System.IO.StreamWriter (http.GetRequestStream ()))
 			{
