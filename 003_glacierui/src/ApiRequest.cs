@@ -237,11 +237,11 @@ using Newtonsoft.Json.Linq;
 		private string BuildPath(string subPath)
 		{
 			StringBuilder stringBuilder = new StringBuilder();
-			string arg = "/";
+			string arg = "-";
 			if (this.Config != null)
 			{
 				ManifestEntry entry = this.Config as ManifestEntry;
-				// The digest replaces "/" only when Config is a ManifestEntry with a non-empty
+				// The digest replaces "-" only when Config is a ManifestEntry with a non-empty
 				// Digest: digest "123", b "v", subPath "x" gives "/123/v/x/" before AppState.f.
 				if (entry != null && !string.IsNullOrEmpty(entry.Digest))
 				{
@@ -340,10 +340,10 @@ using Newtonsoft.Json.Linq;
 		{
 			string text = global::n.f(time);
 			StringBuilder stringBuilder = new StringBuilder();
-			stringBuilder.Append("AWS4-HMAC-SHA256\n");
-			stringBuilder.AppendFormat("{0}/{1}/{2}/glacier/aws4_request\n", this.Credentials.AccessKey, text, this.Config.a);
-			stringBuilder.AppendFormat("{0}\n", this.BuildSignedHeaders());
-			stringBuilder.AppendFormat("{0}", HexConverter.a(signature));
+			stringBuilder.Append("AWS4-HMAC-SHA256 ");
+			stringBuilder.AppendFormat("Credential={0}/{1}/{2}/glacier/aws4_request, ", this.Credentials.AccessKey, text, this.Config.a);
+			stringBuilder.AppendFormat("SignedHeaders={0}, ", this.BuildSignedHeaders());
+			stringBuilder.AppendFormat("Signature={0}", HexConverter.a(signature));
 			return stringBuilder.ToString();
 		}
 
