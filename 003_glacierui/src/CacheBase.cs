@@ -103,6 +103,10 @@ public abstract class CacheBase : ApiRequest
 				throttledDestination.MaxBytesPerSecond = BufferSize;
 			}
 			read = source.Read(buffer, 0, 32768);
+			if (read <= 0)
+			{
+				break;
+			}
 			destination.Write(buffer, 0, read);
 			StartTicks += (long)read;
 			// The copy stops once the byte count reaches TimeoutTicks, even if the source has more
@@ -163,6 +167,11 @@ public abstract class CacheBase : ApiRequest
 						hasher.TransformBlock(buffer, 0, read, buffer, 0);
 					}
 				}
+				// An empty file never reaches the final block in the loop.
+				if (length < 1)
+				{
+					hasher.TransformFinalBlock(buffer, 0, 0);
+				}
 				result = hasher.Hash;
 			}
 			finally
@@ -213,6 +222,11 @@ public abstract class CacheBase : ApiRequest
 					{
 						hasher.TransformBlock(buffer, 0, read, buffer, 0);
 					}
+				}
+				// An empty file never reaches the final block in the loop.
+				if (length < 1)
+				{
+					hasher.TransformFinalBlock(buffer, 0, 0);
 				}
 				result = hasher.Hash;
 			}
