@@ -69,7 +69,29 @@ public class ColumnCollection : IList<ColumnHeader2>, IList
 	public ColumnHeader2 this[int index]
 	{
 		get { return columns[index]; }
-		set { columns[index] = value; }
+		set
+		{
+			ColumnHeader2 old = columns[index];
+			columns[index] = value;
+			int vis = visibleColumns.IndexOf(old);
+			if (vis >= 0)
+				visibleColumns[vis] = value;
+			RemoveFromDictionary(old);
+			lock (dictionary)
+				dictionary[value.Name] = value;
+			value.Grid = this;
+			Relayout();
+		}
+	}
+	
+	private void RemoveFromDictionary(ColumnHeader2 item)
+	{
+		lock (dictionary)
+		{
+			ColumnHeader2 existing;
+			if (dictionary.TryGetValue(item.Name, out existing) && existing == item)
+				dictionary.Remove(item.Name);
+		}
 	}
 	
 	public ColumnHeader2 this[string fieldname]
@@ -303,10 +325,14 @@ public class ColumnCollection : IList<ColumnHeader2>, IList
 	public void Insert(int index, ColumnHeader2 item)
 	{
 		columns.Insert(index, item);
+		item.Grid = this;
+		lock (dictionary)
+			dictionary[item.Name] = item;
+		MoveColumn(item, index);
 	}
 	public void RemoveAt(int index)
 	{
-		columns.RemoveAt(index);
+		Remove(columns[index]);
 	}
 	public void CopyTo(ColumnHeader2[] array, int arrayIndex)
 	{
@@ -314,7 +340,11 @@ public class ColumnCollection : IList<ColumnHeader2>, IList
 	}
 	public bool Remove(ColumnHeader2 item)
 	{
-		return columns.Remove(item);
+		bool removed = columns.Remove(item);
+		visibleColumns.Remove(item);
+		RemoveFromDictionary(item);
+		Relayout();
+		return removed;
 	}
 	
 	public IEnumerator<ColumnHeader2> GetEnumerator()
