@@ -76,7 +76,7 @@ public class DateTimeFilter : IPatternFilter
         var _dtm = new System.Windows.Forms.DateTimePicker();
 
         _dtm.Format = System.Windows.Forms.DateTimePickerFormat.Custom;
-        _dtm.CustomFormat = "yyyy-mm-dd hh:mm:ss";
+        _dtm.CustomFormat = "yyyy-MM-dd HH:mm:ss";
         _dtm.ShowUpDown = true;
 
         _dtm.ValueChanged += new EventHandler(_ValueChanged);
