@@ -13,6 +13,7 @@ public class DetailsTabPage : TabPage
 	private CacheStore[] multiple_table;
 
 	private TaskQueue imgbox_pool;
+	private ApiRequest pending_fetch;
 
 	private TaskQueue ImgboxPool
 	{
@@ -348,6 +349,7 @@ public class DetailsTabPage : TabPage
 
 		var fetch = new FetchEntriesTask(record);
 		((ApiRequest)fetch).Entries += new ApiRequest.CompletedHandler(this.OnEntriesFetched);
+		pending_fetch = (ApiRequest)fetch;
 		this.ImgboxPool.Enqueue(fetch);
 	}
 
@@ -358,6 +360,11 @@ public class DetailsTabPage : TabPage
 		if (lv_info.InvokeRequired)
 		{
 			lv_info.BeginInvoke(new ApiRequest.CompletedHandler(this.OnEntriesFetched), new object[] { request });
+			return;
+		}
+		// Only the latest fetch may write, and only while the single-record view is shown.
+		if (!object.ReferenceEquals(request, pending_fetch) || null == single_table || null != multiple_table)
+		{
 			return;
 		}
 		var dic = new System.Collections.Generic.Dictionary<string, string>();
