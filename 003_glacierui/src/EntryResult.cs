@@ -20,7 +20,7 @@ public class EntryResult : PageModel
 	{
 		StringBuilder stringBuilder = new StringBuilder();
 		stringBuilder.AppendFormat(StringTable.a(16204), StringTable.a(16237));
-		stringBuilder.AppendFormat(StringTable.a(16198), StringTable.a(16159), this.Primary);
+		stringBuilder.AppendFormat(StringTable.a(16198), StringTable.a(16159), SecurityElement.Escape(this.Primary));
 		stringBuilder.AppendFormat(StringTable.a(16198), StringTable.a(16155), SecurityElement.Escape(this.Secondary));
 		stringBuilder.AppendFormat(StringTable.a(16198), StringTable.a(16229), SecurityElement.Escape(this.Title));
 		stringBuilder.AppendFormat(StringTable.a(16247), StringTable.a(16237));
