@@ -176,7 +176,8 @@ public static partial class FileSystemHelper
 		if (path.Length < MaximumLongPathLength)
 			return File.Exists(path);
 
-		else return (EnvironmentCheck.GetFileAttributesW(HandleLongPath(path)) != uint.MaxValue);
+		uint attributes = EnvironmentCheck.GetFileAttributesW(HandleLongPath(path));
+		return (attributes != uint.MaxValue) && (attributes & (uint)FileAttributes.Directory) == 0;
 	}
 
 	#endregion
@@ -200,7 +201,8 @@ public static partial class FileSystemHelper
 			if (path.Length < MaximumLongPathLength)
 				return (File.GetAttributes(path) & FileAttributes.Directory) != 0;
 
-			return (EnvironmentCheck.GetFileAttributesW(HandleLongPath(path)) & (uint)FileAttributes.Directory) != 0;
+			uint attributes = EnvironmentCheck.GetFileAttributesW(HandleLongPath(path));
+			return (attributes != uint.MaxValue) && (attributes & (uint)FileAttributes.Directory) != 0;
 		}
 		catch (ArgumentException)
 		{
@@ -330,7 +332,7 @@ public static partial class FileSystemHelper
 		// Example: "...\report.tar.gz" gives ".gz". Path.GetExtension returns an empty string when
 		// there is no extension, but this branch returns null.
 		int lastPeriod = path.LastIndexOf('.');
-		if (lastPeriod > 0)
+		if (lastPeriod > 0 && lastPeriod > path.LastIndexOf(Path.DirectorySeparatorChar))
 			return path.Substring(lastPeriod, path.Length - lastPeriod);
 
 		Log.ErrorLog.LogWarning("Invalid file name path: ");
@@ -405,8 +407,7 @@ public static partial class FileSystemHelper
 
 	/// <summary>
 	/// Gets the last write time of the file.
-	/// For short paths the last write time is expressed in local time,
-	/// for long paths in UTC.
+	/// The last write time is expressed in local time.
 	/// </summary>
 	/// <param name="path">The path of the file as which to obtain the
 	/// last write time of.</param>
@@ -435,7 +436,7 @@ public static partial class FileSystemHelper
 			// The file time comes in two 32-bit halves. The uint cast keeps a low half with its
 			// top bit set from being sign-extended over the high half. Example: high 1 and low
 			// 0x80000000 give 0x180000000.
-			result = DateTime.FromFileTimeUtc((((long)lastWriteTime.dwHighDateTime) << 32) | (uint)lastWriteTime.dwLowDateTime);
+			result = DateTime.FromFileTime((((long)lastWriteTime.dwHighDateTime) << 32) | (uint)lastWriteTime.dwLowDateTime);
 			fileHandle.Close();
 		}
 
@@ -448,8 +449,7 @@ public static partial class FileSystemHelper
 
 	/// <summary>
 	/// Gets the creation time of the file.
-	/// For short paths the creation time is expressed in local time,
-	/// for long paths in UTC.
+	/// The creation time is expressed in local time.
 	/// </summary>
 	/// <param name="path">The path of the file as which to obtain the
 	/// creation time of.</param>
@@ -473,8 +473,8 @@ public static partial class FileSystemHelper
 				throw new Win32Exception("Failed to get last write time of "
 					 + "file or directory.");
 
-			// The halves are combined the same way as in GetLastWriteTime, and the result is UTC.
-			result = DateTime.FromFileTimeUtc((((long)creationTime.dwHighDateTime) << 32) | (uint)creationTime.dwLowDateTime);
+			// The halves are combined the same way as in GetLastWriteTime.
+			result = DateTime.FromFileTime((((long)creationTime.dwHighDateTime) << 32) | (uint)creationTime.dwLowDateTime);
 			fileHandle.Close();
 		}
 
@@ -492,7 +492,10 @@ public static partial class FileSystemHelper
 		if (path.Length < MaximumLongPathLength)
 			return File.GetAttributes(path);
 
-		return (FileAttributes)EnvironmentCheck.GetFileAttributesW(HandleLongPath(path));
+		uint attributes = EnvironmentCheck.GetFileAttributesW(HandleLongPath(path));
+		if (attributes == uint.MaxValue)
+			Marshal.ThrowExceptionForHR(Marshal.GetHRForLastWin32Error());
+		return (FileAttributes)attributes;
 	}
 
 	#endregion
@@ -637,7 +640,9 @@ public static partial class FileSystemHelper
 		if (path.Length < MaximumLongPathLength)
 			File.Delete(path);
 
-		else EnvironmentCheck.DeleteFileW(HandleLongPath(path));
+		// Like File.Delete, a missing file (error 2) is no failure.
+		else if (!EnvironmentCheck.DeleteFileW(HandleLongPath(path)) && Marshal.GetLastWin32Error() != 2)
+			Marshal.ThrowExceptionForHR(Marshal.GetHRForLastWin32Error());
 	}
 
 	#endregion
@@ -657,7 +662,7 @@ public static partial class FileSystemHelper
 	{
 		// The destination is removed first so the move replaces it. FileExists and DeleteFile
 		// normalize on their own, so the raw name works here.
-		if (FileExists(destFileName))
+		if (FileExists(destFileName) && FileExists(sourceFileName))
 			DeleteFile(destFileName);
 
 		sourceFileName = NormalizePath(sourceFileName);
@@ -674,14 +679,15 @@ public static partial class FileSystemHelper
 				// File.Move fails when the destination exists. This covers a file that appeared
 				// again between the delete and the move, and retries once. A second failure
 				// reaches the caller.
-				if (FileExists(destFileName))
+				if (FileExists(destFileName) && FileExists(sourceFileName))
 					DeleteFile(destFileName);
 
 				File.Move(sourceFileName, destFileName);
 			}
 		}
 
-		else EnvironmentCheck.MoveFileW(HandleLongPath(sourceFileName), HandleLongPath(destFileName));
+		else if (!EnvironmentCheck.MoveFileW(HandleLongPath(sourceFileName), HandleLongPath(destFileName)))
+			Marshal.ThrowExceptionForHR(Marshal.GetHRForLastWin32Error());
 	}
 
 	#endregion
