@@ -107,7 +107,7 @@ public static class FileSystemUtil
         }
         uint a = NativeMethods.GetFileAttributes(ExtendedFullPath(path));
         if (UInt32.MaxValue != a) {
-            return a != 0;
+            return (a & (uint)FileAttributes.Directory) == 0;
         }
         return false;
     }
@@ -207,9 +207,9 @@ public static class FileSystemUtil
         path = NormalizePath(path);
         if (path.Length >= FullPathMinLength) {
             // The result keeps the dot, matching Path.GetExtension: "name.txt" gives ".txt". With
-            // no dot past index 0 it gives an empty string.
+            // no dot past index 0, or none after the last separator, it gives an empty string.
             int index = path.LastIndexOf('.');
-            if (index > 0) {
+            if (index > 0 && index > path.LastIndexOf(Path.DirectorySeparatorChar)) {
                 return path.Substring(index, path.Length-index);
             } else {
                 return String.Empty;
@@ -283,7 +283,7 @@ public static class FileSystemUtil
             }
             // Joins the two 32-bit halves into one 64-bit file time. For example, high 1 and low 5
             // give 4294967301.
-            return DateTime.FromFileTimeUtc(((long)FileWriteTime.dwHighDateTime << 32) | FileWriteTime.dwLowDateTime);
+            return DateTime.FromFileTime(((long)FileWriteTime.dwHighDateTime << 32) | FileWriteTime.dwLowDateTime);
         }
     }
 
@@ -350,7 +350,7 @@ public static class FileSystemUtil
                 throw new Win32Exception(StringResources.GetString(2668));
             }
             // The same 64-bit join as in GetLastWriteTime, applied to the creation time.
-            return DateTime.FromFileTimeUtc(((long)creationTime.dwHighDateTime << 32) | creationTime.dwLowDateTime);
+            return DateTime.FromFileTime(((long)creationTime.dwHighDateTime << 32) | creationTime.dwLowDateTime);
         }
     }
     
@@ -359,7 +359,12 @@ public static class FileSystemUtil
         path = NormalizePath(path);
         if (path.Length >= FullPathMinLength)
         {
-            return (FileAttributes)NativeMethods.GetFileAttributes(ExtendedFullPath(path));
+            uint a = NativeMethods.GetFileAttributes(ExtendedFullPath(path));
+            if (UInt32.MaxValue == a)
+            {
+                throw new Win32Exception();
+            }
+            return (FileAttributes)a;
         }
         return System.IO.File.GetAttributes(path);
     }
@@ -473,15 +478,18 @@ public static class FileSystemUtil
             System.IO.File.Delete(path);
             return;
         }
-        NativeMethods.DeleteFileW(
+        if (!NativeMethods.DeleteFileW(
             ExtendedFullPath(path)
-        );
+        ))
+        {
+            throw new Win32Exception();
+        }
     }
 
     public static void MoveFile(string SourcePath, string DestPath)
     {
         // The target is removed first so the move does not fail on an existing file.
-        if (FileSystemUtil.FileExists(DestPath)) {
+        if (FileSystemUtil.FileExists(DestPath) && FileSystemUtil.FileExists(SourcePath)) {
             FileSystemUtil.DeleteFile(DestPath);
         }
         string OutPath = NormalizePath(SourcePath);
@@ -494,17 +502,20 @@ public static class FileSystemUtil
             }
             catch (IOException)
             {
-                if (FileSystemUtil.FileExists(DestPath)) {
+                if (FileSystemUtil.FileExists(DestPath) && FileSystemUtil.FileExists(SourcePath)) {
                     FileSystemUtil.DeleteFile(DestPath);
                 }
                 System.IO.File.Move(OutPath, InPath);
             }
             return;
         }
-        NativeMethods.MoveFileW(
+        if (!NativeMethods.MoveFileW(
             ExtendedFullPath(OutPath),
             ExtendedFullPath(InPath)
-        );
+        ))
+        {
+            throw new Win32Exception();
+        }
     }
 
     
