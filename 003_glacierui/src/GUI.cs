@@ -155,7 +155,7 @@ public abstract class StorageProvider
             // Surrounding whitespace is trimmed, and null or empty is kept as given. The encrypted
             // form is refreshed at once, so ToXml always writes the current key.
             accessKey = String.IsNullOrEmpty(value) ? value : value.Trim();
-            encryptedAccessKey = Cipher.Encrypt(accessKey, Passphrase, 2);
+            encryptedAccessKey = Cipher.Encrypt(accessKey, Passphrase, UserAccountEncryptionFlag);
         }
     }
 
@@ -165,7 +165,7 @@ public abstract class StorageProvider
         set
         {
             secretKey = String.IsNullOrEmpty(value) ? value : value.Trim();
-            encryptedSecretKey = Cipher.Encrypt(secretKey, Passphrase, 2);
+            encryptedSecretKey = Cipher.Encrypt(secretKey, Passphrase, UserAccountEncryptionFlag);
         }
     }
 
