@@ -339,7 +339,7 @@ public abstract class GlacierAccount
 			for (int i = 0; i < entries.Length; i++)
 			{
 				ManifestEntry entry = entries[i];
-				sb.AppendFormat(entry.ToXml());
+				sb.Append(entry.ToXml());
 			}
 			sb.Append(StringResources.GetString(29232));
 		}
