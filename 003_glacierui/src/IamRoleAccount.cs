@@ -24,7 +24,7 @@ public class IamRoleAccount : GlacierAccount2
 
     private void VerifyCredential()
     {
-        DateTime now = DateTime.Now;
+        DateTime now = DateTime.UtcNow;
         // Refreshes one minute early so that a key returned here is not already expired when it is
         // used. The expiry starts at construction time, so the first read always fetches.
         if (now.AddMinutes(1) >= myCredentialExpirationTime)
@@ -89,7 +89,7 @@ public class IamRoleAccount : GlacierAccount2
     private string myAccessKey;
     private string mySecretKey;
     private string myToken;
-    private DateTime myCredentialExpirationTime = DateTime.Now;
+    private DateTime myCredentialExpirationTime = DateTime.UtcNow;
 
     /// <summary>
     /// Returns the credential JSON for the role, or null after logging if the role name or the
