@@ -68,12 +68,12 @@ public class IniFile
             }
             else if (dictionary.Keys.Count > 0)
             {
-                string[] parts = line.Split(new char[] { KeyValueSeparator[0] }, StringSplitOptions.RemoveEmptyEntries);
+                string[] parts = line.Split(new char[] { KeyValueSeparator[0] }, 2);
                 if (parts.Length > 1)
                 {
-                    // Only the first two pieces are kept, so "a=b=c" stores "b" for "a", and a
-                    // line with nothing after the separator is dropped. A repeated key in one
-                    // section makes Add throw.
+                    // The line is split at the first separator only, so "a=b=c" stores "b=c" for
+                    // "a", and a line with nothing after the separator stores an empty value. A
+                    // repeated key in one section makes Add throw.
                     dictionary[sectionName].Add(parts[0].Trim(), parts[1].Trim());
                 }
             }
