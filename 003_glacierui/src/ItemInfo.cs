@@ -276,7 +276,7 @@ public class ItemInfo
 		}
 		if (!string.IsNullOrEmpty(this.Provider))
 		{
-			stringBuilder.AppendFormat(StringTable.a(16198), StringTable.a(16227), this.Provider);
+			stringBuilder.AppendFormat(StringTable.a(16198), StringTable.a(16227), SecurityElement.Escape(this.Provider));
 		}
 		if (this.HasRange)
 		{
