@@ -7,7 +7,7 @@ public class KeyboardInput {
         public static bool IsKeyUp(int key) {
             // Only the single bit masked here is tested and every other bit of the returned state
             // is ignored, so the key counts as up whenever that bit is clear.
-            return (((KeyboardInput.GetAsyncKeyState(key) & 0x0800) == 0x0000));
+            return (((KeyboardInput.GetAsyncKeyState(key) & 0x8000) == 0x0000));
         }
     }
     public class ReservedSlot { }
@@ -72,6 +72,6 @@ public class KeyboardInput {
 
     // The GetAsyncKeyState function determines whether a key is up or down at the time the function is called, 
     // and whether the key was pressed after a previous call to GetAsyncKeyState.
-    [DllImport("user32.dll", EntryPoint = "GetAsyncKeyState", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("user32.dll", EntryPoint = "GetAsyncKeyState", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
     internal static extern short GetAsyncKeyState(int vKey);
 }
