@@ -99,7 +99,24 @@ public class ListControl : IList<ColumnHeader2>, IList
       }
       set
       {
+         ColumnHeader2 old = columns [index];
          columns [index] = value;
+         int shown = visibleColumns.IndexOf (old);
+
+         if (shown >= 0)
+         {
+            visibleColumns [shown] = value;
+         }
+
+         RemoveFromLookup (old);
+
+         lock (columnsByName)
+         {
+            columnsByName [value.Name] = value;
+         }
+
+         value.Owner = this;
+         Update ();
       }
    }
 
@@ -411,11 +428,19 @@ public class ListControl : IList<ColumnHeader2>, IList
    public void Insert (int index, ColumnHeader2 item)
    {
       columns.Insert (index, item);
+      item.Owner = this;
+
+      lock (columnsByName)
+      {
+         columnsByName [item.Name] = item;
+      }
+
+      MoveColumn (item, index);
    }
 
    public void RemoveAt (int index)
    {
-      columns.RemoveAt (index);
+      Remove (columns [index]);
    }
 
    public void CopyTo (ColumnHeader2[] array, int arrayIndex)
@@ -425,7 +450,25 @@ public class ListControl : IList<ColumnHeader2>, IList
 
    public bool Remove (ColumnHeader2 item)
    {
-      return columns.Remove (item);
+      bool removed = columns.Remove (item);
+      visibleColumns.Remove (item);
+      RemoveFromLookup (item);
+
+      Update ();
+      return removed;
+   }
+
+   private void RemoveFromLookup (ColumnHeader2 item)
+   {
+      lock (columnsByName)
+      {
+         ColumnHeader2 named;
+
+         if (item != null && item.Name != null && columnsByName.TryGetValue (item.Name, out named) && named == item)
+         {
+            columnsByName.Remove (item.Name);
+         }
+      }
    }
 
    public IEnumerator<ColumnHeader2> GetEnumerator ()
