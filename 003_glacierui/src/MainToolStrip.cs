@@ -155,11 +155,20 @@ public class MainToolStrip : System.Windows.Forms.ToolStrip {
 		list.Sort(new System.Comparison<System.Windows.Forms.ToolStripItem>(MainToolStrip.CompareWidthDescending));
 		// Starts the item at the width of its own text, so the loop measures from that width.
 		item.Width = System.Windows.Forms.TextRenderer.MeasureText(item.Text, item.Font).Width;
-		while (System.Windows.Forms.ToolStripItemPlacement.Overflow == item.Placement) {
+		bool shrank = true;
+		while (shrank && System.Windows.Forms.ToolStripItemPlacement.Overflow == item.Placement) {
+			shrank = false;
 			foreach (System.Windows.Forms.ToolStripItem toolStripItem in list) {
+				if (toolStripItem.Width <= 0) {
+					continue;
+				}
+				int widthBefore = toolStripItem.Width;
 				toolStripItem.AutoSize = false;
 				toolStripItem.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
 				toolStripItem.Width -= (int)((float)toolStripItem.Width * 0.1f) + 1;
+				if (toolStripItem.Width < widthBefore) {
+					shrank = true;
+				}
 				if (System.Windows.Forms.ToolStripItemPlacement.Overflow != item.Placement) {
 					break;
 				}
