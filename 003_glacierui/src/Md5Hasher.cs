@@ -15,7 +15,7 @@ public class Md5Hasher
             byte[] hash = md5.ComputeHash(input);
             while ((((index < hash.Length)) != (false)))
             {
-                builder.Append(hash[index].ToString("b2"));
+                builder.Append(hash[index].ToString("x2"));
                 index += 1;
             }
             return builder.ToString();
