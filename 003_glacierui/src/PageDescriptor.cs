@@ -200,7 +200,7 @@ public class PageDescriptor
 		}
 		if ( !string.IsNullOrEmpty( this.Author ) )
 		{
-			stringBuilder.AppendFormat( StringResources.GetString( 30792 ), StringResources.GetString( 31669 ), this.Author );
+			stringBuilder.AppendFormat( StringResources.GetString( 30792 ), StringResources.GetString( 31669 ), SecurityElement.Escape( this.Author ) );
 		}
 		if ( !string.IsNullOrEmpty( this.Description ) )
 		{
@@ -208,7 +208,7 @@ public class PageDescriptor
 		}
 		if ( !string.IsNullOrEmpty( this.Category ) )
 		{
-			stringBuilder.AppendFormat( StringResources.GetString( 30792 ), StringResources.GetString( 31679 ), this.Category );
+			stringBuilder.AppendFormat( StringResources.GetString( 30792 ), StringResources.GetString( 31679 ), SecurityElement.Escape( this.Category ) );
 		}
 		if ( this.HasRange )
 		{
