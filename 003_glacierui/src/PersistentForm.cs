@@ -189,7 +189,7 @@ public class PersistentForm : Form
 			this.Height = height;
 		}
 
-		if (left >= virtualScreen.Left && left < virtualScreen.Width)
+		if (left >= virtualScreen.Left && left < virtualScreen.Right)
 		{
 			this.Left = left;
 		}
@@ -199,7 +199,7 @@ public class PersistentForm : Form
 		}
 
 		// Allows a top edge up to 4 pixels above the virtual screen.
-		if (top >= virtualScreen.Top - 4 && top < virtualScreen.Height)
+		if (top >= virtualScreen.Top - 4 && top < virtualScreen.Bottom)
 		{
 			this.Top = top;
 		}
