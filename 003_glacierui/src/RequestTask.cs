@@ -492,11 +492,12 @@ public abstract class RequestTask
                 case 2:
                     return StringTable.a(1827);
                 case 4:
+                case 5:
                     return StringTable.a(2011);
                 case 3:
                     return StringTable.a(2003);
-                // Any value without a case, including 5 from Cancel, overwrites Status and logs an
-                // error on every read, then yields an empty string.
+                // Any value without a case overwrites Status and logs an error on every read, then
+                // yields an empty string.
                 default:
                     SetStatusAndLogError(StringTable.a(2004));
                     break;
