@@ -102,6 +102,9 @@ public abstract class ThrottledFileHasher : RequestTask
 				lastTick = Environment.TickCount;
 			}
 			int read = source.Read(buffer, 0, 32768);
+			if (read <= 0) {
+				break;
+			}
 			target.Write(buffer, 0, read);
 			TransferredBytes += read;
 		}
@@ -149,6 +152,10 @@ public abstract class ThrottledFileHasher : RequestTask
 						break;
 					}
 					md5.TransformBlock(buffer, 0, read, buffer, 0);
+				}
+				// An empty file never reaches the final block in the loop.
+				if (length < 1) {
+					md5.TransformFinalBlock(buffer, 0, 0);
 				}
 				result = md5.Hash;
 			} finally {
@@ -198,6 +205,10 @@ public abstract class ThrottledFileHasher : RequestTask
 						break;
 					}
 					sha256.TransformBlock(buffer, 0, read, buffer, 0);
+				}
+				// An empty file never reaches the final block in the loop.
+				if (length < 1) {
+					sha256.TransformFinalBlock(buffer, 0, 0);
 				}
 				result = sha256.Hash;
 			} finally {
