@@ -179,8 +179,7 @@ public abstract class ZipCache : CacheBase
 	{
 		// Set first so that running copy and hash loops exit at their next check.
 		this.StopRequested = true;
-		string body = Body;
-		lock (body)
+		lock (zipLock)
 		{
 			this.RefreshOutputPath();
 		}
