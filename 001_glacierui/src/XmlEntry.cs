@@ -24,8 +24,8 @@ public class XmlEntry : EntryRecord
         StringBuilder builder = new StringBuilder();
 
         builder.AppendFormat(StringTable.a(22544), StringTable.a(22636));
-        builder.AppendFormat(StringTable.a(22554), StringTable.a(22642), FirstValue);
-        // Title and Details are escaped here and decoded again through InnerText in FromXmlNode.
+        builder.AppendFormat(StringTable.a(22554), StringTable.a(22642), SecurityElement.Escape(FirstValue));
+        // The values are escaped here and decoded again through InnerText in FromXmlNode.
         builder.AppendFormat(StringTable.a(22554), StringTable.a(22640), SecurityElement.Escape(SecondValue));
         builder.AppendFormat(StringTable.a(22554), StringTable.a(19827), SecurityElement.Escape(Details));
         builder.AppendFormat(StringTable.a(22629), StringTable.a(22636));
