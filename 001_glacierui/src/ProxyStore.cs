@@ -177,6 +177,8 @@ public static class ProxyStore {
   public static void ReplaceProfiles(GlacierAccount[] accounts) {
     StringBuilder content = new StringBuilder();
     bool found = false;
+    // The selection lock is taken first, in the order the Selected getter takes the two.
+    lock (selectedLock)
     lock (profilesLock) {
       profiles = new List<GlacierAccount>(accounts);
       foreach (GlacierAccount account in profiles) {
