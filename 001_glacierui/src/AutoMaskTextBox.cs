@@ -17,6 +17,7 @@ public class AutoMaskTextBox : TextBox
         Timer timer = new Timer() { Interval = 100 };
         timer.Tick += new EventHandler(OnTimerTick);
         timer.Start();
+        Disposed += delegate { timer.Dispose(); };
     }
 
     // ********************************************************
