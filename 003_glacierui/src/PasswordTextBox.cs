@@ -15,6 +15,7 @@ public class PasswordTextBox : TextBox
         timer.Interval = 100;
         timer.Tick += new EventHandler(this.OnTimerTick);
         timer.Start();
+        Disposed += delegate { timer.Dispose(); };
     }
     
     protected override void OnEnter(EventArgs e)
