@@ -11,6 +11,7 @@ public class PasswordTextBox : TextBox
 		timer.Interval = 100;
 		timer.Tick += this.OnTimerTick;
 		timer.Start();
+		Disposed += delegate { timer.Dispose(); };
 	}
 
 	protected override void OnEnter(EventArgs e)
