@@ -59,12 +59,9 @@ public class SanitizedTextBox : TextBox
 		{
 			return string.Empty;
 		}
-		string[] lines = text.Replace(StringResources.GetString(20467), "").Replace(StringResources.GetString(20465), "").Replace(StringResources.GetString(20479), "").Replace(StringResources.GetString(20477), "").Replace(StringResources.GetString(20475), StringResources.GetString(20473)).Replace(StringResources.GetString(28909), StringResources.GetString(20454)).Replace(StringResources.GetString(20451), StringResources.GetString(20449)).Replace(StringResources.GetString(20462), StringResources.GetString(20460)).Replace(StringResources.GetString(28887), StringResources.GetString(20457)).Replace(StringResources.GetString(20438), StringResources.GetString(20435)).Split(new char[]
-		{
-			'\n'
-		});
-		// An opener line indents all following lines. A closer line drops the first two characters
-		// of itself and all following lines, skipping lines of two characters or fewer. Cost grows
+		string[] lines = text.Replace(StringResources.GetString(20467), "").Replace(StringResources.GetString(20465), "").Replace(StringResources.GetString(20479), "").Replace(StringResources.GetString(20477), "").Replace(StringResources.GetString(20475), StringResources.GetString(20473)).Replace(StringResources.GetString(28909), StringResources.GetString(20454)).Replace(StringResources.GetString(20451), StringResources.GetString(20449)).Replace(StringResources.GetString(20462), StringResources.GetString(20460)).Replace(StringResources.GetString(28887), StringResources.GetString(20457)).Replace(StringResources.GetString(20438), StringResources.GetString(20435)).Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None);
+		// An opener line indents all following lines. A closer line drops the indent from itself
+		// and all following lines, skipping lines of two characters or fewer. Cost grows
 		// with the square of the line count.
 		int i = 0;
 		while (i < lines.Length)
@@ -88,7 +85,7 @@ public class SanitizedTextBox : TextBox
 			{
 				for (int j = i; j < lines.Length; j++)
 				{
-					if (lines[j].Length > 2)
+					if (lines[j].Length > 2 && lines[j].StartsWith(StringResources.GetString(20447)))
 					{
 						lines[j] = lines[j].Remove(0, 2);
 					}
@@ -97,12 +94,11 @@ public class SanitizedTextBox : TextBox
 			i++;
 		}
 		StringBuilder stringBuilder = new StringBuilder();
-		// AppendLine ends every line, the last included, so non-empty output always ends with a
-		// line break.
+		// AppendLine ends every line; the break after the last one is cut off again.
 		foreach (string line in lines)
 		{
 			stringBuilder.AppendLine(line);
 		}
-		return stringBuilder.ToString();
+		return stringBuilder.ToString(0, stringBuilder.Length - Environment.NewLine.Length);
 	}
 }
