@@ -65,21 +65,21 @@ public class FilteredTextBox : System.Windows.Forms.TextBox
         cleaned = cleaned.Replace(StringTable.a(238), StringTable.a(236));
         cleaned = cleaned.Replace(StringTable.a(154), StringTable.a(152));
         cleaned = cleaned.Replace(StringTable.a(245), StringTable.a(234));
-        String[] resultArray = cleaned.Split('\n');
+        String[] resultArray = cleaned.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None);
         for (int i = 0; i < resultArray.Length; i+=1) {
-            // An opening bracket indents every later line. A closing bracket drops two leading
-            // characters from its own line and every later line longer than two.
+            // An opening bracket indents every later line. A closing bracket drops the indent
+            // from its own line and every later line longer than two.
             if (resultArray[i].IndexOfAny(new char[] { '{', '[' }) != -1)
                 for (int j = i + 1; j < resultArray.Length; j++)
                     resultArray[j] = resultArray[j].Insert(0, StringTable.a(144));
             if (resultArray[i].IndexOfAny(new char[] { '}', ']' }) != -1)
                 for (int j = i; j < resultArray.Length; j++)
-                    if (resultArray[j].Length > 2)
+                    if (resultArray[j].Length > 2 && resultArray[j].StartsWith(StringTable.a(144)))
                         resultArray[j] = resultArray[j].Remove(0, 2);
         }
         var resultToString = new StringBuilder();
-        // The result always ends with a newline.
+        // AppendLine ends every line; the break after the last one is cut off again.
         foreach (string s in resultArray) resultToString.AppendLine(s);
-        return resultToString.ToString();
+        return resultToString.ToString(0, resultToString.Length - Environment.NewLine.Length);
     }
 }
