@@ -79,12 +79,19 @@ public static partial class AppController
 	/// slots.
 	/// </summary>
 	public static void ProcessBatch(TaskContext context, CatalogItem[] items, string targetFolder, long limit) {
-		Record record = new Record(items.Length, null);
+		// Counts the queued tasks; starting at one keeps Key above zero until every task is queued.
+		Record record = new Record(1L, null);
 		if(limit > 0L) {
 			ScheduleWithLimit(context, items, targetFolder, limit, record, true);
-			return;
+		} else {
+			ScheduleAll(context, items, targetFolder, record);
 		}
-		ScheduleAll(context, items, targetFolder, record);
+		lock(record.SyncRoot) {
+			record.Key -= 1;
+			if(0 == record.Key && IdleHandler != null) {
+				IdleHandler();
+			}
+		}
 	}
 
 	private static void ScheduleAll(TaskContext context, CatalogItem[] items, string targetFolder, Record record) {
@@ -204,6 +211,9 @@ public static partial class AppController
 		task.Credentials = Catalog3.Catalog;
 		task.ResponseHandler = record;
 		task.Finished += new RequestTask.ItemEventHandler(CompleteTask);
+		lock(record.SyncRoot) {
+			record.Key += 1;
+		}
 		ChannelHub.Instance.ReserveChannel.Add(task);
 	}
 
