@@ -71,9 +71,9 @@ public class IniFile
 
                 // Key/value lines that come before the first section header are ignored.
                 if (dic.Keys.Count > 0) {
-                    // Only the first character of the separator is used; empty pieces are dropped
-                    // and anything after the second piece is discarded.
-                    string[] keyvalues = line.Split (new char[] { IniFile.PairSepar[0] }, StringSplitOptions.RemoveEmptyEntries);
+                    // Only the first character of the separator is used, and the line is split at
+                    // its first occurrence: "a=b=c" stores "b=c" for "a", and "a=" stores "".
+                    string[] keyvalues = line.Split (new char[] { IniFile.PairSepar[0] }, 2);
                     if (keyvalues.Length > 1) {
                         dic[currentSectionName].Add (keyvalues[0].Trim(), keyvalues[1].Trim());
                     }
