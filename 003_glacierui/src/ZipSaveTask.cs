@@ -138,10 +138,9 @@ public abstract class ZipSaveTask:ThrottledFileHasher
 	}
 	public override void Cancel()
 	{
-		// Set before syncing so that OnSaveProgress aborts any zip save still running. Body must
-		// not be null here, or the lock throws.
+		// Set before syncing so that OnSaveProgress aborts any zip save still running.
 		this.isStopping=true;
-		lock(Body)
+		lock(syncRoot)
 		{
 			this.SyncFileName();
 		}
