@@ -9,6 +9,7 @@ public class CacheTabPage : TabPage
 	private BufferedListView properties;
 	private PageModel archive_item_selected;
 	private CatalogItem[] archives_selected;
+	private RequestTask pending_fetch;
 	private ActivationClient cache;
 
 	/// <summary>
@@ -343,6 +344,7 @@ public class CacheTabPage : TabPage
 
 		ItemListFetchTask task = new ItemListFetchTask (page);
 		((RequestTask)task).Completed += new RequestTask.ItemEventHandler (fetch_task_finished);
+		pending_fetch = task;
 		selection_cache.Run (task);
 	}
 
@@ -353,6 +355,11 @@ public class CacheTabPage : TabPage
 		if (properties.InvokeRequired)
 		{
 			properties.BeginInvoke (new RequestTask.ItemEventHandler (fetch_task_finished), new object[] { task });
+			return;
+		}
+		// Only the latest fetch may write, and only while the single-record view is shown.
+		if (!object.ReferenceEquals (task, pending_fetch) || archive_item_selected == null || archives_selected != null)
+		{
 			return;
 		}
 
