@@ -38,7 +38,13 @@ public class XmlTextBox : TextBox
 					stream.Flush();
 					stream.Position = 0L;
 					StreamReader reader = new StreamReader(stream);
-					this.Text = reader.ReadToEnd();
+					string formatted = reader.ReadToEnd();
+					if (formatted != this.Text)
+					{
+						int caret = this.SelectionStart;
+						this.Text = formatted;
+						this.SelectionStart = Math.Min(caret, this.Text.Length);
+					}
 				}
 				catch
 				{
