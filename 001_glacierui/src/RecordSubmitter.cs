@@ -40,7 +40,7 @@ public class RecordSubmitter : DownloadJob
 		request = GetRequest(StringTable.a(49866), StringTable.a(49828));
 		// This must precede GetRequestStream, because HttpWebRequest rejects ContentLength once
 		// the stream is open.
-		request.ContentLength = body.Length;
+		request.ContentLength = System.Text.Encoding.UTF8.GetByteCount(body);
 		using (var writer = new System.IO.StreamWriter(request.GetRequestStream()))
 		{
 			writer.Write(body);
