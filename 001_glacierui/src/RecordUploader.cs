@@ -38,7 +38,7 @@ public class RecordUploader : DownloadJob
 		request = GetRequest(StringTable.a(49866), StringTable.a(49828));
 		// ContentLength must be set before GetRequestStream opens the body stream, because
 		// HttpWebRequest refuses it afterwards.
-		request.ContentLength = body.Length;
+		request.ContentLength = System.Text.Encoding.UTF8.GetByteCount(body);
 		using (var writer = new System.IO.StreamWriter(request.GetRequestStream()))
 		{
 			writer.Write(body);
