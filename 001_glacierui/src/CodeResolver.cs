@@ -50,7 +50,7 @@ public class CodeResolver : DownloadJob
 		if (this.body != null)
 		{
 			// Set before the body stream opens, which refuses it afterwards.
-			request.ContentLength = this.body.Length;
+			request.ContentLength = System.Text.Encoding.UTF8.GetByteCount(this.body);
 			using (StreamWriter writer = new StreamWriter(request.GetRequestStream()))
 			{
 				writer.Write(this.body);
