@@ -37,7 +37,7 @@ public class PostPagesTask : ApiRequest
 		BodyHash = base.ComputeSha256Hex(body);
 
 		HttpWebRequest request = GetRequest(StringResources.GetString(63103), StringResources.GetString(63185));
-		request.ContentLength = body.Length;
+		request.ContentLength = System.Text.Encoding.UTF8.GetByteCount(body);
 
 		using (System.IO.StreamWriter writer = new System.IO.StreamWriter(request.GetRequestStream()))
 		{
