@@ -365,6 +365,7 @@ public class FilterDialog : PersistentForm
 	private void OnFilterTypeChanged(object sender, EventArgs e)
 	{
 		UpdateControlsForFilter();
+		this.btnAction.Enabled = this.CurrentFilterControl.FilterIsReady;
 	}
 
 	/// <summary>
