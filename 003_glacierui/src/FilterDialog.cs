@@ -510,6 +510,7 @@ public class FilterDialog : PersistentForm
 	private void FilterTypeSelectionChanged(object sender, System.EventArgs e)
 	{
 		RedrawFilterPanels();
+		okButton.Enabled = ActivePatternFilter.FilterIsReady;
 	}
 
 	private void OKButtonClick(object sender, System.EventArgs e)
