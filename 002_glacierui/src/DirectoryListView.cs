@@ -483,11 +483,10 @@ internal sealed class DirectoryListView : BaseListView {
 			ListViewItem i2 = y as ListViewItem;
 			// The up row sorts first whatever the order, and folder rows sort ahead of files,
 			// because m_order is applied only after these checks.
-			if (StringTable2.a(15205) == i1.Text) {
-				return -1;
-			}
-			if (StringTable2.a(15205) == i2.Text) {
-				return 1;
+			bool up1 = StringTable2.a(15205) == i1.Text;
+			bool up2 = StringTable2.a(15205) == i2.Text;
+			if (up1 || up2) {
+				return (up1 == up2) ? 0 : (up1 ? -1 : 1);
 			}
 			if (FileWriter.b(i1.Text)) {
 				if (FileWriter.b(i2.Text) == false) {
