@@ -16,7 +16,7 @@ public class ManifestEntry : SyncRecord
 	{
 		StringBuilder stringBuilder = new StringBuilder();
 		stringBuilder.AppendFormat( StringResources.GetString( 30789 ), StringResources.GetString( 31161 ) );
-		stringBuilder.AppendFormat( StringResources.GetString( 30792 ), StringResources.GetString( 31143 ), this.a );
+		stringBuilder.AppendFormat( StringResources.GetString( 30792 ), StringResources.GetString( 31143 ), SecurityElement.Escape( this.a ) );
 		// Name and digest are escaped so markup characters in them cannot split the element. A
 		// null digest is written as an empty element and reads back as an empty string.
 		stringBuilder.AppendFormat( StringResources.GetString( 30792 ), StringResources.GetString( 31141 ), SecurityElement.Escape( this.b ) );
