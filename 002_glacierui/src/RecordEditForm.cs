@@ -100,6 +100,11 @@ public class RecordEditForm : SettingsForm
         _textbox.ReplacementText = _glacier_item.e;
         _description_label0.Text = String.Format("{0} '{1}' is being sent:", ((TaskContext)_glacier_item).b, NameFormatter.ValueFormatter.e(((TaskContext)_glacier_item).a));
 
+        // The handle is created first so that the load job's callbacks can marshal back to this thread.
+        if (!IsHandleCreated)
+        {
+            CreateHandle();
+        }
         LoadDescription(_glacier_item);
         SetOKButtonEnabled(true);
         SetControlEventHandlers();
