@@ -118,6 +118,11 @@ public class InputDialog2 : BaseForm
 		// record's Location.
 		this.contentTextBox.ReplacementText = this.record.Location;
 		this.infoLabel.Text = string.Format(StringResources.GetString(20108), this.record.b, Maintenance.PathHelper.e(((AppContext)this.record).a));
+		// The handle is created first so that the load job's callbacks can marshal back to this thread.
+		if (!this.IsHandleCreated)
+		{
+			this.CreateHandle();
+		}
 		this.LoadPage(this.record);
 		this.UpdateButtons(true);
 		this.AttachEventHandlers();
