@@ -42,9 +42,14 @@ public class ChunkedFileTask : TransferTask
         }
         SetStatusAndLogInfo(string.Format(StringTable.a(45261), ByteRange, config.b, context.k.i));
         // A range is recorded only after it passes verification. Whichever task finds the page
-        // complete assembles the file.
-        Page.MarkStored(base.Items.y, base.Items.z);
-        if (!Page.IsComplete)
+        // complete assembles the file; recording and checking are one step, so only one does.
+        bool isLast;
+        lock (Page)
+        {
+            Page.MarkStored(base.Items.y, base.Items.z);
+            isLast = Page.IsComplete;
+        }
+        if (!isLast)
             return true;
 
         SetStatusAndLogInfo(string.Format(StringTable.a(45207), config.b, context.k.i));
