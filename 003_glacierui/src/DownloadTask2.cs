@@ -52,10 +52,15 @@ public class DownloadTask2 : ArchiveTaskBase
 			return false;
 		}
 		this.SetStatusInfo(string.Format(StringResources.GetString(65033), this.ByteRangeText, this.Config.b, this.az.Meta.d));
-		this.Store2.MarkComplete(this.Record.Start, this.Record.Count);
+		bool isLast;
+		lock (this.Store2)
+		{
+			this.Store2.MarkComplete(this.Record.Start, this.Record.Count);
+			isLast = this.Store2.IsComplete;
+		}
 		// Only the task that finds every range complete goes on to join. The other tasks stop here
 		// with success.
-		if (!this.Store2.IsComplete)
+		if (!isLast)
 		{
 			return true;
 		}
