@@ -8,6 +8,7 @@ public class FileTabPage : TabPage
 	private BaseListView _itemsListView;
 	private Result _currentInventory;
 	private FileEntry[] _currentArchives;
+	private AppInfo _pendingItemEvent;
 	private Display _toolbox;
 
 	private Display Toolbox
@@ -353,6 +354,7 @@ public class FileTabPage : TabPage
 
 		var itemEvent = new ItemEvent(result);
 		((AppInfo)itemEvent).ConfigFilePath += new AppInfo.ItemEventHandler(this.OnItemEventCompleted);
+		_pendingItemEvent = itemEvent;
 		this.Toolbox.Enqueue(itemEvent);
 	}
 
@@ -363,6 +365,11 @@ public class FileTabPage : TabPage
 		if (_itemsListView.InvokeRequired)
 		{
 			_itemsListView.BeginInvoke(new AppInfo.ItemEventHandler(this.OnItemEventCompleted), new object[] { task });
+			return;
+		}
+		// Only the latest fetch may write, and only while the single-record view is shown.
+		if (!object.ReferenceEquals(task, _pendingItemEvent) || null == _currentInventory || null != _currentArchives)
+		{
 			return;
 		}
 
