@@ -118,6 +118,25 @@ public class AccountTests
     }
 
     [Fact]
+    public void TheConfigFileAccountWithNoPathTakesTheCredentialsFileInTheProfileFolderWhoseValuesAreReadWhole()
+    {
+        string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString(), ".aws", "credentials");
+        Directory.CreateDirectory(Path.GetDirectoryName(file));
+        // The section marks and the separator are hidden strings, so their placeholders stand in the file.
+        char separator = StringTable.Get(22402)[0];
+        File.WriteAllLines(file, new string[] { StringTable.Get(22458) + "p" + StringTable.Get(22456), "k" + separator + "ab" + separator + separator, "e" + separator });
+        Environment.SetEnvironmentVariable("USERPROFILE", Path.GetDirectoryName(Path.GetDirectoryName(file)));
+        ConfigFileAccount account = (ConfigFileAccount)GlacierAccount.Create(AccountType.GlacierViaConfigFile);
+
+        account.FilePath = "";
+
+        Assert.Equal(file, account.FilePath);
+        IniFile credentials = new IniFile(account.FilePath);
+        Assert.Equal("ab" + separator + separator, credentials.GetValue(credentials.SectionNames[0], "k"));
+        Assert.Equal("", credentials.GetValue(credentials.SectionNames[0], "e"));
+    }
+
+    [Fact]
     public void TheInstanceRoleAccountAsksTheMetadataServiceForItsRoleAndThenItsCredentials()
     {
         using (MetadataServer server = new MetadataServer("backup-role", "AKIDROLE", "role-secret", "role-token", DateTime.UtcNow.AddHours(1)))

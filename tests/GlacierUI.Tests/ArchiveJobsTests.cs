@@ -85,6 +85,8 @@ public class ArchiveJobsTests
         long limit = -1;
         int logLength = 0;
         List<string> targets = new List<string>();
+        bool ended = false;
+        AppController.PlainAction onEnd = delegate { ended = true; };
 
         RunOnSelectedArchives("download", ids, delegate(Form form)
         {
@@ -99,16 +101,22 @@ public class ArchiveJobsTests
             catch (NullReferenceException)
             {
             }
-            AppController.ProcessBatch(AppSelection.Context, AppSelection.SelectedItems, folder, limit);
+            // A folder's entry among the archives is skipped, and the batch's end is still reported.
+            List<CatalogItem> items = new List<CatalogItem>(AppSelection.SelectedItems);
+            items.Add(new CatalogEntry("retrieve-folder", new FileRecord("folder\\", new DateTime(2026, 1, 2, 3, 4, 15))));
+            AppController.IdleHandler += onEnd;
+            AppController.ProcessBatch(AppSelection.Context, items.ToArray(), folder, limit);
         }, delegate(Form form)
         {
-            return 2 == CountFailed(typeof(ThrottledUpload), "System.UriFormatException", ids) && Ui.Find<LogTabPage>(form).GetAllText().Length > logLength;
+            return ended && 2 == CountFailed(typeof(ThrottledUpload), "System.UriFormatException", ids) && Ui.Find<LogTabPage>(form).GetAllText().Length > logLength;
         });
+        AppController.IdleHandler -= onEnd;
 
         foreach (RequestTask task in TransferListController.GetItemsOfType(typeof(ThrottledUpload)))
         {
             targets.Add(((ThrottledUpload)task).Context.k.Payload);
         }
+        Assert.True(ended);
         Assert.Equal(0L, limit);
         Assert.Equal(2, CountFailed(typeof(ThrottledUpload), "System.UriFormatException", ids));
         Assert.Contains(Path.Combine(folder, "retrieve-a.txt"), targets);

@@ -48,6 +48,33 @@ public class MainFormPartsTests
     }
 
     [Fact]
+    public void ThePathBarOfANarrowWindowShowsALongPathWithoutHanging()
+    {
+        // The path separator is a hidden string, so its placeholder's first letter splits the path.
+        string path = string.Join(StringTable.a(14154).Substring(0, 1), new string[] { "aaaa", "bbbb", "cccc", "dddd" });
+        bool shown = false;
+        // A background thread of its own, so that a hang fails the test instead of holding up the run.
+        System.Threading.Thread window = new System.Threading.Thread(delegate()
+        {
+            MainToolStrip bar = new MainToolStrip();
+            Form form = new Form { Width = 100 };
+            form.Controls.Add(bar);
+            Ui.Show(form, delegate
+            {
+                bar.ApplyFilter(path);
+                shown = true;
+                form.Close();
+            });
+        });
+        window.IsBackground = true;
+        window.SetApartmentState(System.Threading.ApartmentState.STA);
+        window.Start();
+
+        Assert.True(window.Join(30000));
+        Assert.True(shown);
+    }
+
+    [Fact]
     public void TheLogTabShowsTheProgramsLogLines()
     {
         string shown = null;

@@ -63,6 +63,15 @@ public class ToolsTests
     }
 
     [Fact]
+    public void TheDescriptionBoxIndentsWithinBracketsAndKeepsOneLineAndCrlfTextWhole()
+    {
+        string nl = Environment.NewLine;
+        Assert.Equal("{\"a\":1}", PlainTextBox.SanitizeText("{\"a\":1}"));
+        Assert.Equal("a" + nl + "b", PlainTextBox.SanitizeText("a\r\nb"));
+        Assert.Equal("{" + nl + "  \"a\":1" + nl + "}", PlainTextBox.SanitizeText("{\n\"a\":1\n}"));
+    }
+
+    [Fact]
     public void TheDescriptionEditorOpensOnTheSelectedVaultAndShowsTheErrorOfItsSaveRequest()
     {
         ProxyStore.Selected = Accounts.StoreWithVault("description", "photos", "us-east-1");

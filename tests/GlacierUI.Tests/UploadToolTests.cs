@@ -29,7 +29,7 @@ public class UploadToolTests
         var handed = Apps.HandedOn(() => Ui.Run(delegate
         {
             Ui.CloseWhenShown(typeof(AccountSettingsForm));
-            exitCode = Apps.Main(Apps.Upload, out output, "nobody", Path.GetTempPath(), "vault", "us-east-1");
+            exitCode = Apps.Main(Apps.Upload, out output, "nobody:topsecret", Path.GetTempPath(), "vault", "us-east-1");
         }));
 
         Assert.Equal(31, exitCode);
@@ -37,6 +37,9 @@ public class UploadToolTests
         Diagnostics2.LogEntry error = Assert.Single(handed, e => e.Level == 3 && e.Message == StringTable.Get(22484));
         Assert.Contains(Diagnostics2.FormatEntry(error), output);
         Assert.DoesNotContain(StringTable.Get(21878), output);
+        // The logged arguments name the account without its passphrase.
+        Assert.DoesNotContain("topsecret", output);
+        Assert.DoesNotContain(handed, e => e.Message.Contains("topsecret"));
     }
 
     [Fact]

@@ -157,6 +157,20 @@ public class VaultAndUploadJobsTests
     }
 
     [Fact]
+    public void AnArchivesDescriptionGivesBackItsZipAndKeyOptions()
+    {
+        string id = new string('a', 32);
+        FileRecord record = new FileRecord("a.txt", new DateTime(2026, 1, 2, 3, 4, 15), new ExpiryOptions(true, false, id, 5));
+
+        ExpiryOptions options = FileRecord.Parse(record.Serialize()).Options;
+
+        Assert.True(options.FirstFlag);
+        Assert.False(options.SecondFlag);
+        Assert.Equal(id, options.Id);
+        Assert.Equal(5, options.Size);
+    }
+
+    [Fact]
     public void CreatingAVaultFromTheVaultToolStripRunsItsRequestToTheErrorWhichTheDialogShowsAndStaysOpenFor()
     {
         string shown = null, status = null;
