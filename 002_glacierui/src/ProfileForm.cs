@@ -36,7 +36,7 @@ public class ProfileForm : SettingsForm
 		}
 	}
 
-	public ProfileForm (string vaultRegion, bool fixedRegion)
+	public ProfileForm (string vaultRegion, bool canChangeRegion)
 		: base (new System.Drawing.Size (555, 395))
 	{
 		// All controls are created here, so every later step in the constructor depends on this
@@ -48,7 +48,7 @@ public class ProfileForm : SettingsForm
 		// that is already in the list.
 		regionComboBox.Items.AddRange (NameFormatter.ValueFormatter.AvailableRegionNamesDisplay);
 		regionComboBox.Text = NameFormatter.ValueFormatter.DisplayRegionNameFromRegionName (vaultRegion);
-		regionComboBox.Enabled = fixedRegion;
+		regionComboBox.Enabled = canChangeRegion;
 		helpLink.Click += new EventHandler (HelpLinkClicked);
 	}
 
