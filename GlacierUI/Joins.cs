@@ -65,7 +65,6 @@ global using FileTask = FileUploadTask;
 global using EntryResult = XmlEntry;
 global using CatalogItem = CatalogEntry;
 global using SerializedDocument = FileRecord;
-global using DigestHasher = System.Security.Cryptography.MD5CryptoServiceProvider;
 global using gj = ThrottledUpload;
 global using es = ProgressTask;
 global using DeferredDeleter = PendingFileCleaner;

@@ -132,7 +132,7 @@ abstract public class ChecksumJobBase : DownloadJob
                 byte[] buffer = new byte[ChunkSize];
                 int read = 0;
                 long total = 0;
-                DigestHasher hasher = new DigestHasher();
+                MD5CryptoServiceProvider hasher = new MD5CryptoServiceProvider();
 
                 while (total < length)
                 {
