@@ -72,11 +72,11 @@ public class DownloadListItem : ListViewItem
       this.ImageIndex = flag ? 0 : 1;
     else if (this.Download is ZipSaveTask)
       this.ImageIndex = flag ? 2 : 3;
-    else if (this.Download is ge)
+    else if (this.Download is UploadProbe)
       this.ImageIndex = flag ? 4 : 5;
     else if (this.Download is GroupItem)
       this.ImageIndex = 6;
-    else if (this.Download is gj || this.Download is es)
+    else if (this.Download is ThrottledUpload || this.Download is ProgressTask)
       this.ImageIndex = flag ? 7 : 8;
     else
       this.ImageIndex = flag ? 9 : 10;

@@ -84,7 +84,7 @@ public abstract class HtmlTagBase : RequestTask
   }
 
   protected HtmlTagBase()
-    : base((bt) null)
+    : base((TaskContext) null)
   {
     this.isEnabled = false;
   }

@@ -1,15 +1,15 @@
 public class MainToolStrip : System.Windows.Forms.ToolStrip {
 	public MainToolStrip.PathRequestHandler OpenRequested;
 	public MainToolStrip.FilterRequestHandler FilterRequested;
-	private ag filterDialog;
+	private InputDialog filterDialog;
 	private System.Collections.Generic.List<System.Windows.Forms.ToolStripItem> fixedItems;
 	private OverflowAwareTextBox pathTextBox;
 	/// <summary>
 	/// Created on first use and kept, so the dialog reopens with the last filter.
 	/// </summary>
-	private ag FilterDialog { get {
+	private InputDialog FilterDialog { get {
 		if (this.filterDialog == null) {
-			this.filterDialog = new ag();
+			this.filterDialog = new InputDialog();
 		}
 		return this.filterDialog;
 	}
