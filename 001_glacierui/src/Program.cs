@@ -78,17 +78,14 @@ internal sealed class Program
         }
         Logger.Instance.InfoWithTwoArgs (StringTable.Get (22497), UiText.Title, msg);
 
-        String argl = StringTable.Get (22474);
-        for (int a = 0; a < args.Length; a++) {
-            string j = args[a];
-            if (a == 0) { string acc, pw; splitvalue (j, out acc, out pw); j = acc; }
-            argl = argl + StringTable.Get (22486) + j;
-        }
-        Logger.Instance.Info (argl);
-
         string AccountArg = null;
         string PassphraseArg = null;
         splitvalue (args[0], out AccountArg, out PassphraseArg);
+
+        // The first argument is logged as its account part, so the passphrase stays out of the log.
+        String argl = StringTable.Get (22474) + StringTable.Get (22486) + AccountArg;
+        for (int a = 1; a < args.Length; a++) { argl = argl + StringTable.Get (22486) + args[a]; }
+        Logger.Instance.Info (argl);
 
         GlacierAccount[] accounts = ProxyStore.Profiles;
         for (int i = 0; i < accounts.Length; i++) {
