@@ -10,7 +10,7 @@ using System.Text;
 /// </summary>
 public class Catalog
 {
-	ASCIIEncoding encoding = new ASCIIEncoding();
+	UTF8Encoding encoding = new UTF8Encoding();
 	public string Label;
 	public DateTime Created = DateTime.MinValue;
 

@@ -14,6 +14,7 @@ public class MainFormPartsTests
         // Two-digit seconds: the hidden date format reads back only those.
         DateTime uploaded = new DateTime(2026, 1, 2, 3, 4, 15);
         Catalog inventory = new Catalog();
+        inventory.Label = "Fotos – Sommer, Zürich";
         inventory.Add(new CatalogEntry("id-a", new FileRecord("alpha.txt", uploaded)));
         inventory.Add(new CatalogEntry("id-b", new FileRecord("beta.log", uploaded)));
         FileCache.Save("main-window", vault, inventory);
@@ -45,6 +46,7 @@ public class MainFormPartsTests
         Assert.True(uploadEnabled);
         Assert.Equal(1, filtered);
         Assert.Equal("alpha.txt", PathHelper.FirstSelected.Info.ArchiveName);
+        Assert.Equal("Fotos – Sommer, Zürich", FileCache.Load("main-window", vault).Label);
     }
 
     [Fact]
