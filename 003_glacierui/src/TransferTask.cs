@@ -192,9 +192,12 @@ public abstract class TransferTask : CancelableRequest
         bool unused;
         CompressionLevel level;
         // This fills Session.LastMessage, which TryRestoreSession then reuses as the temp path.
-        CompressionRules.ResolveOptions(config, context.k.i, out unused, out unused, out level, out Session.LastMessage);
-        if (TryRestoreSession())
-            return true;
+        lock (Session)
+        {
+            CompressionRules.ResolveOptions(config, context.k.i, out unused, out unused, out level, out Session.LastMessage);
+            if (TryRestoreSession())
+                return true;
+        }
 
         RequestLabel = StringTable.a(45727);
         RequestLabel = StringTable.a(45704);
