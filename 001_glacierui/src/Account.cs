@@ -59,7 +59,7 @@ public class GlacierChinaAccount : GlacierAccount
     }
 
     private ChartSeries[] m_regions = new ChartSeries[] {
-        new ChartSeries("cn-north-1", "China (Beijing)", new Single[] {0.039f, 0.013f, 0.325f})
+        new ChartSeries("cn-north-1", "China (Beijing)", new Single[] {0.039f, 0.013f, 0.00325f})
     };
 
     /// <summary>

@@ -17,6 +17,6 @@ public class GlacierChinaAccount : GlacierAccount
 
     private ValueEntry[] regions = new ValueEntry[]
     {
-        new ValueEntry(StringResources.GetString(29774), StringResources.GetString(30131), new float[] { 0.039f, 0.013f, 0.325f })
+        new ValueEntry(StringResources.GetString(29774), StringResources.GetString(30131), new float[] { 0.039f, 0.013f, 0.00325f })
     };
 }
