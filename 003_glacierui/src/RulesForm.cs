@@ -198,12 +198,12 @@ public partial class RulesForm : BaseForm
     {
         ListViewItem lvi = new ListViewItem();
         lvi.Checked = pathInfo.isEnabled;
+        lvi.Tag = pathInfo;
         lv.Items.Add(lvi);
         // Subitems 1 to 3 follow the checkbox column, in the order ModifyPatchRow indexes them.
         lvi.SubItems.Add(pathInfo.FilterTypeName);
         lvi.SubItems.Add(pathInfo.ComparisonTypeName);
         lvi.SubItems.Add(pathInfo.HumanReadablePattern);
-        lvi.Tag = pathInfo;
     }
 
     void ModifyPatchRow(ListView lv, FileFilter p)
