@@ -358,7 +358,7 @@ sealed class XmlCatalogLoader : LoaderBase
                         // A missing provider is logged but the task is still raised without one.
                         Diagnostics2.ErrorLogger.j(StringTable2.a(0x3412));
                     }
-                    task.a = 4;
+                    task.State = 4;
                     if (Created != null)
                     {
                         Created(task);

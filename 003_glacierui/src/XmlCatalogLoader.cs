@@ -174,7 +174,7 @@ internal sealed class XmlCatalogLoader : MarkupTextItem {
                                 // follows skips the handler and the count.
                                 if (!(global::AppContext3.ey_.dgv.ex_ && size > global::AppContext3.ey_.dgw.ew_) && string.IsNullOrEmpty(uploadId)) {
                                     request = new gb(context, storeContext, description, filePath);
-                                    request.Entries += new ApiRequest.CompletedHandler(global::q.o);
+                                    request.Completed += new ApiRequest.CompletedHandler(global::q.o);
                                     if (useEncrypted) {
                                         (request as ZipCache).SourcePath = sourcePath;
                                         (request as ZipCache).Password = password;
@@ -209,16 +209,16 @@ internal sealed class XmlCatalogLoader : MarkupTextItem {
                                 request = new TempFileCopyStep(context, descriptor);
                             }
                             request.StartTicks = startTicks;
-                            request.Entries += new ApiRequest.CompletedHandler(global::dw.g);
+                            request.Completed += new ApiRequest.CompletedHandler(global::dw.g);
                             request.Pool = ConfigHub.Changed.Left;
                         } else if (StringResources.GetString(53815) == type) {
                             request = new DownloadTask(context, descriptor);
                             request.StartTicks = startTicks;
-                            request.Entries += new ApiRequest.CompletedHandler(global::dw.g);
+                            request.Completed += new ApiRequest.CompletedHandler(global::dw.g);
                             request.Pool = ConfigHub.Changed.Left;
                         } else if (StringResources.GetString(31667) == type) {
                             request = new AttributeItem(context, new CacheStore(cacheName, storeContext));
-                            request.Entries += new ApiRequest.CompletedHandler(global::q.aa);
+                            request.Completed += new ApiRequest.CompletedHandler(global::q.aa);
                             request.Pool = ConfigHub.Changed.Right;
                             StateHolder holder = this.GetState(accountName, context);
                             lock (holder.SyncRoot) {
@@ -227,7 +227,7 @@ internal sealed class XmlCatalogLoader : MarkupTextItem {
                             request.Response = holder;
                         } else if (StringResources.GetString(31679) == type) {
                             request = new ResumeTask(context, descriptor);
-                            request.Entries += new ApiRequest.CompletedHandler(global::q.d);
+                            request.Completed += new ApiRequest.CompletedHandler(global::q.d);
                             request.Pool = ConfigHub.Changed.Right;
                             StateHolder holder = this.GetState(accountName, context);
                             lock (holder.SyncRoot) {
