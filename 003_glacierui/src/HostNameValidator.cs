@@ -44,9 +44,9 @@ public class HostNameValidator
     public static string GetStatusMessage(int type)
     {
         if (1 == type)
-            return "OrderKey is null";
-        if (2 == type)
             return "OrderKey is invalid";
+        if (2 == type)
+            return "OrderKey is null";
 
         return null;
     }
