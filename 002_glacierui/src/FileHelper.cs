@@ -464,7 +464,11 @@ public static class FileHelper
 	{
 		String normalized = NormalizePath( path );
 		if( normalized.Length >= 248 )
-			Resources.h( ExtendPath( normalized ) );
+		{
+			// Like File.Delete, a missing file (error 2) is no failure.
+			if( !Resources.h( ExtendPath( normalized ) ) && 2 != Marshal.GetLastWin32Error() )
+				throw new Win32Exception();
+		}
 		else
 			File.Delete( normalized );
 	}
@@ -511,8 +515,8 @@ public static class FileHelper
 				File.Move( normalizedSource, normalizedDestination );
 			}
 		}
-		else
-			Resources.j( ExtendPath( normalizedSource ), ExtendPath( normalizedDestination ) );
+		else if( !Resources.j( ExtendPath( normalizedSource ), ExtendPath( normalizedDestination ) ) )
+			throw new Win32Exception();
 	}
 
 	/// <summary>
