@@ -169,9 +169,12 @@ public abstract class DownloadJobBase : HttpTransfer
 
         bool flag;
         CompressionLevel level;
-        CompressionRules.ResolveOptions(Target, StateData.Payload.Source, out flag, out flag, out level, out Archive.ErrorMessage);
-        if (ApplyInterceptor())
-            return true;
+        lock (Archive)
+        {
+            CompressionRules.ResolveOptions(Target, StateData.Payload.Source, out flag, out flag, out level, out Archive.ErrorMessage);
+            if (ApplyInterceptor())
+                return true;
+        }
 
         LastError = StringTable.Get(52415);
         LastError = StringTable.Get(52366);

@@ -196,10 +196,13 @@ public abstract partial class ArchiveTask : ItemAddEvent
         bool ignored;
         CompressionLevel level;
         // Stored rules may put a password straight into the shared entry before any prompt.
-        RuleStore.ResolveOptions(to, aym.Payload.i, out ignored, out ignored, out level, out Entry.Password);
-        if (ObtainPassword())
+        lock (Entry)
         {
-            return true;
+            RuleStore.ResolveOptions(to, aym.Payload.i, out ignored, out ignored, out level, out Entry.Password);
+            if (ObtainPassword())
+            {
+                return true;
+            }
         }
         bg_ = StringTable2.a(49903);
         bg_ = StringTable2.a(49950);
