@@ -7,7 +7,7 @@ using Newtonsoft.Json;
 
 public class FolderInfo
 {
-	private ASCIIEncoding Encoding = new ASCIIEncoding();
+	private UTF8Encoding Encoding = new UTF8Encoding();
 	private List<FileEntry> _Files = new List<FileEntry>();
 	
 	public string Title;
