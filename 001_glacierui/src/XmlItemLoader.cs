@@ -271,7 +271,7 @@ internal sealed class XmlItemLoader : MarkupBase {
             } else {
               Logger.Instance.Warning(StringTable.a(54086));
             }
-            job.a = UploadStage.Verifying;
+            job.Stage = UploadStage.Verifying;
             // Copying the delegate first keeps a concurrent unsubscribe from nulling it between
             // the check and the call.
             DownloadJob.CompletionCallback handler = loadedHandlers;
