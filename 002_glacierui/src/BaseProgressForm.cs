@@ -25,8 +25,8 @@ public class BaseProgressForm : SettingsForm {
       // form that never uses Processor cancels nothing on close.
       if (this.processor == null) {
         this.processor = new Display(1);
-        this.processor.QueuedCount += new Display.TaskHandler(this.TaskProcessor_OnTaskQueued);
-        this.processor.IsAccepting += TaskProcessor_OnEmpty;
+        this.processor.TaskQueued += new Display.TaskHandler(this.TaskProcessor_OnTaskQueued);
+        this.processor.AllDone += TaskProcessor_OnEmpty;
         this.FormClosing += new FormClosingEventHandler(this.Form_FormClosing);
       }
 
@@ -48,8 +48,8 @@ public class BaseProgressForm : SettingsForm {
       this.BeginInvoke(new Display.TaskHandler(this.TaskProcessor_OnTaskQueued), task);
       return;
     }
-    // Follows every later status change of this task and shows the busy state.
-    task.ConfigFilePath += new AppInfo.ItemEventHandler(this.Task_OnStatusChanged);
+    // Shows this task's status once it finishes, and the busy state now.
+    task.Finished += new AppInfo.ItemEventHandler(this.Task_OnStatusChanged);
     this.UpdateStatusBar(task.Status);
     this.EnableGuiControlsAndShowAnimation(true);
   }

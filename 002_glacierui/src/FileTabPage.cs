@@ -353,7 +353,7 @@ public class FileTabPage : TabPage
 		this.UpdateKvsToListView(kvs);
 
 		var itemEvent = new ItemEvent(result);
-		((AppInfo)itemEvent).ConfigFilePath += new AppInfo.ItemEventHandler(this.OnItemEventCompleted);
+		((AppInfo)itemEvent).Finished += new AppInfo.ItemEventHandler(this.OnItemEventCompleted);
 		_pendingItemEvent = itemEvent;
 		this.Toolbox.Enqueue(itemEvent);
 	}
